@@ -1,0 +1,22 @@
+using UnityEngine;
+using Commands;
+
+public class PostMatchFactionFeudDefeatFlow : PostMatchFlowCommand
+{
+    public PostMatchFactionFeudDefeatFlow(PostMatchController_r16 controller) : base(CreateCommands(controller)) { }
+
+    /// <summary>
+    /// Three reveals: initial, single item, summary. The summary must stay last, since the flow
+    /// treats the last command as the summary.
+    /// </summary>
+    static PostMatchRevealCommand[] CreateCommands(PostMatchController_r16 controller)
+    {
+        // The initial reveal is created with isVictory true even though this is the defeat flow.
+        return new[]
+        {
+            controller.CreateInitialReveal(isVictory: true),
+            controller.CreateReveal<PostMatchSingleItem>(),
+            controller.CreateReveal<PostMatchSummary>(),
+        };
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Adds nothing to KFFIAPManagerIOS; all behaviour is inherited.
+/// </summary>
+public class WPIAPManagerIOS : KFFIAPManagerIOS {
+	public WPIAPManagerIOS () {
+	}
+}
