@@ -8,7 +8,7 @@ public class VFXAutoDestructShuriken : MonoBehaviour {
     public bool OnlyDeactivate;
 
     List<ParticleSystem> pSystems = new List<ParticleSystem>();
-    List<bool> finished = new List<bool>();
+    List<ParticleSystem> finished = new List<ParticleSystem>();
 
     void OnEnable() {
         var systems = GetComponentsInChildren<ParticleSystem>(true);

@@ -379,7 +379,7 @@ public partial class WPGame : Singleton<WPGame>
     /// Picks a tag partner through fallback rules, each tried only if the earlier ones found
     /// nobody. The highest-HP candidate wins, and -1 means no partner qualifies.
     /// </summary>
-    public int getBestTeammateIndex(int teamIndex, bool allowAnyAvailable)
+    public int getBestTeammateIndex(int teamIndex, bool allowAnyAvailable = true)
     {
         List<PlayerState> partners = new List<PlayerState>();
         PlayerState[] players = this.Teams[teamIndex].players;

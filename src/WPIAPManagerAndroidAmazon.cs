@@ -1,5 +1,3 @@
-using Soomla.Amazon;
-using Soomla.Store;
 using UnityEngine;
 
 public class WPIAPManagerAndroidAmazon : KFFIAPManagerAndroidAmazon {

@@ -1,5 +1,3 @@
-using Soomla.Google;
-using Soomla.Store;
 using UnityEngine;
 
 public class WPIAPManagerAndroidGoogle : KFFIAPManagerAndroidGoogle

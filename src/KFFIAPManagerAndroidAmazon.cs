@@ -1,0 +1,6 @@
+/// <summary>
+/// Base of the Amazon store manager; each game supplies its store id.
+/// </summary>
+public abstract class KFFIAPManagerAndroidAmazon {
+	public abstract string STORE_ID { get; }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Base of the Google Play store manager; each game supplies its licence key.
+/// </summary>
+public abstract class KFFIAPManagerAndroidGoogle {
+	public abstract string GOOGLEPLAY_PUBLIC_KEY { get; }
+}

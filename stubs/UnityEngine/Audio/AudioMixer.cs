@@ -1,0 +1,22 @@
+// Stand-in for UnityEngine.Audio.AudioMixer (keeps the exposed parameters set on it).
+using System.Collections.Generic;
+
+namespace UnityEngine.Audio
+{
+	public class AudioMixer : Object
+	{
+		readonly Dictionary<string, float> values = new Dictionary<string, float>();
+
+		public bool SetFloat(string name, float value)
+		{
+			values[name] = value;
+			return true;
+		}
+
+		// Reads back what the code set (the host and tests look here; false if never set).
+		public bool GetFloat(string name, out float value)
+		{
+			return values.TryGetValue(name, out value);
+		}
+	}
+}
