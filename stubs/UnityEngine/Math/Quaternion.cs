@@ -116,10 +116,6 @@ namespace UnityEngine
 				}
 				return new Vector3(Degrees0To360(ax), Degrees0To360(ay), Degrees0To360(az));
 			}
-			set
-			{
-				this = Euler(value.x, value.y, value.z);
-			}
 		}
 
 		static float Degrees0To360(double radians)

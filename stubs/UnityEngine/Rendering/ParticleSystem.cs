@@ -4,7 +4,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public class ParticleSystem : Component
+	public class ParticleSystem : Behaviour
 	{
 		// Blank art: a one-shot system that emits for 1 s, and its last particles live 1 s more.
 		const float Duration = 1f;

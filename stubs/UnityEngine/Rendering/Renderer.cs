@@ -3,7 +3,7 @@ namespace UnityEngine
 {
 	public class Renderer : Component
 	{
-		public bool enabled = true;
+		public bool enabled { get; set; } = true;
 
 		// Blank art: one shared material, replaced by per-renderer copies on first access, as in Unity.
 		Material[] shared = { new Material { name = "Default-Material" } };

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
 	public class SpriteRenderer : Renderer
 	{
-		public Color color = Color.white;
+		public Color color { get; set; } = Color.white;
 
 		internal override void Describe(StringBuilder sb)
 		{

@@ -1,0 +1,6 @@
+// Stand-in for NGUI's UIButtonScale (the press-scale effect; src only switches it on and off).
+using UnityEngine;
+
+public class UIButtonScale : MonoBehaviour
+{
+}
