@@ -177,7 +177,7 @@ public class AbilityFillTileScript : MonoBehaviour {
 			
 			newObj.transform.localScale = Vector3.one;
 			newObj.transform.localPosition = Vector3.zero;
-			newObj.transform.localEulerAngles = Vector3.one;
+			newObj.transform.localEulerAngles = Vector3.zero;
 			
 			TooltipRoot.SetParent(newObj.transform, true);
 			
@@ -311,8 +311,8 @@ public class AbilityFillTileScript : MonoBehaviour {
 	
 	void DisplaceDisplayAnimations() {
 
-		// Each slot staggers its battle tweens by 0.2 seconds, e.g. slot 3 adds 0.6. The delay is
-		// added, not set, so each further call adds the offset again on top.
+		// Each slot staggers its battle tweens by 0.2 seconds, e.g. slot 3 adds 0.6. Only the change
+		// from the offset applied before is added, so a re-Init does not stack it.
 		float displace = ((float)Slot*2)/10f;
 
 		for (int i = 0; i < DisplacedTweensForBattle.Length; i++) {
@@ -321,10 +321,13 @@ public class AbilityFillTileScript : MonoBehaviour {
 			
 			foreach(UITweener t in tweens) {
 
-				t.delay += displace;
+				t.delay += displace - appliedDisplace;
 			}
 		}
+		appliedDisplace = displace;
 	}
+
+	float appliedDisplace;
 
 	public void ShowMoveLevel() {
 

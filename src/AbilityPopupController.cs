@@ -123,9 +123,10 @@ public class AbilityPopupController : UIScreen
         Singleton<BattleHudController>.Instance.AbilityPopupShowingPlayer = Singleton<WPGame>.Instance.Players[(int)player];
         this.player = player;
         this.CurrentCards = Singleton<WPGame>.Instance.Players[(int)player].AbilitySet;
-        for (int i = 0; i < this.CurrentCards.Count; i++)
+        // Every cached slot is visited, so tiles left from a longer ability set are hidden too.
+        for (int i = 0; i < Mathf.Max(this.CurrentCards.Count, this.mTileObjects.Length); i++)
         {
-            AbilityState abilityState = this.CurrentCards[i];
+            AbilityState abilityState = i < this.CurrentCards.Count ? this.CurrentCards[i] : null;
             if (abilityState != null)
             {
                 // Slots with no cached tile get a fresh instance under the matching spawn point;
@@ -230,19 +231,16 @@ public class AbilityPopupController : UIScreen
             stringBuilder.Append(abilityState.GetLinkBasedCost().ToString());
             this.MoveCost.text = stringBuilder.ToString();
 
-            if (!Singleton<WPGame>.Instance.CurrentPlayer.CanUseAbility(abilityState))
-            {
-                this.UseButton.SetActive(false);
-            }
+            bool canUse = Singleton<WPGame>.Instance.CurrentPlayer.CanUseAbility(abilityState);
 
             bool ready = abilityState.CanBeUsed();
             bool eligible = Singleton<WPGame>.Instance.CurrentPlayer.IsAbilityEligible(abilityState);
 
             bool human = Singleton<WPGame>.Instance.IsHuman((int)this.player);
 
-            // The use button and the status groups appear only for human players; CantUseGroup
-            // shows only when the move is charged but not eligible.
-            this.UseButton.SetActive(human && ready);
+            // The use button and the status groups appear only for human players; the use button
+            // needs the move to be usable, and CantUseGroup shows when it is charged but not eligible.
+            this.UseButton.SetActive(human && canUse);
             this.NotReadyGroup.SetActive(human && !ready);
             this.CantUseGroup.SetActive(human && !eligible && ready);
 

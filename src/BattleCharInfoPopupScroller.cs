@@ -134,7 +134,7 @@ public class BattleCharInfoPopupScroller : MonoBehaviour, IBeginDragHandler, IEn
 		scrollRect.velocity = Vector2.zero;
 		UpdateScrollPips(position);
 
-		var normalizedPosition = position / (pageCount - 1);
+		var normalizedPosition = pageCount > 1 ? position / (pageCount - 1) : 0.0f;
 		if (scrollSnapTime <= 0.0f)
 		{
 			scrollRect.horizontalNormalizedPosition = normalizedPosition;

@@ -59,7 +59,13 @@ public enum GameState {
 	P2TagSwitch,
 	UpdateStatusDisplay,
 	P1ForceTag,
-	P2ForceTag
+	P2ForceTag,
+	OutcomeWon,
+	OutcomeLost,
+	HEROPlayerAIChooseFirst,
+	HEROPlayerAIChooseLast,
+	VILLAINPlayerAIChooseFirst,
+	VILLAINPlayerAIChooseLast
 }
 
 public enum GearSlotState

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System;
 using System.Collections;
-using LORNETIA.KST;
 using System.Linq;
 using UnityEngine;
 using TMPro;
@@ -147,7 +146,7 @@ public class ConsumablesUseController : UIScreen
         }
         else
         {
-            GemIcon.gameObject.SetActive(true);
+            GemIcon.gameObject.SetActive(false);
             GemIcon.sprite = null;
         }
     }
@@ -277,8 +276,8 @@ public class ConsumablesUseController : UIScreen
             elapsedTime += Time.deltaTime;
 
             // Rotate it depending on percent through the total time
-            v = Quaternion.AngleAxis(totalRotation * useTileCurve.Evaluate(elapsedTime / totalTime), Vector3.forward) * v;
-            Vector3 posOnCircle = endPos + v;
+            Vector3 rotated = Quaternion.AngleAxis(totalRotation * useTileCurve.Evaluate(elapsedTime / totalTime), Vector3.forward) * v;
+            Vector3 posOnCircle = endPos + rotated;
 
             // And move it closer dependent on elapsed time
             Vector3 alteredPos = Vector3.Lerp(posOnCircle, endPos, useTileCurve.Evaluate(elapsedTime / totalTime));

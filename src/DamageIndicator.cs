@@ -1,7 +1,6 @@
 using TMPro;
 using UnityEngine;
 using System.Collections.Generic;
-using UnityEngine.SocialPlatforms;
 
 /// <summary>
 /// Floating number showing damage or healing for player 0 or 1; each instance destroys itself when

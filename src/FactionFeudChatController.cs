@@ -164,9 +164,8 @@ public class FactionFeudChatController : MonoBehaviour
 
 		foreach(ChatEntryInfo chatInfo in Singleton<ChatChannelManager>.Instance.GetChannel(ChatChannelType.FACTION_FEUD).chatEntries)
 		{
-			// Stops the whole reload at the first null entry, so any entries after it are not
-			// listed.
-			if(chatInfo == null) return; // This can become null during the loop; we don't want to crash
+			// Skips a null entry, so the entries after it are still listed.
+			if(chatInfo == null) continue; // This can become null during the loop; we don't want to crash
 			AddFactionFeudMessageTile(chatInfo);
 		}
 

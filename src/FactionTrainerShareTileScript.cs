@@ -149,7 +149,7 @@ public class FactionTrainerShareTileScript : FactionMessageTileControllerBase {
 		{
 			GameObject tile = UnityExtensions.InstantiateAsChild(tooltipListParent, boostInfoPrefab);
 			BattleSuperstarInfoBoostTileController tileController = tile.GetComponent<BattleSuperstarInfoBoostTileController>();
-			tileController.Populate(boost.IconName, boost.BoostBenefit, 0);
+			tileController.Populate(boost.IconName, boost.BoostBenefit, boost.Rarity);
 		}
     }
 

@@ -27,13 +27,13 @@ public class FadeVisibility : MonoBehaviour
 	{ }
 
 	/// <summary>
-	/// Returns null without adding anything when a fader is already given, so callers must keep
-	/// their existing reference. A fadeDur of -1 keeps the default duration.
+	/// Returns the given fader unchanged when one already exists, so callers can always store the
+	/// result. A fadeDur of -1 keeps the default duration.
 	/// </summary>
 	public static FadeVisibility InitFader(GameObject controllerGO, GameObject targetGO, FadeVisibility fader, float fadeDur = -1)
 	{
 		if(fader != null)
-			return null;
+			return fader;
 
 		fader = controllerGO.AddComponent<FadeVisibility>();
 		fader.target = targetGO;

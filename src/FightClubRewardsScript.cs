@@ -175,10 +175,15 @@ public class FightClubRewardsScript : PopupContentScreen
         }
         else
         {
-            // With no info the popup defaults to tier 1 with nothing unlocked. currentFightCard
-            // stays null in this case, yet it is dereferenced further down.
+            // With no info the popup defaults to tier 1 with nothing unlocked and no fight card.
             mCurrentTier = 1;
             mRewardCurrentUnlockedIndex = -1;
+        }
+
+        // Without a card in the info, the card is looked up from the quests' league before it is read.
+        if (currentFightCard == null && mQuests != null && mQuests.Count > 0)
+        {
+            currentFightCard = Singleton<FightCardManager>.Instance.GetFightCardOfLeagueID(mQuests[0].League.ID);
         }
 
         // Colorize1..4 receive background 1, background 2, accent 1 and accent 2 in that order.
@@ -258,7 +263,7 @@ public class FightClubRewardsScript : PopupContentScreen
             }
         }
 
-        if(tilingBorderImage != null && !string.IsNullOrEmpty(currentFightCard.Data.CardHubImageOTA))
+        if(tilingBorderImage != null && currentFightCard != null && !string.IsNullOrEmpty(currentFightCard.Data.CardHubImageOTA))
         {
             LORNETIAResourceManager.Instance.LoadOnDemandLooseTextureToImage(currentFightCard.Data.CardHubImageOTA, tilingBorderImage);
             tilingBorderImage.gameObject.SetActive(true);
@@ -299,8 +304,8 @@ public class FightClubRewardsScript : PopupContentScreen
         }
 
         // Paging is hidden once the card is joined, since progress is tied to one tier, or when
-        // there are fewer than two tiers. currentTierText is hidden in both branches.
-        if (currentFightCard.Joined || mRewardsData == null || mRewardsData.Count < 2)
+        // there are fewer than two tiers; currentTierText shows only while paging is allowed.
+        if ((currentFightCard != null && currentFightCard.Joined) || mRewardsData == null || mRewardsData.Count < 2)
         {    
             foreach (GameObject g in NextPrevButtons)    
             {    
@@ -319,7 +324,7 @@ public class FightClubRewardsScript : PopupContentScreen
         {
             if (currentTierText != null)
             {
-                currentTierText.gameObject.SetActive(false);
+                currentTierText.gameObject.SetActive(true);
             }            
             
             if (tierTitleText != null)
@@ -328,9 +333,7 @@ public class FightClubRewardsScript : PopupContentScreen
             }
         }
 
-        // This throws when mRewardsData is null. Only the null check in the earlier condition
-        // guards against that case.
-        if (mRewardsData.Count < 2)
+        if (mRewardsData == null || mRewardsData.Count < 2)
         {    
             if (currentTierText != null)
             {
@@ -348,7 +351,7 @@ public class FightClubRewardsScript : PopupContentScreen
         }
 
         string title = LORNETIALocalization.Get("!!MAIL_REWARDS");
-        if (currentFightCard.Joined)
+        if (currentFightCard != null && currentFightCard.Joined)
         {
             // The tier number comes from the card, not from a preview tier.
             title += ": " + LORNETIALocalization.Get("!!FC_TIER") + " " + currentFightCard.GetCurrentTier();
@@ -443,11 +446,6 @@ public class FightClubRewardsScript : PopupContentScreen
                     List<WrestlerItem> oppWrestlerItems = new List<WrestlerItem>();
                     List<Sprite> victoriousOppPortraits = null;
                     List<WrestlerItem> victoriousOppWrestlerItems = null;
-
-                    if (currentFightCard == null)
-                    {
-                        currentFightCard = Singleton<FightCardManager>.Instance.GetFightCardOfLeagueID(qd.League.ID);
-                    }
 
                     // Opponents already beaten in this quest are collected per quest ID, although
                     // these lists are not passed on to the tile.

@@ -18,7 +18,7 @@ public class HUDEnemyAbilityFlyoutScript : MonoBehaviour {
 
     public void Populate(PlayerState player) {
         if (flyoutTitleText != null) {
-            flyoutTitleText.text = string.Format("LOC: {0}'s Abilities", player.Wrestler.Form.Name);
+            flyoutTitleText.text = string.Format(LORNETIALocalization.Get("!!ENEMY_ABILITIES_TITLE"), player.Wrestler.Form.Name);
         }
 
         int count = 0;

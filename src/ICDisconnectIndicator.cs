@@ -1,3 +1,4 @@
+using TMPro;
 using UnityEngine;
 
 /// <summary>
@@ -7,6 +8,10 @@ public class ICDisconnectIndicator : Singleton<ICDisconnectIndicator> {
 	public GameObject UnauthorizedNotice;
 	public LORNETIATextMeshProUGUI MessageLabel;
 	public GameObject RetryButton;
+
+	void Awake() {
+		UnauthorizedNotice.SetActive(false);
+	}
 
 	public static bool CanBeShown() {
 		return HasInstance && !Instance.UnauthorizedNotice.activeSelf;

@@ -1,8 +1,4 @@
-#if UNITY_EDITOR
-using UnityEditor;
-#endif
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 /*
 	Script that handles scaling on multiple axi

@@ -224,9 +224,7 @@ public class PVEPrepScreenWrestlerSlot : MonoBehaviour
                     if (mFocusGems[i] != null)
                     {
                         mFocusGems[i].gameObject.SetActive(true);
-                        // Every active gem gets the sprite of the first classification, not the
-                        // one at index i.
-                        Singleton<SharedSpritesHolder>.Instance.SetClassGemSpriteODL(mFocusGems[i], classifications[0], aStyle);
+                        Singleton<SharedSpritesHolder>.Instance.SetClassGemSpriteODL(mFocusGems[i], classifications[i], aStyle);
                     }
                 }
             }
@@ -767,9 +765,8 @@ public class PVEPrepScreenWrestlerSlot : MonoBehaviour
 
     public void OnClickSuperstarInfoByOpponent(bool is_opponent)
     {
-        // Allows the popup with no wrestler in this slot only when the player's second wrestler
-        // entry is set.
-        if (Wrestler == null && Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers[1] == null)
+        // An empty slot has no superstar to show.
+        if (Wrestler == null)
         {
             return;
         }

@@ -1,4 +1,3 @@
-using LORNETIAUniwalDoodads.Constants;
 using System.Collections;
 using System.Collections.Generic;
 using System;

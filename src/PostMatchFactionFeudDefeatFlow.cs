@@ -11,10 +11,9 @@ public class PostMatchFactionFeudDefeatFlow : PostMatchFlowCommand
     /// </summary>
     static PostMatchRevealCommand[] CreateCommands(PostMatchController_r16 controller)
     {
-        // The initial reveal is created with isVictory true even though this is the defeat flow.
         return new[]
         {
-            controller.CreateInitialReveal(isVictory: true),
+            controller.CreateInitialReveal(isVictory: false),
             controller.CreateReveal<PostMatchSingleItem>(),
             controller.CreateReveal<PostMatchSummary>(),
         };

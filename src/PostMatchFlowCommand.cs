@@ -23,6 +23,7 @@ public class PostMatchFlowCommand : GenericSerialCommand<PostMatchRevealCommand>
     public void InsertCommand(int index, PostMatchRevealCommand command)
     {
         commands.Insert(index, command);
+        command.onComplete += this.onCommandComplete;
 
         // Keeps the index of the running command stable: inserting at or before it shifts it up by
         // one.
@@ -36,15 +37,15 @@ public class PostMatchFlowCommand : GenericSerialCommand<PostMatchRevealCommand>
     {
         command.onComplete -= this.onCommandComplete;
 
-        // With only two commands the first one is also the second-to-last, and this branch wins,
-        // so the summary buttons are never raised here.
-        if (command == commands[0] && showSkipAllButton != null)
-        {
-            showSkipAllButton();
-        }
-        else if (command == commands[commands.Count - 2] && showSummaryButtons != null)
+        // With only two commands the first one is also the second-to-last; the summary buttons
+        // win there, as the summary comes next.
+        if (command == commands[commands.Count - 2] && showSummaryButtons != null)
         {
             showSummaryButtons();
+        }
+        else if (command == commands[0] && showSkipAllButton != null)
+        {
+            showSkipAllButton();
         }
     }
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Commands;
+using TMPro;
 using System.Collections.Generic;
 
 public class PostMatchMultiReward : PostMatchReveal

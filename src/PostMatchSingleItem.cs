@@ -161,9 +161,7 @@ public class PostMatchSingleItem : PostMatchReveal
 			return false;
 		}
 
-		// The change shown comes from ICMultiplayer.lastPVPBattleReward, not from pvpReward;
-		// pvpReward is only checked for null here.
-		int rankPointChange = ICMultiplayer.lastPVPBattleReward.rankpointdelta;
+		int rankPointChange = pvpReward.rankpointdelta;
 
 		// A zero change skips the reveal entirely, so a match that neither gains nor loses points
 		// shows nothing.

@@ -1,10 +1,8 @@
 using Commands;
 using UnityEngine;
 using TMPro;
-using I2.Loc;
 using UnityEngine.UI;
 using static Commands.GraphCommand;
-using static Karma.ItemsLevelGenerator;
 
 /// <summary>
 /// Holds the scene references for the defeat summary in each mode; it has no logic of its own, so

@@ -1,14 +1,7 @@
-using Analytics;
 using Commands;
 using UnityEngine;
 using TMPro;
-using I2.Loc;
 using UnityEngine.UI;
-using Quests.Nodes;
-using static Quests.Nodes.StoryNode;
-using DataModels;
-using Unity.Linq;
-using Karma;
 
 /// <summary>
 /// Holds the scene references for the victory summary in each mode; it has no logic of its own.

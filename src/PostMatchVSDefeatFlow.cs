@@ -11,7 +11,7 @@ public class PostMatchVSDefeatFlow : PostMatchFlowCommand
 	static PostMatchRevealCommand[] CreateCommands(PostMatchController_r16 controller)
 	{
 		return new PostMatchRevealCommand[] {
-			controller.CreateInitialReveal(true),
+			controller.CreateInitialReveal(false),
 			controller.CreateReveal<PostMatchSingleItem>(),
 			controller.CreateReveal<PostMatchSummary>()
 		};

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using Commands;
-using LORNETIASharedToolkit;
 
 public class PostMatchXP : PostMatchReveal
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using LORNETIAUniwalDoodads.Constants;
 
 /// <summary>
 /// Holds one RBEEntry for the scroller cell.

@@ -1,4 +1,3 @@
-using LORNETIAUniwalDoodads.Constants;
 using UnityEngine;
 using UnityEngine.UI;
 

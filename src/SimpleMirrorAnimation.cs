@@ -987,11 +987,10 @@ public class SimpleMirrorAnimation : MonoBehaviour
             // From here on, each bone takes the rotation captured from its opposite-side partner
             // and is then reflected. The capture pass finished earlier, so the order of
             // assignments below does not affect the result.
-            if (rightShoulder != null)
+            if (rightShoulder != null && leftShoulder != null)
             {
-                // The value comes from leftShoulderRotation as captured this frame. It is set only
-                // when leftShoulder was found, so a missing partner leaves whatever that field
-                // held before.
+                // The value comes from leftShoulderRotation as captured this frame. A bone whose
+                // partner is missing keeps its own pose.
                 rightShoulder.transform.localRotation = leftShoulderRotation;
                 if (this.mirrorRightShoulderXY == false)
                 {
@@ -1003,7 +1002,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                 }
             }
 
-            if (rightArm != null)
+            if (rightArm != null && leftArm != null)
             {
                 rightArm.transform.localRotation = leftArmRotation;
                 if (this.mirrorRightArmXY == false)
@@ -1016,7 +1015,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                 }
             }
 
-            if (rightForeArm != null)
+            if (rightForeArm != null && leftForeArm != null)
             {
                 rightForeArm.transform.localRotation = leftForeArmRotation;
                 if (this.mirrorRightForearmXY == false)
@@ -1029,7 +1028,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                 }
             }
 
-            if (rightHand != null)
+            if (rightHand != null && leftHand != null)
             {
                 rightHand.transform.localRotation = leftHandRotation;
                 if (this.mirrorRightHandXY == false)
@@ -1044,7 +1043,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
 
             // The fingers follow the same rule, with each finger segment taking its opposite-side
             // partner by index.
-            if (rightIndexFinger1 != null)
+            if (rightIndexFinger1 != null && leftIndexFinger1 != null)
             {
                 rightIndexFinger1.transform.localRotation = leftIndexFinger1Rotation;
                 if (this.mirrorRightIndexFinger1XY == false)
@@ -1057,7 +1056,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                 }
             }
 
-            if (rightIndexFinger2 != null)
+            if (rightIndexFinger2 != null && leftIndexFinger2 != null)
             {
                 rightIndexFinger2.transform.localRotation = leftIndexFinger2Rotation;
                 if (this.mirrorRightIndexFinger2XY == false)
@@ -1072,7 +1071,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
 
             // The left side reads rightIndexFinger1Rotation from the capture pass, not the right
             // bone's transform, which was already overwritten above.
-            if (leftIndexFinger1 != null)
+            if (leftIndexFinger1 != null && rightIndexFinger1 != null)
             {
                 leftIndexFinger1.transform.localRotation = rightIndexFinger1Rotation;
                 if (this.mirrorLeftIndexFinger1XY == false)
@@ -1085,7 +1084,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                 }
             }
 
-            if (leftIndexFinger2 != null)
+            if (leftIndexFinger2 != null && rightIndexFinger2 != null)
             {
                 leftIndexFinger2.transform.localRotation = rightIndexFinger2Rotation;
                 if (this.mirrorLeftIndexFinger2XY == false)
@@ -1098,7 +1097,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                 }
             }
 
-            if (rightThumbFinger1 != null)
+            if (rightThumbFinger1 != null && leftThumbFinger1 != null)
             {
                 rightThumbFinger1.transform.localRotation = leftThumbFinger1Rotation;
                 if (this.mirrorRightThumbFinger1XY == false)
@@ -1110,7 +1109,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                     rightThumbFinger1.transform.localRotation = new Quaternion(rightThumbFinger1.transform.localRotation.x * -1, rightThumbFinger1.transform.localRotation.y * -1, rightThumbFinger1.transform.localRotation.z, rightThumbFinger1.transform.localRotation.w);
                 }
             }
-            if (rightThumbFinger2 != null)
+            if (rightThumbFinger2 != null && leftThumbFinger2 != null)
             {
                 rightThumbFinger2.transform.localRotation = leftThumbFinger2Rotation;
                 if (this.mirrorRightThumbFinger2XY == false)
@@ -1122,7 +1121,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                     rightThumbFinger2.transform.localRotation = new Quaternion(rightThumbFinger2.transform.localRotation.x * -1, rightThumbFinger2.transform.localRotation.y * -1, rightThumbFinger2.transform.localRotation.z, rightThumbFinger2.transform.localRotation.w);
                 }
             }
-            if (rightThumbFinger3 != null)
+            if (rightThumbFinger3 != null && leftThumbFinger3 != null)
             {
                 rightThumbFinger3.transform.localRotation = leftThumbFinger3Rotation;
                 if (this.mirrorRightThumbFinger3XY == false)
@@ -1135,7 +1134,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                 }
             }
 
-            if (leftThumbFinger1 != null)
+            if (leftThumbFinger1 != null && rightThumbFinger1 != null)
             {
                 leftThumbFinger1.transform.localRotation = rightThumbFinger1Rotation;
                 if (this.mirrorLeftThumbFinger1XY == false)
@@ -1147,7 +1146,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                     leftThumbFinger1.transform.localRotation = new Quaternion(leftThumbFinger1.transform.localRotation.x * -1, leftThumbFinger1.transform.localRotation.y * -1, leftThumbFinger1.transform.localRotation.z, leftThumbFinger1.transform.localRotation.w);
                 }
             }
-            if (leftThumbFinger2 != null)
+            if (leftThumbFinger2 != null && rightThumbFinger2 != null)
             {
                 leftThumbFinger2.transform.localRotation = rightThumbFinger2Rotation;
                 if (this.mirrorLeftThumbFinger2XY == false)
@@ -1159,7 +1158,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                     leftThumbFinger2.transform.localRotation = new Quaternion(leftThumbFinger2.transform.localRotation.x * -1, leftThumbFinger2.transform.localRotation.y * -1, leftThumbFinger2.transform.localRotation.z, leftThumbFinger2.transform.localRotation.w);
                 }
             }
-            if (leftThumbFinger3 != null)
+            if (leftThumbFinger3 != null && rightThumbFinger3 != null)
             {
                 leftThumbFinger3.transform.localRotation = rightThumbFinger3Rotation;
                 if (this.mirrorLeftThumbFinger3XY == false)
@@ -1172,7 +1171,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                 }
             }
 
-            if (rightMiddleFinger1 != null)
+            if (rightMiddleFinger1 != null && leftMiddleFinger1 != null)
             {
                 rightMiddleFinger1.transform.localRotation = leftMiddleFinger1Rotation;
                 if (this.mirrorRightMiddleFinger1XY == false)
@@ -1185,7 +1184,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                 }
             }
 
-            if (rightMiddleFinger2 != null)
+            if (rightMiddleFinger2 != null && leftMiddleFinger2 != null)
             {
                 rightMiddleFinger2.transform.localRotation = leftMiddleFinger2Rotation;
                 if (this.mirrorRightMiddleFinger2XY == false)
@@ -1198,7 +1197,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                 }
             }
 
-            if (leftMiddleFinger1 != null)
+            if (leftMiddleFinger1 != null && rightMiddleFinger1 != null)
             {
                 leftMiddleFinger1.transform.localRotation = rightMiddleFinger1Rotation;
                 if (this.mirrorLeftMiddleFinger1XY == false)
@@ -1211,7 +1210,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                 }
             }
 
-            if (leftMiddleFinger2 != null)
+            if (leftMiddleFinger2 != null && rightMiddleFinger2 != null)
             {
                 leftMiddleFinger2.transform.localRotation = rightMiddleFinger2Rotation;
                 if (this.mirrorLeftMiddleFinger2XY == false)
@@ -1224,7 +1223,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                 }
             }
 
-            if (rightRingFinger1 != null)
+            if (rightRingFinger1 != null && leftRingFinger1 != null)
             {
                 rightRingFinger1.transform.localRotation = leftRingFinger1Rotation;
                 if (this.mirrorRightRingFinger1XY == false)
@@ -1237,7 +1236,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                 }
             }
 
-            if (rightRingFinger2 != null)
+            if (rightRingFinger2 != null && leftRingFinger2 != null)
             {
                 rightRingFinger2.transform.localRotation = leftRingFinger2Rotation;
                 if (this.mirrorRightRingFinger2XY == false)
@@ -1250,7 +1249,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                 }
             }
 
-            if (leftRingFinger1 != null)
+            if (leftRingFinger1 != null && rightRingFinger1 != null)
             {
                 leftRingFinger1.transform.localRotation = rightRingFinger1Rotation;
                 if (this.mirrorLeftRingFinger1XY == false)
@@ -1263,7 +1262,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                 }
             }
 
-            if (leftRingFinger2 != null)
+            if (leftRingFinger2 != null && rightRingFinger2 != null)
             {
                 leftRingFinger2.transform.localRotation = rightRingFinger2Rotation;
                 if (this.mirrorLeftRingFinger2XY == false)
@@ -1276,7 +1275,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                 }
             }
 
-            if (rightPinkyFinger1 != null)
+            if (rightPinkyFinger1 != null && leftPinkyFinger1 != null)
             {
                 rightPinkyFinger1.transform.localRotation = leftPinkyFinger1Rotation;
                 if (this.mirrorRightPinkyFinger1XY == false)
@@ -1289,7 +1288,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                 }
             }
 
-            if (rightPinkyFinger2 != null)
+            if (rightPinkyFinger2 != null && leftPinkyFinger2 != null)
             {
                 rightPinkyFinger2.transform.localRotation = leftPinkyFinger2Rotation;
                 if (this.mirrorRightPinkyFinger2XY == false)
@@ -1302,7 +1301,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                 }
             }
 
-            if (leftPinkyFinger1 != null)
+            if (leftPinkyFinger1 != null && rightPinkyFinger1 != null)
             {
                 leftPinkyFinger1.transform.localRotation = rightPinkyFinger1Rotation;
                 if (this.mirrorLeftPinkyFinger1XY == false)
@@ -1315,7 +1314,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                 }
             }
 
-            if (leftPinkyFinger2 != null)
+            if (leftPinkyFinger2 != null && rightPinkyFinger2 != null)
             {
                 leftPinkyFinger2.transform.localRotation = rightPinkyFinger2Rotation;
                 if (this.mirrorLeftPinkyFinger2XY == false)
@@ -1331,7 +1330,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
 
             // The legs use the same swap as the arms. Toe and toe-end bones pair by the names
             // given in the inspector fields.
-            if (rightThigh != null)
+            if (rightThigh != null && leftThigh != null)
             {
                 rightThigh.transform.localRotation = leftThighRotation;
                 if (this.mirrorRightThighXY == false)
@@ -1344,7 +1343,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                 }
             }
 
-            if (rightShin != null)
+            if (rightShin != null && leftShin != null)
             {
                 rightShin.transform.localRotation = leftShinRotation;
                 if (this.mirrorRightShinXY == false)
@@ -1357,7 +1356,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                 }
             }
 
-            if (rightFoot != null)
+            if (rightFoot != null && leftFoot != null)
             {
                 rightFoot.transform.localRotation = leftFootRotation;
                 if (this.mirrorRightFootXY == false)
@@ -1370,7 +1369,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                 }
             }
 
-            if (rightToe != null)
+            if (rightToe != null && leftToe != null)
             {
                 rightToe.transform.localRotation = leftToeRotation;
                 if (this.mirrorRightToeXY == false)
@@ -1383,7 +1382,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                 }
             }
 
-            if (rightToeEnd != null)
+            if (rightToeEnd != null && leftToeEnd != null)
             {
                 rightToeEnd.transform.localRotation = leftToeEndRotation;
                 if (this.mirrorRightToeEndXY == false)
@@ -1398,7 +1397,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
 
             // Left bones are written after the right ones but read only the captured right-side
             // rotations, so the swap stays symmetric.
-            if (leftShoulder != null)
+            if (leftShoulder != null && rightShoulder != null)
             {
                 leftShoulder.transform.localRotation = rightShoulderRotation;
                 if (this.mirrorLeftShoulderXY == false)
@@ -1411,7 +1410,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                 }
             }
 
-            if (leftArm != null)
+            if (leftArm != null && rightArm != null)
             {
                 leftArm.transform.localRotation = rightArmRotation;
                 if (this.mirrorLeftArmXY == false)
@@ -1424,7 +1423,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                 }
             }
 
-            if (leftForeArm != null)
+            if (leftForeArm != null && rightForeArm != null)
             {
                 leftForeArm.transform.localRotation = rightForeArmRotation;
                 if (this.mirrorLeftForearmXY == false)
@@ -1437,7 +1436,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                 }
             }
 
-            if (leftHand != null)
+            if (leftHand != null && rightHand != null)
             {
                 leftHand.transform.localRotation = rightHandRotation;
                 if (this.mirrorLeftHandXY == false)
@@ -1450,7 +1449,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                 }
             }
 
-            if (leftThigh != null)
+            if (leftThigh != null && rightThigh != null)
             {
                 leftThigh.transform.localRotation = rightThighRotation;
                 if (this.mirrorLeftThighXY == false)
@@ -1463,7 +1462,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                 }
             }
 
-            if (leftShin != null)
+            if (leftShin != null && rightShin != null)
             {
                 leftShin.transform.localRotation = rightShinRotation;
                 if (this.mirrorLeftShinXY == false)
@@ -1476,7 +1475,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                 }
             }
 
-            if (leftFoot != null)
+            if (leftFoot != null && rightFoot != null)
             {
                 leftFoot.transform.localRotation = rightFootRotation;
                 if (this.mirrorLeftFootXY == false)
@@ -1489,7 +1488,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                 }
             }
 
-            if (leftToe != null)
+            if (leftToe != null && rightToe != null)
             {
                 leftToe.transform.localRotation = rightToeRotation;
                 if (this.mirrorLeftToeXY == false)
@@ -1502,7 +1501,7 @@ public class SimpleMirrorAnimation : MonoBehaviour
                 }
             }
 
-            if (leftToeEnd != null)
+            if (leftToeEnd != null && rightToeEnd != null)
             {
                 leftToeEnd.transform.localRotation = rightToeEndRotation;
                 if (this.mirrorLeftToeEndXY == false)

@@ -78,12 +78,14 @@ public class VFX_MapParticleEffect : MonoBehaviour {
 		}
 	}
 	
+	// Update starts a twinkle step every frame, so each step eases the colour toward its target at
+	// lerpSpeed per second.
 	void TwinkleOn(){
-		spriteRend.color = Color.Lerp(startColor, endColor, lerpSpeed);
+		spriteRend.color = Color.Lerp(spriteRend.color, endColor, lerpSpeed * Time.deltaTime);
 	}
 	
 	void TwinkleOff(){
-		spriteRend.color = Color.Lerp(endColor, startColor, lerpSpeed);
+		spriteRend.color = Color.Lerp(spriteRend.color, startColor, lerpSpeed * Time.deltaTime);
 	}
 	IEnumerator TwinkleCoroutine(){
 		if(TwinkleSwitchOn){

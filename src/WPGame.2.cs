@@ -151,9 +151,9 @@ public partial class WPGame : Singleton<WPGame> {
 			
 			OnStartTurn(Players[0]);
 			
-			// Inside this branch the inner HP check always holds, so the pinned banner branch is
-			// never taken and the turn starts directly.
-			if((int)Players[0].HP <= 0)
+			// A pinned wrestler with HP left sees the pinned banner; one at zero HP starts the turn
+			// directly.
+			if((bool)Players[0].pinned)
 			{
 				if((int)Players[0].HP <= 0)
 				{
@@ -522,9 +522,9 @@ public partial class WPGame : Singleton<WPGame> {
 			
 			OnStartTurn(Players[1]);
 			
-			// Same shape as player 1: with HP at or below zero the turn starts without the pinned
-			// banner.
-			if((int)Players[1].HP <= 0)
+			// Same shape as player 1: a pinned wrestler at or below zero HP starts the turn without
+			// the pinned banner.
+			if((bool)Players[1].pinned)
 			{
 				if((int)Players[1].HP <= 0)
 				{

@@ -718,8 +718,8 @@ public partial class WPGame : Singleton<WPGame>
                 BattleHudController instance = BattleHudController.Instance;
 
                 // A negative amount makes FlyFXDoneCallback apply it to the passed player, so this
-                // healing goes to `enemy`.
-                this.FlyFXDoneCallback(enemy, (object)-healing, BattleHudController.Instance.GetHeroPortrait((int)attacker.allPlayersIndex).particleTarget);
+                // healing goes to `enemy`, and its effect aims at `enemy`'s portrait.
+                this.FlyFXDoneCallback(enemy, (object)-healing, BattleHudController.Instance.GetHeroPortrait((int)enemy.allPlayersIndex).particleTarget);
             }
             this.healingRemainingFractionalPart = (ObscuredDouble)(healingExact - (double)healing);
         }
@@ -766,13 +766,13 @@ public partial class WPGame : Singleton<WPGame>
             int counter = 0;
             float strikeBonus = 0.0f;
             // Strike gems are those owned by the player other than `player`; the block gems below
-            // are `player`'s own. Both boosts use `player`'s type.
+            // are `player`'s own. Each boost uses the type of the side that owns the gems.
             foreach (PZGameBlock modifiedGem in PZGameBoard.Instance.GetModifiedGems(GemModifier.Strike, enemyType))
             {
                 if ((UnityEngine.Object)modifiedGem != (UnityEngine.Object)null)
                 {
                     counter = modifiedGem.Counter;
-                    counter = Singleton<BoostController>.Instance.ApplyGemModifierEffectBoost((PlayerType)playerType, counter, false, GemModifier.Strike);
+                    counter = Singleton<BoostController>.Instance.ApplyGemModifierEffectBoost((PlayerType)enemyType, counter, false, GemModifier.Strike);
                     strikeBonus += (float)counter;
                 }
             }
@@ -814,7 +814,7 @@ public partial class WPGame : Singleton<WPGame>
                 if ((UnityEngine.Object)modifiedGem != (UnityEngine.Object)null)
                 {
                     counter = modifiedGem.Counter;
-                    counter = Singleton<BoostController>.Instance.ApplyGemModifierEffectBoost((PlayerType)playerType, counter, false, GemModifier.Strike);
+                    counter = Singleton<BoostController>.Instance.ApplyGemModifierEffectBoost((PlayerType)enemyType, counter, false, GemModifier.Strike);
                     strikeBonus += (float)counter;
                     modifiedGem.Bounce();
                     BattleHudController.Instance.ShowDamage(modifiedGem.gridCell, modifiedGem.Counter);

@@ -128,7 +128,7 @@ public partial class WPGame : Singleton<WPGame> {
 				break;
 
 			default:
-				if (ReferenceEquals(currentPlayer.Type, PlayerType.User)) SetGameState(GameState.P1Ability);
+				if (currentPlayer.Type == PlayerType.User) SetGameState(GameState.P1Ability);
 				else SetGameState(GameState.P2Ability);
 				break;
 

@@ -15,9 +15,8 @@ public partial class WPGame : Singleton<WPGame>
 	{
 		runningAI = true;
 		
-		// The hero branch takes the "choose first" state as is, while the villain branch adds one
-		// to its "choose first" state, so the two sides are offset differently here.
-		mGameState = (playerIndex == 0) ? GameState.HEROPlayerAIChooseFirst : GameState.VILLAINPlayerAIChooseFirst + 1;
+		// Each side enters its own "choose first" state.
+		mGameState = (playerIndex == 0) ? GameState.HEROPlayerAIChooseFirst : GameState.VILLAINPlayerAIChooseFirst;
 
 		PlayerState player = Players[playerIndex];
 		int otherPlayerIndex = (playerIndex == 0) ? 1 : 0;

@@ -44,8 +44,13 @@ public partial class WPGame : Singleton<WPGame>
                     // If there is a big match, use the multiplier on part of it.
                     List<List<GemMatch>> matchList = board.GetPossibleMatchList();
                     // The first entry of the first list is taken as the best possible match. The
-                    // multiplier goes on its first eligible cell, scanned in match order.
-                    GemMatch bestMatch = matchList[0][0];
+                    // multiplier goes on its first eligible cell, scanned in match order; with no
+                    // possible match the fallback below picks the cell.
+                    GemMatch bestMatch = matchList != null && matchList.Count > 0 && matchList[0] != null && matchList[0].Count > 0 ? matchList[0][0] : null;
+                    if (bestMatch == null)
+                    {
+                        break;
+                    }
 
                     foreach (PZGameGridCell gridCell in bestMatch.matches)
                     {
@@ -227,6 +232,11 @@ public partial class WPGame : Singleton<WPGame>
                     // The choices are random anyway, so the only two considerations that seem valuable
                     // are a) not destroying the largest match, and b) not overlapping an existing Random Color.
                     List<List<GemMatch>> matches = board.GetPossibleMatchList();
+                    GemMatch largestMatch = matches != null && matches.Count > 0 && matches[0] != null && matches[0].Count > 0 ? matches[0][0] : null;
+                    if (largestMatch == null)
+                    {
+                        break;
+                    }
 
                     // The lists are walked in the order GetPossibleMatchList gives them. The first
                     // eligible cell is taken with no scoring, and the two break checks end both
@@ -245,11 +255,11 @@ public partial class WPGame : Singleton<WPGame>
                             }
                             // matches[0][0] is the largest match. It and every match overlapping
                             // it are passed over so the random color cannot land in it.
-                            if (match == matches[0][0])
+                            if (match == largestMatch)
                             {
                                 continue;
                             }
-                            if (matches[0][0].IsInGemMatch(match.gems))
+                            if (largestMatch.IsInGemMatch(match.gems))
                             {
                                 continue;
                             }
@@ -544,9 +554,9 @@ public partial class WPGame : Singleton<WPGame>
                             ability, playerIndex, opponentMatches, destroyedBlocks));
 
                         Dictionary<int, List<PZGameGridCell>> matchesByPriority = new Dictionary<int, List<PZGameGridCell>>();
-                        // Here the lowest total is chosen. The large bonuses below therefore push
-                        // a cell away from selection rather than toward it.
-                        int minPriority = int.MaxValue;
+                        // The highest total is chosen, so the bonuses below draw the gem toward
+                        // their cells, as the Trap case does.
+                        int maxPriority = int.MinValue;
                         for (int x = 0; x < board.gridWidth; ++x)
                         {
                             for (int y = 0; y < board.gridHeight; ++y)
@@ -594,18 +604,18 @@ public partial class WPGame : Singleton<WPGame>
                                     // If this gem has the most levels connected, eh, other priorities will be fine putting great value onto these.
                                     priority += board.GetBlockCount(gridCell.block.gemType, PZGameBlock.BlockColorMatchType.MatchAny, false) - 1;
 
-                                    if (priority <= minPriority)
+                                    if (priority >= maxPriority)
                                     {
-                                        minPriority = priority;
-                                        if (matchesByPriority.ContainsKey(minPriority))
+                                        maxPriority = priority;
+                                        if (matchesByPriority.ContainsKey(maxPriority))
                                         {
-                                            matchesByPriority[minPriority].Add(gridCell);
+                                            matchesByPriority[maxPriority].Add(gridCell);
                                         }
                                         else
                                         {
                                             List<PZGameGridCell> gridCells = new List<PZGameGridCell>();
                                             gridCells.Add(gridCell);
-                                            matchesByPriority[minPriority] = gridCells;
+                                            matchesByPriority[maxPriority] = gridCells;
                                         }
                                     }
                                 }
@@ -613,7 +623,7 @@ public partial class WPGame : Singleton<WPGame>
                         }
                         if (matchesByPriority.Count > 0)
                         {
-                            List<PZGameGridCell> gridCells = matchesByPriority[minPriority];
+                            List<PZGameGridCell> gridCells = matchesByPriority[maxPriority];
                             selectedGridcell = gridCells[LORNETIARandom.GetRandomIndex(gridCells.Count)];
                         }
                     }

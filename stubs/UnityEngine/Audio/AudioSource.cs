@@ -8,6 +8,8 @@ namespace UnityEngine
 		AudioClip oneShot;
 		float oneShotStart;
 
+		public float pitch { get; set; } = 1f;
+
 		public void PlayOneShot(AudioClip clip)
 		{
 			if (clip == null || !enabled || !gameObject.activeInHierarchy)

@@ -15,10 +15,14 @@ namespace UnityEngine
 		{
 			World.Reset();
 			Resources.Reset();
+			Input.Reset();
 			QuitRequested = false;
 		}
 
 		public static void Step() { World.Frame(); }
+
+		// The key counts as pressed down during the next frame.
+		public static void PressKey(KeyCode key) { Input.Press(key); }
 
 		public static void RunFrames(int n) { for (int i = 0; i < n; i++) World.Frame(); }
 

@@ -35,6 +35,8 @@ namespace UnityEngine
 
 		public Transform transform { get { return trans; } }
 
+		public GameObject gameObject { get { return this; } }
+
 		public bool activeSelf { get { return activeSelfFlag; } }
 
 		public bool activeInHierarchy

@@ -36,6 +36,15 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent); }
 
+		// The first object of that type in the active scene hierarchy.
+		public static T FindObjectOfType<T>() where T : Object
+		{
+			foreach (Transform root in World.roots.ToArray())
+				foreach (Component c in root.gameObject.GetComponentsInChildren<Component>())
+					if (c is T found) return found;
+			return null;
+		}
+
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 
 		public static void Destroy(Object obj, float t)

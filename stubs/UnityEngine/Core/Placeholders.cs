@@ -21,7 +21,8 @@ namespace UnityEngine
 			if (parent != null) { g.transform.parentT = parent; parent.children.Add(g.transform); }
 			foreach (Type t in types) AddSilently(g, t);
 			Fill(g, 0);
-			if (!template) MarkScene(g, parent == null);
+			// An object created under a prefab's object belongs to the prefab.
+			if (!template && (parent == null || !parent.gameObject.isTemplate)) MarkScene(g, parent == null);
 			return g;
 		}
 

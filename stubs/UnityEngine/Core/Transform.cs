@@ -1,6 +1,8 @@
 // Stand-in for UnityEngine.Transform (hierarchy, sibling order, TRS composed through parents).
 using System.Collections;
 using System.Collections.Generic;
+using System.Text;
+using UnityEngine.UI;
 
 namespace UnityEngine
 {
@@ -124,5 +126,20 @@ namespace UnityEngine
 		}
 
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
+
+		// Scene (non-UI) objects show their local pose on the screen print; rotations as Euler degrees.
+		internal override void Describe(StringBuilder sb)
+		{
+			if (this is RectTransform) return;
+			if (localPos.x != 0f || localPos.y != 0f || localPos.z != 0f)
+				sb.Append(" pos=(").Append(Graphic.Num(localPos.x)).Append(',').Append(Graphic.Num(localPos.y)).Append(',').Append(Graphic.Num(localPos.z)).Append(')');
+			if (localRot.x != 0f || localRot.y != 0f || localRot.z != 0f)
+			{
+				Vector3 e = localRot.eulerAngles;
+				sb.Append(" rot=(").Append(Deg(e.x)).Append(',').Append(Deg(e.y)).Append(',').Append(Deg(e.z)).Append(')');
+			}
+		}
+
+		static string Deg(float d) { return d.ToString("0.#", System.Globalization.CultureInfo.InvariantCulture); }
 	}
 }

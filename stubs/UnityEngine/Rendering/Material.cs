@@ -1,5 +1,7 @@
 // Stand-in for UnityEngine.Material (keeps the colours and texture offsets set on it).
 using System.Collections.Generic;
+using System.Text;
+using UnityEngine.UI;
 
 namespace UnityEngine
 {
@@ -40,6 +42,16 @@ namespace UnityEngine
 				return v;
 			}
 			set { SetTextureOffset("_MainTex", value); }
+		}
+
+		// The colours and texture offsets set on it, as the screen print shows them.
+		internal void Describe(StringBuilder sb)
+		{
+			foreach (var c in colors)
+				sb.Append(' ').Append(c.Key).Append("=(").Append(Graphic.Num(c.Value.r)).Append(',').Append(Graphic.Num(c.Value.g)).Append(',')
+					.Append(Graphic.Num(c.Value.b)).Append(',').Append(Graphic.Num(c.Value.a)).Append(')');
+			foreach (var o in offsets)
+				sb.Append(' ').Append(o.Key).Append(" offset=(").Append(Graphic.Num(o.Value.x)).Append(',').Append(Graphic.Num(o.Value.y)).Append(')');
 		}
 
 		internal Material Copy()

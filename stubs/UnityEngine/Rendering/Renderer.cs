@@ -1,4 +1,6 @@
 // Stand-in for UnityEngine.Renderer (keeps its materials; nothing is drawn).
+using System.Text;
+
 namespace UnityEngine
 {
 	public class Renderer : Component
@@ -25,6 +27,13 @@ namespace UnityEngine
 				Instance();
 				return (Material[])shared.Clone();
 			}
+		}
+
+		internal override void Describe(StringBuilder sb)
+		{
+			foreach (Material m in shared)
+				if (m != null)
+					m.Describe(sb);
 		}
 
 		void Instance()

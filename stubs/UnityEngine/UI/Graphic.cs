@@ -8,6 +8,8 @@ namespace UnityEngine.UI
 	{
 		public Color color { get; set; } = Color.white;
 
+		public Material material { get; set; }
+
 		internal static string Num(float v)
 		{
 			return v.ToString("0.##", CultureInfo.InvariantCulture);

@@ -1,12 +1,37 @@
-// Stand-in for UnityEngine.UI.ScrollRect (a scrolling view; keeps its scroll position and speed).
+// Stand-in for UnityEngine.UI.ScrollRect (a scrolling view; keeps its scroll position and speed). Its
+// content is its active children side by side; a horizontal drag scrolls it, clamped to the ends.
+using UnityEngine.EventSystems;
+
 namespace UnityEngine.UI
 {
-	public class ScrollRect : MonoBehaviour
+	public class ScrollRect : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 	{
 		public RectTransform viewport;
 
 		public float horizontalNormalizedPosition { get; set; }
 		public float verticalNormalizedPosition { get; set; }
 		public Vector2 velocity { get; set; }
+
+		public void OnBeginDrag(PointerEventData eventData)
+		{
+			velocity = Vector2.zero;
+		}
+
+		public void OnDrag(PointerEventData eventData)
+		{
+			float content = 0f;
+			foreach (Transform child in transform)
+				if (child.gameObject.activeSelf && child is RectTransform r && child != viewport)
+					content += r.rect.width;
+			RectTransform view = viewport != null ? viewport : transform as RectTransform;
+			float range = content - (view != null ? view.rect.width : 0f);
+			if (range > 0f)
+				horizontalNormalizedPosition = Mathf.Clamp01(horizontalNormalizedPosition - eventData.delta.x / range);
+			velocity = new Vector2(eventData.delta.x / Time.deltaTime, eventData.delta.y / Time.deltaTime);
+		}
+
+		public void OnEndDrag(PointerEventData eventData)
+		{
+		}
 	}
 }

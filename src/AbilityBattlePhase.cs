@@ -1,0 +1,5 @@
+public enum AbilityBattlePhase
+{
+	None,
+	BattleStart
+}

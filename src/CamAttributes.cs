@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CamAttributes : MonoBehaviour
+{
+	public Animator CamAlignNodeAnim;
+}

@@ -1,0 +1,4 @@
+public enum ChatChannelType
+{
+	FACTION_FEUD
+}

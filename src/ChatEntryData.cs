@@ -1,0 +1,5 @@
+// Scroller data for one chat entry.
+public class ChatEntryData : ScrollerDataBase
+{
+	public ChatEntryInfo chatInfo;
+}

@@ -1,0 +1,6 @@
+namespace Commands
+{
+	public abstract class GraphCommand : Command
+	{
+	}
+}

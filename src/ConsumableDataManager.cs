@@ -1,0 +1,3 @@
+public class ConsumableDataManager : DataManager<ConsumableDataManager, ConsumableData>
+{
+}

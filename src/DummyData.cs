@@ -1,0 +1,4 @@
+// The entry type of data managers that hold settings rather than entries.
+public class DummyData
+{
+}

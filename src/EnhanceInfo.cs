@@ -1,0 +1,7 @@
+public class EnhanceInfo
+{
+	public enum InfoType
+	{
+		NewTrainerSkill
+	}
+}

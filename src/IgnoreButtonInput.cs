@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class IgnoreButtonInput : MonoBehaviour
+{
+	public bool Lock;
+}

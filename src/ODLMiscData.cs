@@ -1,0 +1,5 @@
+// A named loose texture loaded on demand.
+public class ODLMiscData
+{
+	public string Path;
+}

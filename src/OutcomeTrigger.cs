@@ -1,0 +1,5 @@
+public enum OutcomeTrigger
+{
+	match,
+	ability
+}

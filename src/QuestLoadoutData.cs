@@ -1,0 +1,5 @@
+// One opponent of a quest.
+public class QuestLoadoutData
+{
+	public string WrestlerID;
+}

@@ -1,0 +1,3 @@
+public class QuestRewardsDataManager : DataManager<QuestRewardsDataManager, QuestRewards>
+{
+}

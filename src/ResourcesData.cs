@@ -1,0 +1,17 @@
+// The player's owned wrestlers and items.
+public class ResourcesData
+{
+	public event System.Action<WrestlerItem> onWrestlerUpdated;
+
+	// Owned consumables: ID and count.
+	public System.Collections.Generic.Dictionary<string, int> Consumables = new System.Collections.Generic.Dictionary<string, int>();
+
+	// The wrestler a screen was opened for, and the slot it came from.
+	public WrestlerItem CurrentWrestler { get; private set; }
+	public int CurrentWrestlerSlot { get; private set; }
+
+	public void SetCurrentWrestler(WrestlerItem wrestler, int slot) {
+		CurrentWrestler = wrestler;
+		CurrentWrestlerSlot = slot;
+	}
+}

@@ -1,0 +1,4 @@
+// The data behind one cell of a recycling scroller.
+public class ScrollerDataBase
+{
+}

@@ -1,0 +1,5 @@
+// A logged-in session.
+public class Session
+{
+	public Player ThePlayer = new Player();
+}

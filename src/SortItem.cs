@@ -1,0 +1,5 @@
+public class SortItem
+{
+	public float priority;
+	public object param;
+}

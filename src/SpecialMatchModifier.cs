@@ -1,0 +1,5 @@
+public enum SpecialMatchModifier
+{
+	None,
+	CPUAbilitiesOnly
+}

@@ -1,0 +1,7 @@
+namespace UI.UIMessageBox
+{
+	// The arguments a message box screen is pushed with.
+	public class UIMessageBoxArgs : UIScreen.ScreenInfo
+	{
+	}
+}

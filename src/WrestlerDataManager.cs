@@ -1,0 +1,3 @@
+public class WrestlerDataManager : DataManager<WrestlerDataManager, WrestlerData>
+{
+}

@@ -1,0 +1,6 @@
+public enum WrestlerSlotMode
+{
+	SinglePlayerCPU,
+	DefensiveSS,
+	OffensiveSS
+}

@@ -1,0 +1,9 @@
+public enum WrestlerStat
+{
+	PWR,
+	ATK,
+	RES,
+	AGI,
+	TEC,
+	CHT
+}
