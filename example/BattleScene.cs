@@ -53,10 +53,11 @@ public static class BattleScene
 				team.characterTileParents = Slots(team.transform, "Slot", 2);
 			}
 			HudScene.Build(hud);
-			AbilityPopupScene.Build();
+			AbilityScene.Build(hud);
 
 			game = EngineHost.CreateSceneObject("WPGame", null, typeof(WPGame)).GetComponent<WPGame>();
 			game.useAIvsAISettings = aiVsAi;
+			game.Feature_HealthCountdown_Version = 1;
 			WPGame.enableAIvsAILogging = aiVsAi;
 			game.fightCardMode = data.FightCard;
 			game.factionFeudMode = data.FactionFeud;

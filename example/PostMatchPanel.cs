@@ -1,4 +1,3 @@
-using System;
 using System.Reflection;
 using TMPro;
 using UnityEngine;
@@ -25,13 +24,19 @@ public static class PostMatchPanel
 		PostMatchLootBoxes.LootBox[] boxes = new PostMatchLootBoxes.LootBox[3];
 		for (int i = 0; i < boxes.Length; i++)
 		{
+			// Opening a box fades its reward in.
 			Transform box = Child(loot.transform, "LootBox" + i).transform;
+			GameObject spawn = EngineHost.CreateSceneObject("rewardSpawnPoints", box, typeof(CanvasGroup), typeof(UITweenController), typeof(TweenAlpha));
+			TweenAlpha fadeIn = spawn.GetComponent<TweenAlpha>();
+			fadeIn.from = 0f;
+			fadeIn.duration = 0.3f;
+			fadeIn.enabled = false;
 			boxes[i] = new PostMatchLootBoxes.LootBox
 			{
-				openTween = Part<UITweenController>(box, "openTween"),
+				openTween = spawn.GetComponent<UITweenController>(),
 				stuckTween = Part<UITweenController>(box, "stuckTween"),
 				label = Part<LORNETIATextMeshProUGUI>(box, "label"),
-				rewardSpawnPoints = (RectTransform)Part<CanvasGroup>(box, "rewardSpawnPoints").transform
+				rewardSpawnPoints = (RectTransform)spawn.transform
 			};
 		}
 		Set(loot, "LootBoxes", boxes);

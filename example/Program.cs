@@ -95,6 +95,8 @@ public static class Program
 			if (quote < 0 || name.StartsWith("Cell_"))
 				continue;
 			string key = string.Join("/", path);
+			while (now.ContainsKey(key))
+				key += "+";
 			string label = line.Substring(quote);
 			now[key] = label;
 			string before;

@@ -24,7 +24,9 @@ public class BattleHudController : Singleton<BattleHudController>
 	public HeroPortraitScript playerPortrait;
 	public HeroPortraitScript opponentPortrait;
 	public HUDPlayerTeamController PlayerTeamController;
-	public HUDCommonTeamController EnemyTeamController;
+	public HUDEnemyTeamController EnemyTeamController;
+	public HUDPlayerAbilitiesController PlayerAbilitiesController;
+	public HUDEnemyAbilitiesController EnemyAbilitiesController;
 	public TeamBarController teamHealthBar;
 	public GameObject AttackFinishFXPrefab;
 	public GameObject gemMatchFXPrefab;
@@ -47,6 +49,8 @@ public class BattleHudController : Singleton<BattleHudController>
 	private bool inSubmissionSequence;
 	private int lootGemsToSpawn;
 	private bool matchOverShown;
+	private HUDEnemyAbilityFlyoutScript enemyAbilityFlyout;
+	private BattleCharInfoPopupController charInfoPopup;
 
 	public void EnableBattleHudCanvas(bool enable)
 	{
@@ -69,12 +73,19 @@ public class BattleHudController : Singleton<BattleHudController>
 		turnCounterText.text = "";
 	}
 
-	// The active wrestler's portrait and the bench portraits follow the side's current line-up.
+	// The active wrestler's portrait, ability tray and bench portraits follow the side's current line-up.
 	public void OnPlayerSwitched(int side)
 	{
 		WPGame game = Singleton<WPGame>.Instance;
 		PlayerState active = game.Players[side];
 		(side == WPGameDefines.PLAYER_1_NDX ? playerPortrait : opponentPortrait).Init(active.allPlayersIndex, true, HeroPortraitScript.UseType.battleHud);
+		HUDCommonAbilitiesController tray = side == WPGameDefines.PLAYER_1_NDX ? (HUDCommonAbilitiesController)PlayerAbilitiesController : EnemyAbilitiesController;
+		tray.Populate((PlayerType)side);
+		tray.Show();
+		foreach (AbilityFillTileScript tile in tray.TileScripts)
+		{
+			tile.name = (side == WPGameDefines.PLAYER_1_NDX ? "ability_" : "enemy_ability_") + tile.Ability.Item.Form.ID;
+		}
 		HUDCommonTeamController team = GetTeamController((PlayerType)side);
 		PlayerState[] players = side == WPGameDefines.PLAYER_1_NDX ? game.UserPlayers : game.OpponentPlayers;
 		int k = 0;
@@ -487,5 +498,42 @@ public class BattleHudController : Singleton<BattleHudController>
 		ConsumableTileScript dupTile = Singleton<BattleHudAbilityEffectsController>.Instance.ConsumableDupTile.GetComponent<ConsumableTileScript>();
 		yield return new WaitWhile(() => dupTile.QuickPulseTween.AnyTweenPlaying());
 		Singleton<BattleHudAbilityEffectsController>.Instance.ConsumableDupTile = null;
+	}
+
+	// Closes the holo cards over the HUD: the bench card, the enemy roster and abilities cards, the consumables card.
+	public void HideHoloHUDFlyouts()
+	{
+		PlayerTeamController.CloseCharacterFlyout();
+		EnemyTeamController.CloseFlyout();
+		PlayerAbilitiesController.CloseConsumableFlyout();
+		if (enemyAbilityFlyout != null)
+		{
+			enemyAbilityFlyout.Hide();
+			enemyAbilityFlyout = null;
+		}
+	}
+
+	// The enemy tray's button: a card with the active enemy's abilities.
+	public void OnClickEnemyAbilities()
+	{
+		HideHoloHUDFlyouts();
+		enemyAbilityFlyout = EnemyAbilitiesController.transform.InstantiateAsChild(EnemyAbilitiesController.abilityFlyoutPrefab).GetComponent<HUDEnemyAbilityFlyoutScript>();
+		enemyAbilityFlyout.Populate(Singleton<WPGame>.Instance.Players[WPGameDefines.PLAYER_2_NDX]);
+		enemyAbilityFlyout.Show();
+	}
+
+	// A wrestler's info popup over the HUD, in place of one already open.
+	public void ShowCharInfoPopup(PlayerState player)
+	{
+		HideHoloHUDFlyouts();
+		if (charInfoPopup != null)
+		{
+			Destroy(charInfoPopup.gameObject);
+		}
+		charInfoPopup = hudCanvas.transform.InstantiateAsChild(UIPrefabs.GetPrefab(BattleCharInfoPopupController.PREFAB_NAME)).GetComponent<BattleCharInfoPopupController>();
+		charInfoPopup.Populate(player);
+		ShowCharacterDecorators(false);
+		charInfoPopup.Show();
+		charInfoPopup.TriggerPointerTween(true);
 	}
 }

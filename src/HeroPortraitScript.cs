@@ -69,5 +69,9 @@ public class HeroPortraitScript : MonoBehaviour
 		{
 			Singleton<BattleHudController>.Instance.PlayerTeamController.OnClickPortrait(this);
 		}
+		else if (useType == UseType.battleHud)
+		{
+			Singleton<BattleHudController>.Instance.ShowCharInfoPopup(Singleton<WPGame>.Instance.GetPlayer(allPlayersIndex));
+		}
 	}
 }

@@ -577,12 +577,14 @@ public partial class WPGame : Singleton<WPGame>
 
 	private void AnimationDone_P1Ability()
 	{
+		PinWithFinisher(WPGameDefines.PLAYER_1_NDX);
 		OnEndAbilitySequence(WPGameDefines.PLAYER_1_NDX);
 		PlayAttack(WPGameDefines.PLAYER_1_NDX);
 	}
 
 	private void AnimationDone_P2Ability()
 	{
+		PinWithFinisher(WPGameDefines.PLAYER_2_NDX);
 		OnEndAbilitySequence(WPGameDefines.PLAYER_2_NDX);
 		PlayAttack(WPGameDefines.PLAYER_2_NDX);
 	}
@@ -695,8 +697,22 @@ public partial class WPGame : Singleton<WPGame>
 		Singleton<BattleHudController>.Instance.UpdatePinnedIcon();
 	}
 
+	// A finisher (the pin ability) pins the other side unless it can't be pinned: to kick out, they
+	// must deal the finisher's damage within the pin's turns.
+	private void PinWithFinisher(int playerIndex)
+	{
+		PlayerState enemy = Players[1 - playerIndex];
+		if (usingAbilityState != null && usingAbilityState.Item.Form.Finisher && !(bool)enemy.cantBePinned && (int)enemy.HP > 0)
+		{
+			StartPinEvent(enemy);
+		}
+	}
+
+	// The damage accumulated for a pin is the current move's; it starts over with each move.
 	private void ResetCalculations()
 	{
+		accumulatedDamage[0] = 0;
+		accumulatedDamage[1] = 0;
 		damageRemaining = 0.0;
 		origCalculatedDamage = 0.0;
 		healingRemaining = 0.0;

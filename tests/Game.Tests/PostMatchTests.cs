@@ -88,7 +88,7 @@ public class PostMatchTests {
 		Assert.Equal("", Text(panel, "roadVictorySpeechBubble"));
 		Tap("skipAllButton");
 		Assert.Equal("What a win! The Road goes on.", Text(panel, "roadVictorySpeechBubble"));
-		Assert.Equal("0 / 3", Text(panel, "label"));
+		Assert.Equal("Loot Boxes", Text(panel, "lootBoxesTitle"));
 		Assert.Equal("4", Text(panel, "level"));
 		Assert.Equal("100 / 1000", Text(panel, "xpCount"));
 		Assert.True(Shown("continueButton"));

@@ -1,18 +1,19 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// The battle's ability popup as its prefab holds it: a tile slot per ability, the tile prefab (its own
-// button), the Use and close buttons and the audio source its sounds play on.
-public static class AbilityPopupScene
+// The ability trays and the ability popup as the scene and prefabs hold them: the tile prefab (its own
+// button) in both trays and the popup, the popup's tile slots, Use and close buttons and the audio
+// source its sounds play on.
+public static class AbilityScene
 {
-	public const string TilePrefabName = "AbilityTile";
-
-	public static void Build()
+	public static void Build(BattleHudController hud)
 	{
 		AbilityPopupController popup = EngineHost.RegisterPrefab(AbilityPopupController.prefabName, typeof(AbilityPopupController), typeof(AudioSource)).GetComponent<AbilityPopupController>();
-		GameObject tile = EngineHost.RegisterPrefab(TilePrefabName, typeof(AbilityFillTileScript), typeof(Button));
+		GameObject tile = EngineHost.RegisterPrefab("AbilityTile", typeof(AbilityFillTileScript), typeof(Button));
 		tile.GetComponent<AbilityFillTileScript>().button = tile.GetComponent<Button>();
 		popup.MoveTilePrefab = tile;
+		hud.PlayerAbilitiesController.abilityTilePrefab = tile;
+		hud.EnemyAbilitiesController.abilityTilePrefab = tile;
 		popup.CardSpawnPoints = new Transform[5];
 		for (int i = 0; i < popup.CardSpawnPoints.Length; i++)
 		{
