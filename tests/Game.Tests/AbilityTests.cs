@@ -54,10 +54,10 @@ public class AbilityTests {
 		WPGame game = Start("road", 2, false);
 		Assert.True(EngineHost.RunUntil(() => WaitingForPlayer(game), 30f));
 		AbilityFillTileScript tile = BattleHudController.Instance.PlayerAbilitiesController.TileScripts[0];
-		AbilityState swanton = game.Players[0].AbilitySet[0];
-		Assert.Same(swanton, tile.Ability);
-		Assert.Equal("ability_swanton", tile.name);
-		swanton.CostFilled = 9;
+		AbilityState sky_dive = game.Players[0].AbilitySet[0];
+		Assert.Same(sky_dive, tile.Ability);
+		Assert.Equal("ability_sky_dive", tile.name);
+		sky_dive.CostFilled = 9;
 		EngineHost.RunSeconds(1f);
 		Assert.Equal(0.75f, tile.FillBar.transform.localScale.x);
 		Assert.False(tile.AbilityBGGlow.gameObject.activeSelf);
@@ -67,7 +67,7 @@ public class AbilityTests {
 		Set(2, 1, GemType.Blue);
 		TouchInput.Execute("drag Cell_2_1 Cell_2_0", new StringWriter());
 		Assert.True(EngineHost.RunUntil(() => game.CurrentPlayer == game.Players[1], 30f));
-		Assert.Equal(12, (int)swanton.CostFilled);
+		Assert.Equal(12, (int)sky_dive.CostFilled);
 		Assert.Equal(1f, tile.FillBar.transform.localScale.x);
 		Assert.True(tile.CanBeUsed());
 		Assert.True(tile.AbilityBGGlow.gameObject.activeSelf);
@@ -80,10 +80,10 @@ public class AbilityTests {
 		AbilityState twist = game.Players[0].AbilitySet[1];
 		twist.CostFilled = twist.GetMaxFillAmount();
 		EngineHost.RunSeconds(1f);
-		Assert.Equal("", Tap("ability_twist_of_fate"));
+		Assert.Equal("", Tap("ability_fate_twister"));
 		EngineHost.RunSeconds(0.5f);
 		AbilityPopupController popup = Singleton<UIManager>.Instance.TryGetScreen<AbilityPopupController>();
-		Assert.Equal("Twist of Fate Lv.1", popup.MoveName.text);
+		Assert.Equal("Fate Twister Lv.1", popup.MoveName.text);
 		Assert.Equal("Destroys 3 gems of the board", popup.MoveDesc.text);
 		Assert.Equal("Charge: 9/9", popup.MoveCost.text);
 		Assert.True(popup.UseButton.activeSelf);
@@ -106,9 +106,9 @@ public class AbilityTests {
 	}
 
 	[Theory]
-	[InlineData("swanton", 1)]
+	[InlineData("sky_dive", 1)]
 	[InlineData("sledgehammer", 1)]
-	[InlineData("side_effect", 3)]
+	[InlineData("side_slam", 3)]
 	[InlineData("spinebuster", 2)]
 	[InlineData("low_blow", 2)]
 	[InlineData("moonsault", 1)]
@@ -134,7 +134,7 @@ public class AbilityTests {
 		}, 60f));
 		Assert.Equal(cells, chosen);
 		Assert.Equal(0, (int)ability.CostFilled);
-		if (id == "swanton" || id == "sledgehammer")
+		if (id == "sky_dive" || id == "sledgehammer")
 			Assert.True((int)game.Players[0].HP < hp);
 		if (id == "spinebuster")
 			Assert.True(Count(b => b.GetGemModifierForOwner(1) == GemModifier.Strike) > 0);
@@ -147,7 +147,7 @@ public class AbilityTests {
 		WPGame game = Start("road", 2, true);
 		PlayerState target = game.Players[1];
 		target.MaxHP = target.HP = 1000;
-		Give(game.Players[0], "swanton");
+		Give(game.Players[0], "sky_dive");
 		List<int> counters = new List<int>();
 		Assert.True(EngineHost.RunUntil(() => (bool)target.pinned, 30f));
 		Assert.True((int)target.HP > 0);
@@ -167,7 +167,7 @@ public class AbilityTests {
 	public void APinIsBrokenOnceThePinnedSideDealsItsGemCount() {
 		WPGame game = Start("road", 2, true);
 		PlayerState target = game.Players[1];
-		Give(game.Players[0], "swanton");
+		Give(game.Players[0], "sky_dive");
 		Assert.True(EngineHost.RunUntil(() => (bool)target.pinned, 30f));
 		target.pinnedGemCount = 1;
 		Assert.True(EngineHost.RunUntil(() => !(bool)target.pinned, 30f));
@@ -181,7 +181,7 @@ public class AbilityTests {
 		WPGame game = Start("road", 4, true);
 		PlayerState target = game.Players[1];
 		target.MaxHP = target.HP = 1000;
-		Give(game.Players[0], "mandible_claw");
+		Give(game.Players[0], "jaw_claw");
 		Assert.True(EngineHost.RunUntil(() => (bool)target.inSubmission, 30f));
 		Assert.Equal(3, Count(b => b.GetGemModifierForOwner(0) == GemModifier.Submission && b.Counter == 3));
 		Assert.Equal(8, target.submissionDamage);
@@ -252,13 +252,13 @@ public class AbilityTests {
 		Paint();
 		for (int y = 0; y < board.gridHeight; y++)
 			Set(5, y, y % 2 == 0 ? GemType.Purple : GemType.Black);
-		PZGameGridCell column = AiPicks(game, "swanton", 1)[0];
+		PZGameGridCell column = AiPicks(game, "sky_dive", 1)[0];
 		Assert.Equal(5, column.gridColumn);
 
 		Paint();
 		Set(0, 0, GemType.Red);
 		Set(1, 0, GemType.Red);
-		Assert.Same(board.GetGridCell(2, 0), AiPicks(game, "side_effect", 1)[0]);
+		Assert.Same(board.GetGridCell(2, 0), AiPicks(game, "side_slam", 1)[0]);
 		Assert.Equal(GemType.Green, board.GetGridCell(2, 0).block.gemType);
 	}
 
@@ -272,7 +272,7 @@ public class AbilityTests {
 		Assert.True(user.CanUseAbility(twist));
 		user.BeginPin(3, GemType.Rainbow, 10);
 		Assert.False(user.CanUseAbility(twist));
-		Tap("ability_twist_of_fate");
+		Tap("ability_fate_twister");
 		EngineHost.RunSeconds(0.5f);
 		AbilityPopupController popup = Singleton<UIManager>.Instance.TryGetScreen<AbilityPopupController>();
 		Assert.False(popup.UseButton.activeSelf);
@@ -293,7 +293,7 @@ public class AbilityTests {
 		Assert.True(EngineHost.RunUntil(() => WaitingForPlayer(game), 30f));
 		AbilityState twist = game.Players[0].AbilitySet[1];
 		twist.CostFilled = twist.GetMaxFillAmount() - 1;
-		Tap("ability_twist_of_fate");
+		Tap("ability_fate_twister");
 		EngineHost.RunSeconds(0.5f);
 		AbilityPopupController popup = Singleton<UIManager>.Instance.TryGetScreen<AbilityPopupController>();
 		AbilityFillTileScript tile = popup.selectedTile;

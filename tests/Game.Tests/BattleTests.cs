@@ -105,8 +105,8 @@ public class BattleTests {
 		PlayerState user = game.Players[0];
 		user.HP = 0;
 		Assert.True(EngineHost.RunUntil(() => game.GetCurrentGameState() == GameState.P1TagSwitchChoice, 60f));
-		TouchInput.Execute("tap portrait_lita", new StringWriter());
-		Assert.Equal("lita", game.Players[0].Wrestler.Form.ID);
+		TouchInput.Execute("tap portrait_vixen", new StringWriter());
+		Assert.Equal("vixen", game.Players[0].Wrestler.Form.ID);
 		Assert.True((bool)user.Eliminated);
 
 		game.useAIvsAISettings = true;

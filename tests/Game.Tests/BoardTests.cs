@@ -16,7 +16,7 @@ public class BoardTests {
 		Random.InitState(5);
 		WPGame game = new GameObject("WPGame").AddComponent<WPGame>();
 		game.enabled = false;
-		game.Players[0] = new PlayerState(new WrestlerItem(WrestlerDataManager.Instance.GetData("jeff"), 1), PlayerType.User, 0);
+		game.Players[0] = new PlayerState(new WrestlerItem(WrestlerDataManager.Instance.GetData("blaze"), 1), PlayerType.User, 0);
 		game.Players[0].AbilitySet.Add(new AbilityState(new AbilityItem(new AbilityData { ID = "red", Gem = "Red", Cost = 12, Script = "AnythingGoes" })));
 		PZGameBoard board = EngineHost.CreateSceneObject("Board", null, typeof(PZGameBoard)).GetComponent<PZGameBoard>();
 		board.gridWidth = rows[0].Length;

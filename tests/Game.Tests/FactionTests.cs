@@ -178,21 +178,21 @@ public class FactionTests {
 		GameObject boostPrefab = EngineHost.RegisterPrefab("boostInfo", typeof(BattleSuperstarInfoBoostTileController));
 		boostPrefab.GetComponent<BattleSuperstarInfoBoostTileController>().rarityStars = Children<Transform>(boostPrefab, "Star", 3).Select(t => t.gameObject).ToArray();
 		Set(tile, "boostInfoPrefab", boostPrefab);
-		TrainerBuildsChatEntry entry = new TrainerBuildsChatEntry { Type = ChatEntryInfo.EType.TrainerBuilds_v2, UDID = "u-leader", UserName = "Boss", SSID = "jeff", Message = "matt:3,,lita:2", TimeOfSubmission = TFUtils.ServerTimeUtc };
+		TrainerBuildsChatEntry entry = new TrainerBuildsChatEntry { Type = ChatEntryInfo.EType.TrainerBuilds_v2, UDID = "u-leader", UserName = "Boss", SSID = "blaze", Message = "rex:3,,vixen:2", TimeOfSubmission = TFUtils.ServerTimeUtc };
 
 		tile.Populate(new FactionMessageTileData(entry));
 		EngineHost.Step();
 
 		string screen = EngineHost.PrintScreen(root.transform);
 		Assert.Contains("userName \"Boss [Leader]\"", screen);
-		Assert.Contains("titleText \"Shared a trainer build for <color=#FFFF00>JEFF HARDY\"", screen);
-		Assert.Contains("mainSSPortrait [jeff]", screen);
-		Assert.Contains("Portrait0 [matt]", screen);
-		Assert.Contains("Portrait1 [lita]", screen);
+		Assert.Contains("titleText \"Shared a trainer build for <color=#FFFF00>BLAZE CORRIGAN\"", screen);
+		Assert.Contains("mainSSPortrait [blaze]", screen);
+		Assert.Contains("Portrait0 [rex]", screen);
+		Assert.Contains("Portrait1 [vixen]", screen);
 		Assert.DoesNotContain("Portrait2", screen);
 		Assert.DoesNotContain("Lock0", screen);
 		Assert.Contains("Lock2", screen);
-		// Lita sits in slot 2, which is locked, so only Matt's boost shows, with his three stars.
+		// Vixen sits in slot 2, which is locked, so only Rex's boost shows, with his three stars.
 		Assert.Contains("benefitText \"+10% damage with red gems\"", screen);
 		Assert.DoesNotContain("+5% health", screen);
 		Assert.Contains("Star2", screen);
@@ -259,14 +259,14 @@ public class FactionTests {
 		FactionFeudLiveFeedTileScript feed = EngineHost.CreateSceneObject("LiveFeed", null, typeof(FactionFeudLiveFeedTileScript)).GetComponent<FactionFeudLiveFeedTileScript>();
 		EngineHost.Step();
 
-		feed.AddToLiveFeed("Iron Fist", "Red Army", "UI/Wrestlers/jeff", "UI/Wrestlers/kane", true, 25);
-		feed.AddToLiveFeed("Iron Fist", "Blue Wave", "UI/Wrestlers/lita", "UI/Wrestlers/hhh", false, 0);
+		feed.AddToLiveFeed("Iron Fist", "Red Army", "UI/Wrestlers/blaze", "UI/Wrestlers/cinder", true, 25);
+		feed.AddToLiveFeed("Iron Fist", "Blue Wave", "UI/Wrestlers/vixen", "UI/Wrestlers/duke", false, 0);
 		EngineHost.RunSeconds(3.2f);
 
 		string screen = EngineHost.PrintScreen(feed.transform);
 		Assert.Contains("val_OppName \"Red Army\"", screen);
 		Assert.Contains("val_WarScorePlus \"25\"", screen);
-		Assert.Contains("AllyPortraitImg [jeff]", screen);
+		Assert.Contains("AllyPortraitImg [blaze]", screen);
 		Assert.True(feed.TickerVictoryRoot.activeSelf);
 		Assert.False(feed.TickerDefeatRoot.activeSelf);
 
@@ -278,7 +278,7 @@ public class FactionTests {
 	[Fact]
 	public void TheMatchSummaryTileShowsThePlayersHealthAndPortrait() {
 		EngineHost.Reset();
-		WPGame.Instance.Players[0] = new PlayerState(new WrestlerItem("jeff", 1), PlayerType.User, 0) { HP = 90 };
+		WPGame.Instance.Players[0] = new PlayerState(new WrestlerItem("blaze", 1), PlayerType.User, 0) { HP = 90 };
 		FactionFeudMatchSummaryTileScript tile = EngineHost.CreateSceneObject("Summary", null, typeof(FactionFeudMatchSummaryTileScript)).GetComponent<FactionFeudMatchSummaryTileScript>();
 
 		tile.Populate();
@@ -286,6 +286,6 @@ public class FactionTests {
 		string screen = EngineHost.PrintScreen(tile.transform);
 		Assert.Contains("healthBar fill=0.60", screen);
 		Assert.Contains("val_hitPoints \"90/150\"", screen);
-		Assert.Contains("wrestlerPortrait [Jeff_Big]", screen);
+		Assert.Contains("wrestlerPortrait [Blaze_Big]", screen);
 	}
 }

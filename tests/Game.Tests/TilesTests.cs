@@ -67,9 +67,9 @@ public class TilesTests {
 		Assert.All(popup.NextPrevButtons, b => Assert.False(b.activeSelf));
 		FightClubRewardsTileScript[] tiles = popup.rewardTileRoot.GetComponentsInChildren<FightClubRewardsTileScript>().OrderBy(t => t.index).ToArray();
 		Assert.Equal(new[] { "1", "2", "3", "4" }, tiles.Select(t => t.matchTitleText.text));
-		Assert.Equal(new[] { "cash", "gold", "silver_loot_box", "lita_token" }, tiles.Select(t => t.itemSpawn.GetComponentInChildren<ItemTileScript>().name));
+		Assert.Equal(new[] { "cash", "gold", "silver_loot_box", "vixen_token" }, tiles.Select(t => t.itemSpawn.GetComponentInChildren<ItemTileScript>().name));
 		Assert.Equal("1000", tiles[0].itemSpawn.GetComponentInChildren<ItemTileScript>().countLabel.text);
-		Assert.Equal(new[] { "Lita", "Shawn Michaels" }, tiles[1].opponentGrid.GetComponentsInChildren<CharacterBladeScript>().Select(b => b.NameText.text));
+		Assert.Equal(new[] { "Vixen", "Sky Valor" }, tiles[1].opponentGrid.GetComponentsInChildren<CharacterBladeScript>().Select(b => b.NameText.text));
 		Assert.Equal(FightClubRewardsTileScript.State.Collected, tiles[0].state);
 		Assert.Equal(1f, tiles[0].lineFill.fillAmount);
 		Assert.Equal(1f, tiles[1].lineFill.fillAmount);
@@ -140,19 +140,19 @@ public class TilesTests {
 	public void PrepSlotShowsAFilledWrestlerOrAsksToPickWithTheRequirement() {
 		Start();
 		StateData state = Singleton<PlayerInfoScript>.Instance.StateData;
-		state.CurrentActiveQuest = new QuestData { QuestRequirements = new[] { "", "dx", "TrainerCount_2" } };
+		state.CurrentActiveQuest = new QuestData { QuestRequirements = new[] { "", "boss_club", "TrainerCount_2" } };
 		Transform screen = EngineHost.CreateSceneObject("PVEPrep", null, typeof(PVEPrepScreenController)).transform;
 		PVEPrepScreenWrestlerSlot filled = Slot(screen, "Slot1", 1), empty = Slot(screen, "Slot2", 2), trainers = Slot(screen, "Slot3", 3);
 
-		filled.Populate(new WrestlerItem("jeff", 5), false);
+		filled.Populate(new WrestlerItem("blaze", 5), false);
 		empty.Populate(null, false);
 		trainers.Populate(null, false);
 
 		string slot1 = EngineHost.PrintScreen(filled.transform);
-		Assert.Contains("WrestlerName \"Jeff Hardy\"", slot1);
-		Assert.Contains("WrestlerTitle \"The Charismatic Enigma\"", slot1);
+		Assert.Contains("WrestlerName \"Blaze Corrigan\"", slot1);
+		Assert.Contains("WrestlerTitle \"The Daredevil\"", slot1);
 		Assert.Contains("WrestlerLevel \"5\"", slot1);
-		Assert.Contains("PortraitBig [Jeff_Big]", slot1);
+		Assert.Contains("PortraitBig [Blaze_Big]", slot1);
 		Assert.Contains("HealthText \"190/190\"", slot1);
 		Assert.Contains("Gem1 [ClassGem_2_Face]", slot1);
 		Assert.Contains("Gem2 [ClassGem_3_Face]", slot1);
@@ -163,8 +163,8 @@ public class TilesTests {
 		string slot2 = EngineHost.PrintScreen(empty.transform);
 		Assert.Contains("ClickToSelect", slot2);
 		Assert.Contains("PortraitBig [Mystery]", slot2);
-		Assert.Contains("RequiredInfo \"D-Generation X required\"", slot2);
-		Assert.Contains("RequiredLogo [Stable_DX]", slot2);
+		Assert.Contains("RequiredInfo \"Boss Club required\"", slot2);
+		Assert.Contains("RequiredLogo [Stable_BossClub]", slot2);
 		Assert.DoesNotContain("Gem1", slot2);
 		Assert.Contains("RequiredInfo \"2 Trainers required\"", EngineHost.PrintScreen(trainers.transform));
 		NoExceptions();
@@ -176,15 +176,15 @@ public class TilesTests {
 		EngineHost.CreateSceneObject("GlobalBG", null, typeof(GlobalBGScreenFadeController));
 		EngineHost.RegisterPrefab("frontEnd_roster_ss", typeof(UIScreen));
 		StateData state = Singleton<PlayerInfoScript>.Instance.StateData;
-		WrestlerItem jeff = new WrestlerItem("jeff", 5), matt = new WrestlerItem("matt", 3), rock = new WrestlerItem("rock", 4);
-		state.PlayerWrestlers = new[] { jeff, matt };
-		state.OpponentWrestlers = new[] { rock };
+		WrestlerItem blaze = new WrestlerItem("blaze", 5), rex = new WrestlerItem("rex", 3), granite = new WrestlerItem("granite", 4);
+		state.PlayerWrestlers = new[] { blaze, rex };
+		state.OpponentWrestlers = new[] { granite };
 		EngineHost.RegisterPrefab("pve_prep", typeof(PVEPrepScreenController));
 		PVEPrepScreenController prep = Push<PVEPrepScreenController>("pve_prep", null);
 		PVEPrepScreenWrestlerSlot jeffSlot = Slot(prep.transform, "Slot1", 1), mattSlot = Slot(prep.transform, "Slot2", 2), rockSlot = Slot(prep.transform, "Slot3", 3), emptySlot = Slot(prep.transform, "Slot4", 4);
-		jeffSlot.Populate(jeff, false);
-		mattSlot.Populate(matt, false);
-		rockSlot.Populate(rock, true);
+		jeffSlot.Populate(blaze, false);
+		mattSlot.Populate(rex, false);
+		rockSlot.Populate(granite, true);
 		emptySlot.Populate(null, false);
 		foreach (PVEPrepScreenWrestlerSlot s in new[] { jeffSlot, mattSlot, rockSlot })
 			s.StartCoroutine(s.UpdateRPSFXSequence());
@@ -199,7 +199,7 @@ public class TilesTests {
 		jeffSlot.OnClickInfoButton(1);
 		EngineHost.RunFrames(2);
 		Assert.True(prep.InTransition);
-		Assert.Same(jeff, Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData.CurrentWrestler);
+		Assert.Same(blaze, Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData.CurrentWrestler);
 		UIScreen roster = UIManager.Instance.TryGetScreen<UIScreen>();
 		Assert.Equal("frontEnd_roster_ss(Clone)", roster.name);
 		roster.Back();
@@ -211,7 +211,7 @@ public class TilesTests {
 		Assert.Equal(0, emptySlot.PopupParent.childCount);
 		rockSlot.OnClickSuperstarInfo();
 		string popup = EngineHost.PrintScreen(rockSlot.PopupParent);
-		Assert.Contains("NameText \"The Rock\"", popup);
+		Assert.Contains("NameText \"Granite\"", popup);
 		Assert.Contains("ClassText \"Brawler\"", popup);
 		Assert.Contains("OpponentHeader", popup);
 		rockSlot.OnCloseSuperstarInfo();
@@ -227,7 +227,7 @@ public class TilesTests {
 		PVPOffensiveSSController pvp = Push<PVPOffensiveSSController>("pvp_offense", null);
 		pvp.SuperstarInfoPopupPrefab = UIPrefabs.GetPrefab("superstar_info");
 		WPOpponentData opponent = new WPOpponentData { playerName = "Rival", elo = 1450, talent = 2300, wrestlerData = new[] {
-			new WPOpponentWrestlerData { ID = "taker", Level = 3 }, new WPOpponentWrestlerData { ID = "nobody" }, new WPOpponentWrestlerData { ID = "kane", Level = 2 } } };
+			new WPOpponentWrestlerData { ID = "reaper", Level = 3 }, new WPOpponentWrestlerData { ID = "nobody" }, new WPOpponentWrestlerData { ID = "cinder", Level = 2 } } };
 		PVPOpponentMatchTileScript tile = EngineHost.CreateSceneObject("OpponentTile", pvp.transform, typeof(PVPOpponentMatchTileScript)).GetComponent<PVPOpponentMatchTileScript>();
 		GameObject info = (GameObject)typeof(PVPOpponentMatchTileScript).GetField("InfoRoot", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(tile);
 		info.AddComponent<CanvasGroup>();
@@ -238,7 +238,7 @@ public class TilesTests {
 		Assert.Contains("OpponentName \"Rival\"", screen);
 		Assert.Contains("OpponentElo \"1450\"", screen);
 		Assert.Contains("TeamTalent \"2300\"", screen);
-		Assert.Equal(new[] { "The Undertaker", "Kane" }, tile.opponentBlades.Select(b => b.NameText.text));
+		Assert.Equal(new[] { "The Reaper", "Cinder" }, tile.opponentBlades.Select(b => b.NameText.text));
 		Assert.Equal("3", tile.opponentBlades[0].LevelText.text);
 
 		tile.transform.position = new Vector3(0.65f, 0f, 0f);
@@ -257,7 +257,7 @@ public class TilesTests {
 		Assert.False(tile.BoostVFX.activeSelf);
 
 		tile.OnClickInfo();
-		Assert.Contains("NameText \"The Undertaker\"", EngineHost.PrintScreen(pvp.PopupParent));
+		Assert.Contains("NameText \"The Reaper\"", EngineHost.PrintScreen(pvp.PopupParent));
 		NoExceptions();
 	}
 
@@ -283,7 +283,7 @@ public class TilesTests {
 	public void ClassStyleInfoPopupShowsTheClassStyleAndWhatTheyAreStrongAndWeakAgainst() {
 		Start();
 		EngineHost.RegisterPrefab("roster_class_info", typeof(RosterSuperstarClassStyleInfoScript));
-		Push<RosterSuperstarClassStyleInfoScript>("roster_class_info", Info("wrestler", new WrestlerItem("jeff", 5)));
+		Push<RosterSuperstarClassStyleInfoScript>("roster_class_info", Info("wrestler", new WrestlerItem("blaze", 5)));
 
 		string screen = EngineHost.PrintScreen();
 		Assert.Contains("titleBarText \"Class Info\"", screen);
@@ -321,10 +321,10 @@ public class TilesTests {
 	[Fact]
 	public void BookTalentSpansEveryLeagueInTheBookAndIsZeroWhereNoneHasQuests() {
 		Start();
-		CircuitTileCell book = new CircuitTileCell { League = DataManager<LeagueDataManager, LeagueData>.Instance.GetData("attitude_book_1") };
+		CircuitTileCell book = new CircuitTileCell { League = DataManager<LeagueDataManager, LeagueData>.Instance.GetData("golden_book_1") };
 		Assert.True(book.Book);
 		Assert.Equal(new[] { 300, 0, 800 }, book.info.talentMin);
 		Assert.Equal(new[] { 700, 0, 1200 }, book.info.talentMax);
-		Assert.Equal(new[] { "austin_token", "gold" }, book.info.rewards.Select(r => r.ItemRewarded.ID));
+		Assert.Equal(new[] { "viper_token", "gold" }, book.info.rewards.Select(r => r.ItemRewarded.ID));
 	}
 }
