@@ -62,9 +62,11 @@ public static class Program
 				}
 				continue;
 			}
-			if (typed && (state == GameState.P1TagSwitchChoice || (state == GameState.P1Turn && PZGame.Instance.GetPuzzleState() == PZGame.PuzzleState.Play)))
+			bool offer = EngineHost.FindActiveByNameOrPath("reviveButton") != null;
+			if (typed && (offer || state == GameState.P1TagSwitchChoice || (state == GameState.P1Turn && PZGame.Instance.GetPuzzleState() == PZGame.PuzzleState.Play)))
 			{
-				Console.Write(Board());
+				if (!offer)
+					Console.Write(Board());
 				Console.Write("> ");
 				string line = Console.ReadLine();
 				if (line == null)
@@ -76,6 +78,8 @@ public static class Program
 				TouchInput.Execute(line, Console.Out);
 			}
 		}
+		if (EngineHost.QuitRequested)
+			return 0;
 		Console.WriteLine("Outcome: none");
 		return 1;
 	}

@@ -510,6 +510,20 @@ public partial class WPGame : Singleton<WPGame>
 		return false;
 	}
 
+	// The answer to the resurrection popup: player 1's wrestler stands up at full health, or the match is lost.
+	public void Resurrect(bool revive)
+	{
+		if (!revive)
+		{
+			SetGameState(GameState.OutcomeLost);
+			return;
+		}
+		PlayerState player = Players[WPGameDefines.PLAYER_1_NDX];
+		player.HP = player.MaxHP;
+		player.pinned = false;
+		SetP1TurnStart();
+	}
+
 	private void SetP1TurnStart()
 	{
 		SetGameState(GameState.P1TurnStart);

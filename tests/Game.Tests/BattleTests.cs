@@ -120,6 +120,32 @@ public class BattleTests {
 	}
 
 	[Fact]
+	public void APlayersKnockedOutLastWrestlerIsOfferedAReviveThenCanGiveUp() {
+		WPGame game = Start("road", 5, true);
+		PlayerState user = game.Players[0];
+		foreach (PlayerState mate in game.UserPlayers.Where(p => p != user))
+			mate.Eliminated = true;
+		Assert.True(EngineHost.RunUntil(() => game.CurrentPlayer == game.Players[1], 60f));
+		game.useAIvsAISettings = false;
+		user.HP = 0;
+		Assert.True(EngineHost.RunUntil(() => EngineHost.FindActiveByNameOrPath("reviveButton") != null, 60f));
+		Assert.Contains("keep fighting?", EngineHost.PrintScreen());
+		TouchInput.Execute("tap reviveButton", new StringWriter());
+		Assert.True(EngineHost.RunUntil(() => WaitingForPlayer(game), 30f));
+		Assert.Equal((int)user.MaxHP, (int)user.HP);
+		Assert.True(EngineHost.RunUntil(() => EngineHost.FindActiveByNameOrPath("reviveButton") == null, 5f));
+
+		user.HP = 0;
+		game.useAIvsAISettings = true;
+		Assert.True(EngineHost.RunUntil(() => game.CurrentPlayer == game.Players[1], 60f));
+		game.useAIvsAISettings = false;
+		Assert.True(EngineHost.RunUntil(() => EngineHost.FindActiveByNameOrPath("giveUpButton") != null, 60f));
+		TouchInput.Execute("tap giveUpButton", new StringWriter());
+		Assert.True(EngineHost.RunUntil(() => Over(game), 60f));
+		Assert.Equal(GameState.P2Victory, game.GetCurrentGameState());
+	}
+
+	[Fact]
 	public void AttackAnimationEventsDealTheMovesWholeDamage() {
 		WPGame game = Start("road", 11, true);
 		PlayerState target = game.Players[1];

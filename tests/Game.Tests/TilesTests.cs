@@ -181,22 +181,22 @@ public class TilesTests {
 		state.OpponentWrestlers = new[] { granite };
 		EngineHost.RegisterPrefab("pve_prep", typeof(PVEPrepScreenController));
 		PVEPrepScreenController prep = Push<PVEPrepScreenController>("pve_prep", null);
-		PVEPrepScreenWrestlerSlot jeffSlot = Slot(prep.transform, "Slot1", 1), mattSlot = Slot(prep.transform, "Slot2", 2), rockSlot = Slot(prep.transform, "Slot3", 3), emptySlot = Slot(prep.transform, "Slot4", 4);
-		jeffSlot.Populate(blaze, false);
-		mattSlot.Populate(rex, false);
-		rockSlot.Populate(granite, true);
+		PVEPrepScreenWrestlerSlot blazeSlot = Slot(prep.transform, "Slot1", 1), rexSlot = Slot(prep.transform, "Slot2", 2), graniteSlot = Slot(prep.transform, "Slot3", 3), emptySlot = Slot(prep.transform, "Slot4", 4);
+		blazeSlot.Populate(blaze, false);
+		rexSlot.Populate(rex, false);
+		graniteSlot.Populate(granite, true);
 		emptySlot.Populate(null, false);
-		foreach (PVEPrepScreenWrestlerSlot s in new[] { jeffSlot, mattSlot, rockSlot })
+		foreach (PVEPrepScreenWrestlerSlot s in new[] { blazeSlot, rexSlot, graniteSlot })
 			s.StartCoroutine(s.UpdateRPSFXSequence());
 		EngineHost.RunSeconds(0.2f);
 
 		// Blue beats red, and red beats green.
-		Assert.Contains("RPSAdvantagePrefab(Clone)", EngineHost.PrintScreen(jeffSlot.transform));
-		Assert.DoesNotContain("RPSAdvantagePrefab(Clone)", EngineHost.PrintScreen(mattSlot.transform));
-		Assert.Contains("RPSAdvantagePrefab(Clone)", EngineHost.PrintScreen(rockSlot.transform));
+		Assert.Contains("RPSAdvantagePrefab(Clone)", EngineHost.PrintScreen(blazeSlot.transform));
+		Assert.DoesNotContain("RPSAdvantagePrefab(Clone)", EngineHost.PrintScreen(rexSlot.transform));
+		Assert.Contains("RPSAdvantagePrefab(Clone)", EngineHost.PrintScreen(graniteSlot.transform));
 
-		jeffSlot.OnClickInfoButton(1);
-		jeffSlot.OnClickInfoButton(1);
+		blazeSlot.OnClickInfoButton(1);
+		blazeSlot.OnClickInfoButton(1);
 		EngineHost.RunFrames(2);
 		Assert.True(prep.InTransition);
 		Assert.Same(blaze, Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData.CurrentWrestler);
@@ -209,14 +209,14 @@ public class TilesTests {
 
 		emptySlot.OnClickSuperstarInfo();
 		Assert.Equal(0, emptySlot.PopupParent.childCount);
-		rockSlot.OnClickSuperstarInfo();
-		string popup = EngineHost.PrintScreen(rockSlot.PopupParent);
+		graniteSlot.OnClickSuperstarInfo();
+		string popup = EngineHost.PrintScreen(graniteSlot.PopupParent);
 		Assert.Contains("NameText \"Granite\"", popup);
 		Assert.Contains("ClassText \"Brawler\"", popup);
 		Assert.Contains("OpponentHeader", popup);
-		rockSlot.OnCloseSuperstarInfo();
+		graniteSlot.OnCloseSuperstarInfo();
 		EngineHost.RunSeconds(1f);
-		Assert.Equal(0, rockSlot.PopupParent.childCount);
+		Assert.Equal(0, graniteSlot.PopupParent.childCount);
 		NoExceptions();
 	}
 
