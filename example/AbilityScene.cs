@@ -19,15 +19,7 @@ public static class AbilityScene
 		{
 			popup.CardSpawnPoints[i] = EngineHost.CreateSceneObject("AbilitySlot" + i, popup.transform).transform;
 		}
-		Bind(popup.UseButton, popup, "OnClickUseButton");
-		Bind(EngineHost.CreateSceneObject("AbilityPopupClose", popup.transform), popup, "OnClickHide");
-	}
-
-	static void Bind(GameObject button, MonoBehaviour target, string method)
-	{
-		button.AddComponent<Button>();
-		ClickBinding binding = button.AddComponent<ClickBinding>();
-		binding.target = target;
-		binding.method = method;
+		HudScene.Click(popup.UseButton, popup, "OnClickUseButton");
+		HudScene.Click(EngineHost.CreateSceneObject("AbilityPopupClose", popup.transform), popup, "OnClickHide");
 	}
 }

@@ -42,7 +42,7 @@ public static class BattleScene
 			}
 			WrestlerFightController fight = EngineHost.CreateSceneObject("WrestlerFight", null, typeof(WrestlerFightController)).GetComponent<WrestlerFightController>();
 			fight.wrestlerPrefab = wrestlerPrefab;
-			fight.WrestlerSpawnPoints = Slots(fight.transform, "SpawnPoint", 2);
+			fight.WrestlerSpawnPoints = HudScene.Slots(fight.gameObject, "SpawnPoint", 2);
 
 			BattleHudController hud = EngineHost.CreateSceneObject("BattleHud", null, typeof(BattleHudController)).GetComponent<BattleHudController>();
 			hud.AttackFinishFXPrefab = hitPrefab;
@@ -50,7 +50,7 @@ public static class BattleScene
 			foreach (HUDCommonTeamController team in new HUDCommonTeamController[] { hud.PlayerTeamController, hud.EnemyTeamController })
 			{
 				team.characterTilePrefab = portraitPrefab;
-				team.characterTileParents = Slots(team.transform, "Slot", 2);
+				team.characterTileParents = HudScene.Slots(team.gameObject, "Slot", 2);
 			}
 			HudScene.Build(hud);
 			AbilityScene.Build(hud);
@@ -72,16 +72,6 @@ public static class BattleScene
 
 	static WrestlerItem[] Wrestlers(string[] ids)
 	{
-		return ids.Select(id => new WrestlerItem(DataManager<WrestlerDataManager, WrestlerData>.Instance.GetData(id, true), 1)).ToArray();
-	}
-
-	static Transform[] Slots(Transform parent, string name, int count)
-	{
-		Transform[] slots = new Transform[count];
-		for (int i = 0; i < count; i++)
-		{
-			slots[i] = EngineHost.CreateSceneObject(name + i, parent).transform;
-		}
-		return slots;
+		return ids.Select(id => new WrestlerItem(id, 1)).ToArray();
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -96,8 +95,8 @@ public static class HudScene
 		popup.passivesGrid.SetParent(popup.P4Obj.transform, false);
 
 		BattleCharInfoPopupAbilityTile moveRow = EngineHost.RegisterPrefab("CharInfoMove", typeof(BattleCharInfoPopupAbilityTile)).GetComponent<BattleCharInfoPopupAbilityTile>();
-		Set(moveRow, "abilityBattlePrefab", Resources.Load<GameObject>("MoveTile"));
-		Set(moveRow, "abilityPrematchPrefab", EngineHost.RegisterPrefab("MoveCard", typeof(MoveTileScript)));
+		PostMatchPanel.Set(moveRow, "abilityBattlePrefab", Resources.Load<GameObject>("MoveTile"));
+		PostMatchPanel.Set(moveRow, "abilityPrematchPrefab", EngineHost.RegisterPrefab("MoveCard", typeof(MoveTileScript)));
 		Replace(ref popup.moveGridTile, moveRow.gameObject);
 
 		BattleSuperstarInfoBoostTileController boost = EngineHost.RegisterPrefab("BoostTile", typeof(BattleSuperstarInfoBoostTileController)).GetComponent<BattleSuperstarInfoBoostTileController>();
@@ -113,7 +112,7 @@ public static class HudScene
 		scrollRect.viewport = null;
 		scroller.transform.Find("scrollPipGrid").SetParent(dotsParent, false);
 		UnityEngine.Object.DestroyImmediate(scroller.transform.Find("scrollPip").gameObject);
-		Set(scroller, "scrollPip", EngineHost.RegisterPrefab("CharInfoPip", typeof(BattleCharInfoPopupPip)));
+		PostMatchPanel.Set(scroller, "scrollPip", EngineHost.RegisterPrefab("CharInfoPip", typeof(BattleCharInfoPopupPip)));
 	}
 
 	// Each tween fades its number out over a second.
@@ -136,7 +135,7 @@ public static class HudScene
 		field = prefab;
 	}
 
-	static void Click(GameObject button, MonoBehaviour target, string method)
+	internal static void Click(GameObject button, MonoBehaviour target, string method)
 	{
 		if (button.GetComponent<Button>() == null)
 		{
@@ -152,7 +151,7 @@ public static class HudScene
 		return EngineHost.CreateSceneObject(name, parent.transform, components);
 	}
 
-	static Transform[] Slots(GameObject parent, string name, int count)
+	internal static Transform[] Slots(GameObject parent, string name, int count)
 	{
 		Transform[] slots = new Transform[count];
 		for (int i = 0; i < count; i++)
@@ -160,11 +159,5 @@ public static class HudScene
 			slots[i] = Child(parent, name + i).transform;
 		}
 		return slots;
-	}
-
-	// A serialized field the script keeps private.
-	static void Set(object target, string field, object value)
-	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 	}
 }

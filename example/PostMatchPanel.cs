@@ -78,7 +78,7 @@ public static class PostMatchPanel
 		return (T)Field(target, name).GetValue(target);
 	}
 
-	static void Set(object target, string name, object value)
+	internal static void Set(object target, string name, object value)
 	{
 		Field(target, name).SetValue(target, value);
 	}

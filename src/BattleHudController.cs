@@ -339,28 +339,23 @@ public class BattleHudController : Singleton<BattleHudController>
 
 	public void StartPlayerSwitch(EventDelegate.Callback done)
 	{
-		StartCoroutine(SwitchRoutine(WPGameDefines.PLAYER_1_NDX, done));
+		ShowTagBanner(done);
 	}
 
 	public void StartOpponentSwitch(EventDelegate.Callback done)
 	{
-		StartCoroutine(SwitchRoutine(WPGameDefines.PLAYER_2_NDX, done));
+		ShowTagBanner(done);
 	}
 
 	public void BreakSubmission_NewOpponent(PlayerType type, EventDelegate.Callback done)
 	{
 		HidePinnedIcon();
-		StartCoroutine(SwitchRoutine(type.IntValue, done));
+		ShowTagBanner(done);
 	}
 
-	private IEnumerator SwitchRoutine(int side, EventDelegate.Callback done)
+	private void ShowTagBanner(EventDelegate.Callback done)
 	{
-		bannerPlaying = true;
-		bannerText.text = LORNETIALocalization.Get("!!TAG");
-		yield return new WaitForSeconds(bannerDuration);
-		bannerText.text = "";
-		bannerPlaying = false;
-		done();
+		ShowBanner(LORNETIALocalization.Get("!!TAG"), () => done());
 	}
 
 	public void FadeOutWrestlerFight()

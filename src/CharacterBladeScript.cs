@@ -11,20 +11,12 @@ public class CharacterBladeScript : MonoBehaviour
 	public LORNETIATextMeshProUGUI LevelText;
 	public GameObject SelectedFrame;
 
-	Action<CharacterBladeScript> mOnClick;
-
 	public void Populate(WrestlerItem wrestler, bool isOpponent = false, int index = 0, bool selected = false, Action<CharacterBladeScript> onClick = null, bool hideLevel = false) {
-		mOnClick = onClick;
 		Portrait.sprite = Singleton<SharedSpritesHolder>.Instance.GetWrestlerPortrait(wrestler.Form);
 		Portrait.transform.localScale = new Vector3(isOpponent ? -1f : 1f, 1f, 1f);
 		NameText.text = wrestler.Form.Name;
 		LevelText.text = wrestler.Level.ToString();
 		LevelText.gameObject.SetActive(!hideLevel);
 		SelectedFrame.SetActive(selected);
-	}
-
-	public void OnClick() {
-		if (mOnClick != null)
-			mOnClick(this);
 	}
 }

@@ -164,7 +164,6 @@ public class FactionFeudChatController : MonoBehaviour
 
 		foreach(ChatEntryInfo chatInfo in Singleton<ChatChannelManager>.Instance.GetChannel(ChatChannelType.FACTION_FEUD).chatEntries)
 		{
-			// Skips a null entry, so the entries after it are still listed.
 			if(chatInfo == null) continue; // This can become null during the loop; we don't want to crash
 			AddFactionFeudMessageTile(chatInfo);
 		}

@@ -2,7 +2,6 @@
 // gives Points for each defeated opponent whose rarity is InValue.
 public class FactionFeudScoringData
 {
-	public string ID;
 	public string ScoringID;
 	public string Parameter;
 	public int InValue;

@@ -51,6 +51,6 @@ public class HUDPlayerAbilitiesController : HUDCommonAbilitiesController
 	{
 		CloseConsumableFlyout();
 		Singleton<BattleHudController>.Instance.FadeOutWrestlerFight();
-		Singleton<UIManager>.Instance.QueuePush(UIPrefabs.GetPrefab<UIScreen>(ConsumablesUseController.prefabName), new UIScreen.ScreenInfo());
+		Singleton<UIManager>.Instance.QueuePush(ConsumablesUseController.prefabName, new UIScreen.ScreenInfo());
 	}
 }

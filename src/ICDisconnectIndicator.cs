@@ -1,9 +1,7 @@
 using TMPro;
 using UnityEngine;
 
-/// <summary>
-/// The on-screen notice that the session is no longer authorised.
-/// </summary>
+// The on-screen notice that the session is no longer authorised.
 public class ICDisconnectIndicator : Singleton<ICDisconnectIndicator> {
 	public GameObject UnauthorizedNotice;
 	public LORNETIATextMeshProUGUI MessageLabel;

@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using TMPro;
 
-// An item's tile: its icon and its count, drawn below, beside or over the icon; a tap calls back.
+// An item's tile: its icon and its count; a tap calls back.
 public class ItemTileScript : MonoBehaviour, IPointerClickHandler
 {
 	public const string prefabName = "item_tile";
@@ -12,7 +12,6 @@ public class ItemTileScript : MonoBehaviour, IPointerClickHandler
 	public Image icon;
 	public LORNETIATextMeshProUGUI countLabel;
 
-	ItemNumberOrientation numberOrientation;
 	string countPrefix = string.Empty;
 	string countSuffix = string.Empty;
 	Action<GameObject> onClick;
@@ -36,7 +35,6 @@ public class ItemTileScript : MonoBehaviour, IPointerClickHandler
 		name = id;
 		icon.sprite = sprite;
 		countLabel.text = countPrefix + count + countSuffix;
-		numberOrientation = orientation;
 		this.onClick = onClick;
 	}
 

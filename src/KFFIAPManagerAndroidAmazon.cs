@@ -1,6 +1,4 @@
-/// <summary>
-/// Base of the Amazon store manager; each game supplies its store id.
-/// </summary>
+// Base of the Amazon store manager; each game supplies its store id.
 public abstract class KFFIAPManagerAndroidAmazon {
 	public abstract string STORE_ID { get; }
 }

@@ -1,5 +1,3 @@
-/// <summary>
-/// Base of the iOS store manager; the store itself is outside the game and answers unpaid.
-/// </summary>
+// Base of the iOS store manager; the store itself is outside the game and answers unpaid.
 public class KFFIAPManagerIOS {
 }

@@ -1,5 +1,4 @@
-// A word the chat filter hides; its ID is the word in lower case.
+// A word the chat filter hides: its entry's ID is the word in lower case.
 public class ProfanityFilterData
 {
-	public string ID;
 }

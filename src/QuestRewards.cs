@@ -4,7 +4,6 @@ using System.Collections.Generic;
 // and loot-box rewards, the currency looted on the board, and the loot gems each loot box needs.
 public class QuestRewards
 {
-	public string ID;
 	public int XP;
 	public RewardEntry FirstTimeReward;
 	public List<RewardEntry> Rewards = new List<RewardEntry>();

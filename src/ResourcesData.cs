@@ -6,12 +6,10 @@ public class ResourcesData
 	// Owned consumables: ID and count.
 	public System.Collections.Generic.Dictionary<string, int> Consumables = new System.Collections.Generic.Dictionary<string, int>();
 
-	// The wrestler a screen was opened for, and the slot it came from.
+	// The wrestler a screen was opened for.
 	public WrestlerItem CurrentWrestler { get; private set; }
-	public int CurrentWrestlerSlot { get; private set; }
 
 	public void SetCurrentWrestler(WrestlerItem wrestler, int slot) {
 		CurrentWrestler = wrestler;
-		CurrentWrestlerSlot = slot;
 	}
 }

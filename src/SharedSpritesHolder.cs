@@ -5,6 +5,7 @@ public class SharedSpritesHolder : Singleton<SharedSpritesHolder>
 {
 	const string WrestlerPortraitPath = "UI/Wrestlers/";
 	const string ClassGemPath = "ODL/ClassGems/ClassGem_";
+	const string GemSpritePath = "UI/Gems/Gem_";
 
 	public Sprite GetWrestlerPortrait(string portraitName) {
 		return Resources.Load<Sprite>(WrestlerPortraitPath + portraitName);
@@ -17,8 +18,6 @@ public class SharedSpritesHolder : Singleton<SharedSpritesHolder>
 	public Sprite GetSSEnhanceTypeIcon(EnhanceInfo.InfoType type) {
 		return Resources.Load<Sprite>("UI/EnhanceIcons/" + type);
 	}
-
-	const string GemSpritePath = "UI/Gems/Gem_";
 
 	public Color GetGemColor(GemType gemType) {
 		switch (gemType) {

@@ -18,7 +18,7 @@ public class TrainerDataManager : DataManager<TrainerDataManager, TrainerData>
 	}
 
 	public List<BuffData> GetFilteredBuff(List<BuffData> buffs, TrainerData.TrainerType type) {
-		return buffs.FindAll(buff => GetData(buff.GroupID, true) != null && GetData(buff.GroupID, true).Type == type);
+		return buffs.FindAll(buff => GetData(buff.GroupID, true)?.Type == type);
 	}
 
 	// A quest requirement "TrainerCount_<n>" asks for n trainers; any other requirement asks for none.

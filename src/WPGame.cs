@@ -784,7 +784,7 @@ public partial class WPGame : Singleton<WPGame>
 		return MaxLootGemCount;
 	}
 
-	// The AI's own tag-in; the tag animation ends in this switch.
+	// The tag animation ends in this switch.
 	private void PlayerSwitchCallback()
 	{
 		SwitchPlayer(WPGameDefines.PLAYER_1_NDX, mTagData.teammateIndex);

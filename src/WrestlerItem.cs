@@ -44,8 +44,7 @@ public class WrestlerItem
 	public int GetStat(WrestlerStat stat)
 	{
 		GemType[] gems = { GemType.Red, GemType.Black, GemType.Yellow, GemType.Blue, GemType.Green, GemType.Purple };
-		GemData data = DataManager<GemDataManager, GemData>.Instance.GetDataByGemType(gems[(int)stat]);
-		return data != null ? (int)data.Damage : 0;
+		return (int)PZGameBlock.CalculateDamage(null, gems[(int)stat], 1, 0, GemModifier.None);
 	}
 
 	const int TrainerSlotCount = 3;

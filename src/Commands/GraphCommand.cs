@@ -1,6 +1,6 @@
 namespace Commands
 {
-	public abstract class GraphCommand : Command
+	public static class GraphCommand
 	{
 	}
 }

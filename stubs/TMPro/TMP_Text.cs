@@ -1,5 +1,4 @@
 // Stand-in for TMPro.TMP_Text (TextMeshPro's label base).
-using System.Text;
 using UnityEngine.UI;
 
 namespace TMPro
@@ -8,11 +7,6 @@ namespace TMPro
 	{
 		public string text { get; set; } = "";
 
-		internal override void Describe(StringBuilder sb)
-		{
-			if (enabled && !string.IsNullOrEmpty(text))
-				sb.Append(" \"").Append(text.Replace("\n", "\\n")).Append('"');
-			base.Describe(sb);
-		}
+		internal override string Label { get { return text; } }
 	}
 }

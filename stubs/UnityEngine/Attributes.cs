@@ -37,7 +37,7 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public readonly Type requiredType;
+		internal readonly Type requiredType;
 
 		public RequireComponent(Type requiredComponent)
 		{

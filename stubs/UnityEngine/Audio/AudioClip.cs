@@ -1,8 +1,8 @@
-// Stand-in for UnityEngine.AudioClip (a blank named clip; its length can be set, 1 s by default).
+// Stand-in for UnityEngine.AudioClip (a blank named clip, 1 s long).
 namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
-		public float length { get; set; } = 1f;
+		public float length { get; } = 1f;
 	}
 }

@@ -13,7 +13,7 @@ namespace UnityEngine.Audio
 			return true;
 		}
 
-		// Reads back what the code set (the host and tests look here; false if never set).
+		// Reads back what the code set (false if never set).
 		public bool GetFloat(string name, out float value)
 		{
 			return values.TryGetValue(name, out value);

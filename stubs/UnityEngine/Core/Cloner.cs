@@ -99,10 +99,7 @@ namespace UnityEngine
 		internal static bool Serialized(FieldInfo f)
 		{
 			if (f.IsStatic || f.IsLiteral || f.IsInitOnly || f.IsNotSerialized) return false;
-			if (f.IsPublic) return true;
-			foreach (CustomAttributeData a in f.CustomAttributes)
-				if (a.AttributeType.Name == "SerializeField") return true;
-			return false;
+			return f.IsPublic || f.IsDefined(typeof(SerializeField), false);
 		}
 
 		static bool IsSystem(Type t)

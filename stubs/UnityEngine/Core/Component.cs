@@ -20,9 +20,7 @@ namespace UnityEngine
 
 		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
 
-		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
 
 		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
 

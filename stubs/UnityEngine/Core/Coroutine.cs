@@ -10,22 +10,20 @@ namespace UnityEngine
 		internal static readonly List<Coroutine> running = new List<Coroutine>();
 
 		internal MonoBehaviour owner;
-		internal IEnumerator root;
 		internal string methodName;
 		internal bool done;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		long yieldFrame;
 		double resumeAt;
 		bool endOfFrame;
-		Func<bool> until;
-		bool untilValue;
+		Func<bool> whilePredicate;
 		Coroutine waitFor;
 
 		Coroutine() { }
 
 		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
 		{
-			Coroutine c = new Coroutine { owner = owner, root = routine, methodName = methodName };
+			Coroutine c = new Coroutine { owner = owner, methodName = methodName };
 			c.stack.Push(routine);
 			running.Add(c);
 			c.Advance();
@@ -67,13 +65,13 @@ namespace UnityEngine
 			if (endOfFramePhase || endOfFrame) return endOfFramePhase && endOfFrame;
 			if (World.frameCount <= yieldFrame) return false;
 			if (waitFor != null) return waitFor.done;
-			if (until != null) return until() == untilValue;
+			if (whilePredicate != null) return !whilePredicate();
 			return World.time >= resumeAt - 1e-6;
 		}
 
 		void Advance()
 		{
-			waitFor = null; until = null; endOfFrame = false; resumeAt = 0;
+			waitFor = null; whilePredicate = null; endOfFrame = false; resumeAt = 0;
 			while (!done)
 			{
 				IEnumerator top = stack.Peek();
@@ -92,10 +90,8 @@ namespace UnityEngine
 				if (y is IEnumerator nested) { stack.Push(nested); continue; }
 				if (y is Coroutine co) waitFor = co;
 				else if (y is WaitForSeconds w) resumeAt = World.time + w.seconds;
-				else if (y is WaitForSecondsRealtime wr) resumeAt = World.time + wr.seconds;
 				else if (y is WaitForEndOfFrame) endOfFrame = true;
-				else if (y is WaitUntil wu) { until = wu.predicate; untilValue = true; }
-				else if (y is WaitWhile ww) { until = ww.predicate; untilValue = false; }
+				else if (y is WaitWhile ww) whilePredicate = ww.predicate;
 				return;
 			}
 		}

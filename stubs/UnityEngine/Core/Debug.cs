@@ -3,8 +3,6 @@ namespace UnityEngine
 {
 	public static class Debug
 	{
-		public static void Log(object message) { World.log.Add(message + ""); }
-
 		public static void LogWarning(object message) { World.log.Add("Warning: " + message); }
 
 		public static void LogError(object message)

@@ -102,20 +102,16 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T), false); }
+		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
 
-		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-
-		internal Component GetComponentInChildren(Type type, bool includeInactive)
+		public Component GetComponentInChildren(Type type)
 		{
 			List<Component> list = new List<Component>();
-			Collect(trans, type, includeInactive, list, true);
+			Collect(trans, type, false, list, true);
 			return list.Count > 0 ? list[0] : null;
 		}
 
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			List<Component> list = new List<Component>();
 			Collect(trans, typeof(T), includeInactive, list, false);
@@ -148,7 +144,5 @@ namespace UnityEngine
 			}
 			return null;
 		}
-
-		public static GameObject Find(string name) { return World.FindActive(name); }
 	}
 }

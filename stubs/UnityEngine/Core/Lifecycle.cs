@@ -70,14 +70,8 @@ namespace UnityEngine
 
 		internal static IEnumerable<Type> RequiredTypes(Type type)
 		{
-			foreach (object a in type.GetCustomAttributes(true))
-			{
-				if (a.GetType().Name != "RequireComponent") continue;
-				foreach (FieldInfo f in a.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-					if (f.FieldType == typeof(Type) && f.GetValue(a) is Type t) yield return t;
-				foreach (PropertyInfo p in a.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public))
-					if (p.PropertyType == typeof(Type) && p.GetValue(a) is Type t) yield return t;
-			}
+			foreach (RequireComponent a in type.GetCustomAttributes(typeof(RequireComponent), true))
+				yield return a.requiredType;
 		}
 	}
 }

@@ -30,8 +30,6 @@ namespace UnityEngine
 
 		public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.Stop(); }
 
-		public void StopCoroutine(IEnumerator routine) { Coroutine.StopWhere(this, c => c.root == routine); }
-
 		public void StopCoroutine(string methodName) { Coroutine.StopWhere(this, c => c.methodName == methodName); }
 
 		public void StopAllCoroutines() { Coroutine.StopWhere(this, c => true); }

@@ -28,10 +28,6 @@ namespace UnityEngine
 
 		public override string ToString() { return name; }
 
-		public static Object Instantiate(Object original) { return Cloner.Clone(original, null); }
-
-		public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent); }
-
 		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null); }
 
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent); }

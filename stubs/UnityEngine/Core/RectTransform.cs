@@ -12,8 +12,6 @@ namespace UnityEngine
 
 		public Vector2 anchorMax { get { return anchorMaxV; } set { Keep(() => anchorMaxV = value); } }
 
-		public Vector2 pivot { get { return pivotV; } set { Keep(() => pivotV = value); } }
-
 		public Vector2 sizeDelta { get { return sizeDeltaV; } set { sizeDeltaV = value; } }
 
 		void Keep(System.Action change)
@@ -35,7 +33,7 @@ namespace UnityEngine
 			}
 		}
 
-		public Vector2 anchoredPosition
+		Vector2 anchoredPosition
 		{
 			get { Vector2 r = AnchorPoint; return new Vector2(localPos.x - r.x, localPos.y - r.y); }
 			set { Vector2 r = AnchorPoint; localPos = new Vector3(r.x + value.x, r.y + value.y, localPos.z); }

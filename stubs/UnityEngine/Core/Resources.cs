@@ -12,8 +12,6 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 		static Dictionary<string, Type> prefabConstants;
 
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
-
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
 		public static Object Load(string path, Type systemTypeInstance)

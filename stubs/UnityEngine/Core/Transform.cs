@@ -16,8 +16,6 @@ namespace UnityEngine
 
 		public Transform parent { get { return parentT; } set { SetParent(value, true); } }
 
-		public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
-
 		public int childCount { get { return children.Count; } }
 
 		public Transform GetChild(int index) { return children[index]; }
@@ -75,8 +73,6 @@ namespace UnityEngine
 		}
 
 		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
 		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
 

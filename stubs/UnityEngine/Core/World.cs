@@ -158,11 +158,5 @@ namespace UnityEngine
 			}
 			return true;
 		}
-
-		internal static GameObject FindActive(string nameOrPath)
-		{
-			List<GameObject> all = FindAllActive(nameOrPath);
-			return all.Count > 0 ? all[0] : null;
-		}
 	}
 }

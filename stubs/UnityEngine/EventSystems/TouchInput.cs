@@ -9,14 +9,6 @@ namespace UnityEngine.EventSystems
 {
 	public static class TouchInput
 	{
-		public static void Run(TextReader input, TextWriter output)
-		{
-			string line;
-			while ((line = input.ReadLine()) != null && Execute(line, output))
-			{
-			}
-		}
-
 		// Handles one typed line; returns false once the run should end.
 		public static bool Execute(string line, TextWriter output)
 		{

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AnimationCurve (Hermite curve through keyframes).
+// Stand-in for UnityEngine.AnimationCurve (Hermite curve through keyframes with flat tangents).
 using System;
 
 namespace UnityEngine
@@ -48,13 +48,8 @@ namespace UnityEngine
 				return k1.value;
 			}
 			double s = (time - k0.time) / dt;
-			double s2 = s * s;
-			double s3 = s2 * s;
-			double h00 = 2.0 * s3 - 3.0 * s2 + 1.0;
-			double h10 = s3 - 2.0 * s2 + s;
-			double h01 = -2.0 * s3 + 3.0 * s2;
-			double h11 = s3 - s2;
-			return (float)(h00 * k0.value + h10 * dt * k0.outTangent + h01 * k1.value + h11 * dt * k1.inTangent);
+			double h = s * s * (3.0 - 2.0 * s);
+			return (float)(k0.value + (k1.value - k0.value) * h);
 		}
 	}
 }

@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine.Color (engine math).
-using System.Globalization;
-
 namespace UnityEngine
 {
 	public struct Color
@@ -40,11 +38,6 @@ namespace UnityEngine
 		public static implicit operator Color(Vector4 v)
 		{
 			return new Color(v.x, v.y, v.z, v.w);
-		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
 		}
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Mathf (engine math).
 using System;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -27,19 +28,7 @@ namespace UnityEngine
 
 		public static int Min(params int[] values)
 		{
-			if (values.Length == 0)
-			{
-				return 0;
-			}
-			int m = values[0];
-			for (int i = 1; i < values.Length; i++)
-			{
-				if (values[i] < m)
-				{
-					m = values[i];
-				}
-			}
-			return m;
+			return values.Length == 0 ? 0 : values.Min();
 		}
 
 		public static float Max(float a, float b)
@@ -54,19 +43,7 @@ namespace UnityEngine
 
 		public static int Max(params int[] values)
 		{
-			if (values.Length == 0)
-			{
-				return 0;
-			}
-			int m = values[0];
-			for (int i = 1; i < values.Length; i++)
-			{
-				if (values[i] > m)
-				{
-					m = values[i];
-				}
-			}
-			return m;
+			return values.Length == 0 ? 0 : values.Max();
 		}
 
 		public static int Clamp(int value, int min, int max)

@@ -10,8 +10,6 @@ namespace UnityEngine
 			rng = new System.Random(seed);
 		}
 
-		public static float value { get { return (float)rng.NextDouble(); } }
-
 		public static int Range(int minInclusive, int maxExclusive)
 		{
 			return maxExclusive > minInclusive ? rng.Next(minInclusive, maxExclusive) : minInclusive;

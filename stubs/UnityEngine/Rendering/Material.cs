@@ -48,8 +48,7 @@ namespace UnityEngine
 		internal void Describe(StringBuilder sb)
 		{
 			foreach (var c in colors)
-				sb.Append(' ').Append(c.Key).Append("=(").Append(Graphic.Num(c.Value.r)).Append(',').Append(Graphic.Num(c.Value.g)).Append(',')
-					.Append(Graphic.Num(c.Value.b)).Append(',').Append(Graphic.Num(c.Value.a)).Append(')');
+				sb.Append(' ').Append(c.Key).Append('=').Append(Graphic.Num(c.Value));
 			foreach (var o in offsets)
 				sb.Append(' ').Append(o.Key).Append(" offset=(").Append(Graphic.Num(o.Value.x)).Append(',').Append(Graphic.Num(o.Value.y)).Append(')');
 		}

@@ -24,7 +24,7 @@ namespace UnityEngine.UI
 					{
 						float h = rc.rect.height;
 						Vector3 p = rc.localPosition;
-						rc.localPosition = new Vector3(p.x, top - h * (1f - rc.pivot.y), p.z);
+						rc.localPosition = new Vector3(p.x, top - h * (1f - rc.pivotV.y), p.z);
 						top -= h;
 					}
 			}

@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.UI.ScrollRect (a scrolling view; keeps its scroll position and speed). Its
-// content is its active children side by side; a horizontal drag scrolls it, clamped to the ends.
+// Stand-in for UnityEngine.UI.ScrollRect (a scrolling view; keeps its scroll position and speed).
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -17,6 +16,7 @@ namespace UnityEngine.UI
 			velocity = Vector2.zero;
 		}
 
+		// The content is the active children side by side; a horizontal drag scrolls it, clamped to the ends.
 		public void OnDrag(PointerEventData eventData)
 		{
 			float content = 0f;
