@@ -36,6 +36,7 @@ public static class Program
 		Console.WriteLine("Battle: " + mode + ", seed " + seed + (typed ? ", you play P1" : ", AI against AI"));
 		Dictionary<string, string> shown = new Dictionary<string, string>();
 		string outcome = null;
+		int settle = 0;
 		for (int frame = 0; frame < MaxFrames && !EngineHost.QuitRequested; frame++)
 		{
 			EngineHost.Step();
@@ -63,7 +64,10 @@ public static class Program
 				continue;
 			}
 			bool offer = EngineHost.FindActiveByNameOrPath("reviveButton") != null;
-			if (typed && (offer || state == GameState.P1TagSwitchChoice || (state == GameState.P1Turn && PZGame.Instance.GetPuzzleState() == PZGame.PuzzleState.Play)))
+			// After a typed line, a second passes before the next prompt, so popups have opened or closed.
+			if (settle > 0)
+				settle--;
+			else if (typed && (offer || state == GameState.P1TagSwitchChoice || (state == GameState.P1Turn && PZGame.Instance.GetPuzzleState() == PZGame.PuzzleState.Play)))
 			{
 				if (!offer)
 					Console.Write(Board());
@@ -76,6 +80,7 @@ public static class Program
 					continue;
 				}
 				TouchInput.Execute(line, Console.Out);
+				settle = 30;
 			}
 		}
 		if (EngineHost.QuitRequested)
