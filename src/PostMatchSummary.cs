@@ -78,6 +78,17 @@ public class PostMatchSummary : PostMatchReveal
 			victory.vsVictorySSNoteriety.text = rankPoints.ToString();
 			victory.vsVictorySSFame.text = "+" + controller.pvpReward.famepointdelta;
 		}
+		else if (flow == typeof(PostMatchFightCardVictoryFlow))
+		{
+			QuestData quest = Singleton<PlayerInfoScript>.Instance.StateData.CurrentActiveQuest;
+			LeagueData league = DataManager<LeagueDataManager, LeagueData>.Instance.GetData(quest.League.ID);
+			int next = league.Quests.FindIndex(q => q.ID == quest.ID) + 1;
+			WrestlerData nextUp = DataManager<WrestlerDataManager, WrestlerData>.Instance.GetData(league.Quests[next].SetLoadouts[0].WrestlerID);
+			victory.blitzVictoryNextUpName.text = nextUp.Name;
+			victory.blitzVictoryNextUpTagline.text = nextUp.Title;
+			victory.blitzVictoryNextFightNumber.text = (next + 1).ToString();
+			ItemTileScript.CreateItemTile(victory.nextBlitzPrizeSpawnPoint).Populate(DataManager<QuestRewardsDataManager, QuestRewards>.Instance.GetData(league.Quests[next].ID).FirstTimeReward);
+		}
 		else if (flow == typeof(PostMatchFactionFeudVictoryFlow))
 		{
 			victory.feudOppName.text = feud.OppName;

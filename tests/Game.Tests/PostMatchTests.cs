@@ -51,7 +51,7 @@ public class PostMatchTests {
 	[InlineData("road", false, "resultTitle=DEFEAT", "roadDefeatSpeechBubble=Get back on your feet: The Road is still ahead of you.")]
 	[InlineData("vs", true, "resultTitle=VICTORY", "rewardBannerTitle=NOTORIETY EARNED", "lootBoxesTitle=Fame", "winStreakCount=Win Streak: 3", "famePointsTotal=210", "xpGained=+250", "vsVictorySSNoteriety=1225")]
 	[InlineData("vs", false, "resultTitle=DEFEAT", "rewardBannerTitle=NOTORIETY LOST", "vsDefeatNotorietyLoss=-15", "vsDefeatNotoriety=1185")]
-	[InlineData("fightcard", true, "resultTitle=VICTORY", "rewardBannerTitle=FIGHT CLUB REWARD", "singleItemTitle=Bronze Loot Box", "multiRewardTitle=BASE REWARDS", "lootBoxesTitle=Loot Boxes", "xpGained=+300")]
+	[InlineData("fightcard", true, "resultTitle=VICTORY", "rewardBannerTitle=FIGHT CLUB REWARD", "singleItemTitle=Bronze Loot Box", "multiRewardTitle=BASE REWARDS", "lootBoxesTitle=Loot Boxes", "xpGained=+300", "blitzVictoryNextUpName=Cinder", "blitzVictoryNextUpTagline=The Red Giant", "blitzVictoryNextFightNumber=4")]
 	[InlineData("fightcard", false, "resultTitle=DEFEAT", "blitzDefeatRewardName=Bronze Loot Box")]
 	[InlineData("feud", true, "resultTitle=VICTORY", "rewardBannerTitle=WAR SCORE", "header=Damage Dealt (x2)", "lootBoxesTitle=Health Bonus", "healthRegained=+60", "xpGained=+200", "feudAllyName=Inferno Nation")]
 	[InlineData("feud", false, "resultTitle=DEFEAT", "rewardBannerTitle=WAR SCORE", "feudOppNameDefeat=Golden Era")]
