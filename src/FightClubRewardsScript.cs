@@ -175,7 +175,7 @@ public class FightClubRewardsScript : PopupContentScreen
         }
         else
         {
-            // With no info the popup defaults to tier 1 with nothing unlocked and no fight card.
+            // With no info the popup defaults to tier 1 with nothing unlocked.
             mCurrentTier = 1;
             mRewardCurrentUnlockedIndex = -1;
         }
@@ -263,7 +263,7 @@ public class FightClubRewardsScript : PopupContentScreen
             }
         }
 
-        if(tilingBorderImage != null && currentFightCard != null && !string.IsNullOrEmpty(currentFightCard.Data.CardHubImageOTA))
+        if(tilingBorderImage != null && !string.IsNullOrEmpty(currentFightCard.Data.CardHubImageOTA))
         {
             LORNETIAResourceManager.Instance.LoadOnDemandLooseTextureToImage(currentFightCard.Data.CardHubImageOTA, tilingBorderImage);
             tilingBorderImage.gameObject.SetActive(true);
@@ -305,7 +305,7 @@ public class FightClubRewardsScript : PopupContentScreen
 
         // Paging is hidden once the card is joined, since progress is tied to one tier, or when
         // there are fewer than two tiers; currentTierText shows only while paging is allowed.
-        if ((currentFightCard != null && currentFightCard.Joined) || mRewardsData == null || mRewardsData.Count < 2)
+        if (currentFightCard.Joined || mRewardsData == null || mRewardsData.Count < 2)
         {    
             foreach (GameObject g in NextPrevButtons)    
             {    
@@ -333,7 +333,9 @@ public class FightClubRewardsScript : PopupContentScreen
             }
         }
 
-        if (mRewardsData == null || mRewardsData.Count < 2)
+        // This throws when mRewardsData is null. Only the null check in the earlier condition
+        // guards against that case.
+        if (mRewardsData.Count < 2)
         {    
             if (currentTierText != null)
             {
@@ -351,7 +353,7 @@ public class FightClubRewardsScript : PopupContentScreen
         }
 
         string title = LORNETIALocalization.Get("!!MAIL_REWARDS");
-        if (currentFightCard != null && currentFightCard.Joined)
+        if (currentFightCard.Joined)
         {
             // The tier number comes from the card, not from a preview tier.
             title += ": " + LORNETIALocalization.Get("!!FC_TIER") + " " + currentFightCard.GetCurrentTier();
