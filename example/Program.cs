@@ -34,13 +34,15 @@ public static class Program
 		EngineHost.Reset();
 		WPGame game = BattleScene.Load(mode, seed, !typed);
 		Console.WriteLine("Battle: " + mode + ", seed " + seed + (typed ? ", you play P1" : ", AI against AI"));
-		Dictionary<string, string> shown = new Dictionary<string, string>();
+		Dictionary<string, List<string>> shown = new Dictionary<string, List<string>>();
 		string outcome = null;
 		int settle = 0;
+		PZGameGridCell[] swapped = new PZGameGridCell[2];
 		for (int frame = 0; frame < MaxFrames && !EngineHost.QuitRequested; frame++)
 		{
 			EngineHost.Step();
 			PrintChanges(shown);
+			PrintSwap(ref swapped);
 			GameState state = game.GetCurrentGameState();
 			if (outcome == null && (state == GameState.P1Victory || state == GameState.P2Victory))
 			{
@@ -90,9 +92,9 @@ public static class Program
 	}
 
 	// Prints the labels of the screen that changed since the last frame: what a person watching would notice.
-	static void PrintChanges(Dictionary<string, string> shown)
+	static void PrintChanges(Dictionary<string, List<string>> shown)
 	{
-		Dictionary<string, string> now = new Dictionary<string, string>();
+		Dictionary<string, List<string>> now = new Dictionary<string, List<string>>();
 		List<string> path = new List<string>();
 		foreach (string line in EngineHost.PrintScreen().Split('\n'))
 		{
@@ -103,18 +105,30 @@ public static class Program
 			int quote = line.IndexOf('"');
 			if (quote < 0 || name.StartsWith("Cell_"))
 				continue;
+			// Labels are told apart by their path; objects of one name under one parent share it.
 			string key = string.Join("/", path);
-			while (now.ContainsKey(key))
-				key += "+";
 			string label = line.Substring(quote);
-			now[key] = label;
-			string before;
-			if (!shown.TryGetValue(key, out before) || before != label)
+			List<string> labels;
+			if (!now.TryGetValue(key, out labels))
+				now[key] = labels = new List<string>();
+			labels.Add(label);
+			List<string> before;
+			if (!shown.TryGetValue(key, out before) || !before.Remove(label))
 				Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "[{0,6:0.0}] {1}", Time.time, label));
 		}
 		shown.Clear();
-		foreach (KeyValuePair<string, string> entry in now)
+		foreach (KeyValuePair<string, List<string>> entry in now)
 			shown[entry.Key] = entry.Value;
+	}
+
+	// A swap as the board plays it: the two cells whose gems trade places.
+	static void PrintSwap(ref PZGameGridCell[] last)
+	{
+		PZGameGridCell[] cells = PZGame.Instance.SwappedGridCells;
+		if (PZGame.Instance.GetPuzzleState() != PZGame.PuzzleState.SwapBlocks || cells[0] == null || (cells[0] == last[0] && cells[1] == last[1]))
+			return;
+		last = (PZGameGridCell[])cells.Clone();
+		Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "[{0,6:0.0}] swap {1} {2}", Time.time, cells[0].name, cells[1].name));
 	}
 
 	// The board as the player sees it, top row first: a gem's initial (K for black), columns and rows numbered.

@@ -314,4 +314,28 @@ public class EffectsTests {
 		Tap("Node1");
 		Assert.True(highlight.activeSelf);
 	}
+
+	[Fact]
+	public void DamageNumbersCycleThroughTheirTweensAndShowHealsGreenAsAbsoluteNumbers() {
+		EngineHost.Reset();
+		DamageIndicator prefab = EngineHost.RegisterPrefab("DamageNumber", typeof(DamageIndicator)).GetComponent<DamageIndicator>();
+		prefab.tweenControllers_P1 = new UITweenController[3];
+		for (int i = 0; i < 3; i++)
+			prefab.tweenControllers_P1[i] = Child(prefab.gameObject, "Float" + i, typeof(UITweenController)).GetComponent<UITweenController>();
+		DamageIndicator[] numbers = new DamageIndicator[4];
+		int[] slots = new int[4];
+		for (int i = 0; i < 4; i++) {
+			numbers[i] = Object.Instantiate(prefab);
+			numbers[i].Setup(0, i == 3 ? -7 : 5);
+			slots[i] = System.Array.FindIndex(numbers[i].tweenControllers_P1, t => t.AnyTweenPlaying());
+		}
+		Assert.Equal(3, new System.Collections.Generic.HashSet<int>(new[] { slots[0], slots[1], slots[2] }).Count);
+		Assert.Equal(slots[0], slots[3]);
+		Assert.Equal("5", numbers[0].damageLabel.text);
+		Assert.Equal(Color.red, numbers[0].damageLabel.color);
+		Assert.Equal("7", numbers[3].damageLabel.text);
+		Assert.Equal(Color.green, numbers[3].damageLabel.color);
+		EngineHost.RunSeconds(0.5f);
+		Assert.All(numbers, n => Assert.True(n == null));
+	}
 }
