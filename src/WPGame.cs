@@ -722,11 +722,8 @@ public partial class WPGame : Singleton<WPGame>
 		}
 	}
 
-	// The damage accumulated for a pin is the current move's; it starts over with each move.
 	private void ResetCalculations()
 	{
-		accumulatedDamage[0] = 0;
-		accumulatedDamage[1] = 0;
 		damageRemaining = 0.0;
 		origCalculatedDamage = 0.0;
 		healingRemaining = 0.0;
