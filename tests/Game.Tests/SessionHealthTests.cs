@@ -26,6 +26,8 @@ public class SessionHealthTests {
 		Reply(HttpStatusCode.Unauthorized);
 		Assert.True(Notice().activeSelf);
 		Assert.Contains("UnauthorizedNotice", EngineHost.PrintScreen());
+		Reply(HttpStatusCode.OK);
+		Assert.True(Notice().activeSelf);
 
 		Notice().SetActive(false);
 		Reply(HttpStatusCode.Unauthorized);
