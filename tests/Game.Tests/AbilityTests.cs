@@ -112,6 +112,14 @@ public class AbilityTests {
 	[InlineData("spinebuster", 2)]
 	[InlineData("low_blow", 2)]
 	[InlineData("moonsault", 1)]
+	[InlineData("elbow_drop", 1)]
+	[InlineData("clothesline", 1)]
+	[InlineData("headbutt", 2)]
+	[InlineData("suplex", 1)]
+	[InlineData("powerbomb", 1)]
+	[InlineData("hip_toss", 3)]
+	[InlineData("body_slam", 3)]
+	[InlineData("dropkick", 2)]
 	public void TheAiFiresItsAbilityChoosingCellsForItsScript(string id, int cells) {
 		WPGame game = Start("road", 6, true);
 		AbilityState ability = Give(game.Players[1], id);
@@ -134,10 +142,14 @@ public class AbilityTests {
 		}, 60f));
 		Assert.Equal(cells, chosen);
 		Assert.Equal(0, (int)ability.CostFilled);
-		if (id == "sky_dive" || id == "sledgehammer")
+		if (id == "sky_dive" || id == "sledgehammer" || id == "body_slam")
 			Assert.True((int)game.Players[0].HP < hp);
-		if (id == "spinebuster")
+		if (id == "spinebuster" || id == "elbow_drop" || id == "clothesline" || id == "headbutt")
 			Assert.True(Count(b => b.GetGemModifierForOwner(1) == GemModifier.Strike) > 0);
+		if (id == "suplex")
+			Assert.True(Count(b => b.GetGemModifierForOwner(1) == GemModifier.Multiplier) > 0);
+		if (id == "dropkick")
+			Assert.All(stolen, b => Assert.True(b == null));
 		if (id == "low_blow")
 			Assert.Equal(2, stolen.Count(b => b != null && b.ownerPlayerIndex == 1));
 	}
