@@ -175,7 +175,8 @@ public class FightClubRewardsScript : PopupContentScreen
         }
         else
         {
-            // With no info the popup defaults to tier 1 with nothing unlocked.
+            // With no info the popup defaults to tier 1 with nothing unlocked. currentFightCard
+            // stays null in this case, yet it is dereferenced further down.
             mCurrentTier = 1;
             mRewardCurrentUnlockedIndex = -1;
         }

@@ -1,3 +1,3 @@
-// Base of the iOS store manager; the store itself is outside the game and answers unpaid.
+// Base of the iOS store manager (the vendor store library, outside the game); it adds no member.
 public class KFFIAPManagerIOS {
 }

@@ -7,7 +7,7 @@ public class PostMatchFightCardDefeatFlow : PostMatchFlowCommand
 
     /// <summary>
     /// Only the initial reveal and the summary, so the initial reveal is also the second-to-last
-    /// command and completing it shows the skip-all button, not the summary buttons.
+    /// command and completing it shows the summary buttons.
     /// </summary>
     static PostMatchRevealCommand[] CreateCommands(PostMatchController_r16 controller)
     {

@@ -556,7 +556,7 @@ public partial class WPGame : Singleton<WPGame>
                         Dictionary<int, List<PZGameGridCell>> matchesByPriority = new Dictionary<int, List<PZGameGridCell>>();
                         // The highest total is chosen, so the bonuses below draw the gem toward
                         // their cells, as the Trap case does.
-                        int maxPriority = int.MinValue;
+                        int minPriority = int.MinValue;
                         for (int x = 0; x < board.gridWidth; ++x)
                         {
                             for (int y = 0; y < board.gridHeight; ++y)
@@ -604,18 +604,18 @@ public partial class WPGame : Singleton<WPGame>
                                     // If this gem has the most levels connected, eh, other priorities will be fine putting great value onto these.
                                     priority += board.GetBlockCount(gridCell.block.gemType, PZGameBlock.BlockColorMatchType.MatchAny, false) - 1;
 
-                                    if (priority >= maxPriority)
+                                    if (priority >= minPriority)
                                     {
-                                        maxPriority = priority;
-                                        if (matchesByPriority.ContainsKey(maxPriority))
+                                        minPriority = priority;
+                                        if (matchesByPriority.ContainsKey(minPriority))
                                         {
-                                            matchesByPriority[maxPriority].Add(gridCell);
+                                            matchesByPriority[minPriority].Add(gridCell);
                                         }
                                         else
                                         {
                                             List<PZGameGridCell> gridCells = new List<PZGameGridCell>();
                                             gridCells.Add(gridCell);
-                                            matchesByPriority[maxPriority] = gridCells;
+                                            matchesByPriority[minPriority] = gridCells;
                                         }
                                     }
                                 }
@@ -623,7 +623,7 @@ public partial class WPGame : Singleton<WPGame>
                         }
                         if (matchesByPriority.Count > 0)
                         {
-                            List<PZGameGridCell> gridCells = matchesByPriority[maxPriority];
+                            List<PZGameGridCell> gridCells = matchesByPriority[minPriority];
                             selectedGridcell = gridCells[LORNETIARandom.GetRandomIndex(gridCells.Count)];
                         }
                     }

@@ -124,16 +124,21 @@ public class AbilityTests {
 		WPGame game = Start("road", 6, true);
 		AbilityState ability = Give(game.Players[1], id);
 		List<PZGameBlock> stolen = new List<PZGameBlock>();
-		int chosen = 0, hp = 0;
+		int chosen = 0, hp = 0, multiplied = 0;
 		bool fired = false;
 		Assert.True(EngineHost.RunUntil(() => {
 			GameState state = game.GetCurrentGameState();
+			if (state == GameState.P2TurnStart && stolen.Count == 0 && id == "headbutt") {
+				Paint();
+				Set(3, 0, GemType.Green);
+			}
 			if (state == GameState.P2TurnStart && stolen.Count == 0)
 				foreach (PZGameGridCell cell in PZGameBoard.Instance.GetGridCells().Where(c => c.gridRow == 6 && c.gridColumn < 2)) {
 					cell.block.SetGemModifier(GemModifier.Strike, 3, null, null, 0, false);
 					stolen.Add(cell.block);
 				}
 			chosen = Math.Max(chosen, AbilityHelp.Instance.SelectedGridCells.Count);
+			multiplied = Math.Max(multiplied, Count(b => b.GetGemModifierForOwner(1) == GemModifier.Multiplier && b.gemType == GemType.Green));
 			if (state == GameState.P2Ability && !fired) {
 				fired = true;
 				hp = game.Players[0].HP;
@@ -144,10 +149,12 @@ public class AbilityTests {
 		Assert.Equal(0, (int)ability.CostFilled);
 		if (id == "sky_dive" || id == "sledgehammer" || id == "body_slam")
 			Assert.True((int)game.Players[0].HP < hp);
-		if (id == "spinebuster" || id == "elbow_drop" || id == "clothesline" || id == "headbutt")
+		if (id == "spinebuster" || id == "elbow_drop" || id == "clothesline")
 			Assert.True(Count(b => b.GetGemModifierForOwner(1) == GemModifier.Strike) > 0);
 		if (id == "suplex")
 			Assert.True(Count(b => b.GetGemModifierForOwner(1) == GemModifier.Multiplier) > 0);
+		if (id == "headbutt")
+			Assert.Equal(2, multiplied);
 		if (id == "dropkick")
 			Assert.All(stolen, b => Assert.True(b == null));
 		if (id == "low_blow")

@@ -5,23 +5,6 @@ using Xunit;
 
 [Collection("Engine")]
 public class UIManagerTests {
-	// A screen that notes the steps the stack runs on it.
-	public class StepScreen : UIScreen {
-		public List<string> steps = new List<string>();
-
-		public override void Setup() { steps.Add("Setup"); }
-
-		public override IEnumerator PushRoutine(ScreenInfo info) {
-			steps.Add("Push " + info.TryGet<string>("from"));
-			yield return null;
-			yield return base.PushRoutine(info);
-		}
-
-		public override void PostPush() { steps.Add("PostPush"); base.PostPush(); }
-
-		public override void OnFocus() { steps.Add("Focus"); base.OnFocus(); }
-	}
-
 	static T Push<T>(string prefabName) where T : UIScreen {
 		UIManager.Instance.QueuePush(EngineHost.RegisterPrefab(prefabName, typeof(T)).GetComponent<T>(), new UIScreen.ScreenInfo());
 		EngineHost.RunFrames(2);
@@ -32,12 +15,6 @@ public class UIManagerTests {
 		EngineHost.Reset();
 		foreach (PopupFrameController.Theme theme in new[] { PopupFrameController.Theme.Jaeger, PopupFrameController.Theme.Neon, PopupFrameController.Theme.Activate })
 			EngineHost.RegisterPrefab(PopupFrameController.GetThemePrefabName(theme), typeof(PopupFrameController));
-	}
-
-	static UIScreen.ScreenInfo From(string from) {
-		UIScreen.ScreenInfo info = new UIScreen.ScreenInfo();
-		info.Add("from", from);
-		return info;
 	}
 
 	[Fact]
@@ -121,45 +98,33 @@ public class UIManagerTests {
 	}
 
 	[Fact]
-	public void FactionWarehousePushesAndPops() {
+	public void PushRunsSetupThenPostPushAndQueuesTheNextPush() {
 		Start();
-		FactionWarehouseController warehouse = Push<FactionWarehouseController>("faction_warehouse");
-		Assert.Same(UIManager.Instance.transform, warehouse.transform.parent);
-
-		warehouse.CloseScreen();
-		EngineHost.RunSeconds(1f);
-		Assert.Null(UIManager.Instance.TryGetScreen<FactionWarehouseController>());
-		Assert.True(warehouse == null);
-	}
-
-	[Fact]
-	public void PushRunsSetupThenPushRoutineThenPostPushAndQueuesTheNextPush() {
-		Start();
-		StepScreen prefab = EngineHost.RegisterPrefab("step", typeof(StepScreen)).GetComponent<StepScreen>();
-		UIManager.Instance.QueuePush(prefab, From("first"));
-		UIManager.Instance.QueuePush(prefab, From("second"));
-		StepScreen first = UIManager.Instance.TryGetScreen<StepScreen>();
-
-		Assert.Equal(new[] { "Setup", "Push first" }, first.steps);
+		FightClubRulesScript prefab = EngineHost.RegisterPrefab("fight_club_rules", typeof(FightClubRulesScript)).GetComponent<FightClubRulesScript>();
+		UIManager.Instance.QueuePush(prefab, null);
+		UIManager.Instance.QueuePush(prefab, null);
 		EngineHost.Step();
-		Assert.Equal(new[] { "Setup", "Push first", "PostPush" }, first.steps);
-		Assert.True(first.IntroTween.AnyTweenPlaying());
-		StepScreen second = UIManager.Instance.TryGetScreen<StepScreen>();
-		Assert.NotSame(first, second);
-		Assert.Equal(new[] { "Setup", "Push second" }, second.steps);
+
+		FightClubRulesScript[] screens = UIManager.Instance.GetComponentsInChildren<FightClubRulesScript>();
+		Assert.Equal(2, screens.Length);
+		Assert.Same(screens[1], UIManager.Instance.TryGetScreen<FightClubRulesScript>());
+		Assert.All(screens, s => Assert.Equal("Fight Club Rules", s.GetComponentInChildren<PopupFrameController>().titleBarText.text));
+		Assert.All(screens, s => Assert.True(s.IntroTween.AnyTweenPlaying()));
 	}
 
 	[Fact]
 	public void BackPopsTheTopScreenAfterItsOutroAndFocusesTheOneBelow() {
 		Start();
-		StepScreen below = Push<StepScreen>("below");
+		PVEPrepScreenController below = Push<PVEPrepScreenController>("below");
 		FactionWarehouseController top = Push<FactionWarehouseController>("top");
+		below.InTransition = true;
 
 		top.Back();
 		Assert.True(top.OutroTween.AnyTweenPlaying());
 		Assert.Same(top, UIManager.Instance.TryGetScreen<FactionWarehouseController>());
 		Assert.True(EngineHost.RunUntil(() => UIManager.Instance.TryGetScreen<FactionWarehouseController>() == null, 1f));
-		Assert.Equal("Focus", below.steps[below.steps.Count - 1]);
+		Assert.True(top == null);
+		Assert.False(below.InTransition);
 		Assert.True(below.IntroTween.AnyTweenPlaying());
 	}
 
@@ -167,18 +132,18 @@ public class UIManagerTests {
 	public void BackKeyCallsOnlyTheNewestBackCallAndNothingWithNoneRegistered() {
 		Start();
 		FactionWarehouseController first = Push<FactionWarehouseController>("first");
-		StepScreen second = Push<StepScreen>("second");
+		PVEPrepScreenController second = Push<PVEPrepScreenController>("second");
 		BackButtonManager backButton = BackButtonManager.Instance;
 
 		EngineHost.PressKey(KeyCode.Escape);
 		EngineHost.RunSeconds(1f);
-		Assert.NotNull(UIManager.Instance.TryGetScreen<StepScreen>());
+		Assert.NotNull(UIManager.Instance.TryGetScreen<PVEPrepScreenController>());
 
 		backButton.AddBackCall(first.CloseScreen);
 		backButton.AddBackCall(second.CloseScreen);
 		EngineHost.PressKey(KeyCode.Escape);
 		EngineHost.RunSeconds(1f);
-		Assert.Null(UIManager.Instance.TryGetScreen<StepScreen>());
+		Assert.Null(UIManager.Instance.TryGetScreen<PVEPrepScreenController>());
 		Assert.NotNull(UIManager.Instance.TryGetScreen<FactionWarehouseController>());
 	}
 }

@@ -12,11 +12,5 @@ namespace UnityEngine.Audio
 			values[name] = value;
 			return true;
 		}
-
-		// Reads back what the code set (false if never set).
-		public bool GetFloat(string name, out float value)
-		{
-			return values.TryGetValue(name, out value);
-		}
 	}
 }
