@@ -21,12 +21,19 @@ public static class BattleScene
 		public QuestData Quest { get; set; }
 	}
 
+	// A team member, with the wrestlers in its trainer slots.
+	class TeamEntry
+	{
+		public string ID { get; set; }
+		public string[] Trainers { get; set; }
+	}
+
 	public static WPGame Load(string mode, int seed, bool aiVsAi)
 	{
 		UnityEngine.Random.InitState(seed);
 		var options = new JsonSerializerOptions { IncludeFields = true };
 		ModeData data = JsonSerializer.Deserialize<Dictionary<string, ModeData>>(Resources.Load<TextAsset>("BattleModes").text, options)[mode];
-		Dictionary<string, string[]> teams = JsonSerializer.Deserialize<Dictionary<string, string[]>>(Resources.Load<TextAsset>("Teams").text);
+		Dictionary<string, TeamEntry[]> teams = JsonSerializer.Deserialize<Dictionary<string, TeamEntry[]>>(Resources.Load<TextAsset>("Teams").text);
 
 		GameObject portraitPrefab = EngineHost.RegisterPrefab("hero_portrait", typeof(HeroPortraitScript), typeof(Button));
 		GameObject wrestlerPrefab = EngineHost.RegisterPrefab("fight_wrestler", typeof(Animator), typeof(WrestlerClipEventReceiver));
@@ -70,8 +77,16 @@ public static class BattleScene
 		return game;
 	}
 
-	static WrestlerItem[] Wrestlers(string[] ids)
+	static WrestlerItem[] Wrestlers(TeamEntry[] team)
 	{
-		return ids.Select(id => new WrestlerItem(id, 1)).ToArray();
+		return team.Select(entry =>
+		{
+			WrestlerItem wrestler = new WrestlerItem(entry.ID, 1);
+			for (int slot = 0; entry.Trainers != null && slot < entry.Trainers.Length; slot++)
+			{
+				wrestler.Trainers[slot] = new Trainer(entry.Trainers[slot], 1, true, false);
+			}
+			return wrestler;
+		}).ToArray();
 	}
 }

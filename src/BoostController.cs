@@ -11,9 +11,21 @@ public class BoostController : Singleton<BoostController>
 	private bool boostsLegal = true;
 	private bool fightBoostsActive;
 
+	// Each side brings the boosts of its wrestlers' trainers; a PVP battle has none.
 	public void UpdateLegalBoosts()
 	{
-		boostsLegal = !Singleton<PlayerInfoScript>.Instance.StateData.IsPVP;
+		StateData state = Singleton<PlayerInfoScript>.Instance.StateData;
+		boostsLegal = !state.IsPVP;
+		Buffs = new[] { TeamBuffs(state.PlayerWrestlers), TeamBuffs(state.OpponentWrestlers) };
+	}
+
+	List<BuffData> TeamBuffs(WrestlerItem[] wrestlers)
+	{
+		if (!boostsLegal || wrestlers == null)
+		{
+			return new List<BuffData>();
+		}
+		return wrestlers.Where(w => w != null).SelectMany(w => DataManager<TrainerDataManager, TrainerData>.Instance.GetActiveBuff(w, true)).ToList();
 	}
 
 	public void SetFightBoostsActive(bool active)
@@ -27,7 +39,8 @@ public class BoostController : Singleton<BoostController>
 		{
 			return counter;
 		}
-		return counter + Buffs[type.IntValue].Where(b => b.Modifier == modifier).Sum(b => b.Amount);
+		string groupId = Singleton<WPGame>.Instance.Players[type.IntValue].Wrestler.Form.GroupID;
+		return counter + GetPreviewBuffs(type.IntValue, groupId).Where(b => b.Modifier == modifier).Sum(b => b.Amount);
 	}
 
 	public List<BuffData> GetCurrentBuffsInBattle(int side, string groupId)

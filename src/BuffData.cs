@@ -8,6 +8,7 @@ public class BuffData
 	}
 
 	public BuffSource Source;
+	public TrainerData.TrainerType TrainerType;
 	public string GroupID;
 	public GemModifier Modifier;
 	public int Amount;

@@ -11,4 +11,8 @@ public class TrainerData
 	public TrainerType Type;
 	public string BuffIcon;
 	public string BuffDesc;
+	public string BuffDescAI;
+	// The gem modifier whose counters the boost raises, by Amount.
+	public GemModifier Modifier;
+	public int Amount;
 }

@@ -84,7 +84,7 @@ public class AbilityTests {
 		EngineHost.RunSeconds(0.5f);
 		AbilityPopupController popup = Singleton<UIManager>.Instance.TryGetScreen<AbilityPopupController>();
 		Assert.Equal("Fate Twister Lv.1", popup.MoveName.text);
-		Assert.Equal("Destroys 3 gems of the board", popup.MoveDesc.text);
+		Assert.Equal("Destroys 3 gems of the board\nYour strike gems hit for 1 more\nYour block gems block 1 more", popup.MoveDesc.text);
 		Assert.Equal("Charge: 9/9", popup.MoveCost.text);
 		Assert.True(popup.UseButton.activeSelf);
 

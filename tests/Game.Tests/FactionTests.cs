@@ -193,8 +193,8 @@ public class FactionTests {
 		Assert.DoesNotContain("Lock0", screen);
 		Assert.Contains("Lock2", screen);
 		// Vixen sits in slot 2, which is locked, so only Rex's boost shows, with his three stars.
-		Assert.Contains("benefitText \"+10% damage with red gems\"", screen);
-		Assert.DoesNotContain("+5% health", screen);
+		Assert.Contains("benefitText \"Your strike gems hit for 1 more\"", screen);
+		Assert.DoesNotContain("block 1 more", screen);
 		Assert.Contains("Star2", screen);
 	}
 

@@ -7,9 +7,9 @@ using Xunit;
 
 [Collection("Engine")]
 public class HudTests {
-	static WPGame Start(bool aiVsAi = false) {
+	static WPGame Start(bool aiVsAi = false, string mode = "road") {
 		EngineHost.Reset();
-		WPGame game = BattleScene.Load("road", 3, aiVsAi);
+		WPGame game = BattleScene.Load(mode, 3, aiVsAi);
 		Assert.True(EngineHost.RunUntil(() => aiVsAi ? game.CurrentPlayer != null : game.GetCurrentGameState() == GameState.P1Turn && PZGame.Instance.GetPuzzleState() == PZGame.PuzzleState.Play, 60f));
 		return game;
 	}
@@ -79,7 +79,6 @@ public class HudTests {
 		Assert.False(popup.healthBarObjs[1].activeSelf);
 		Assert.Equal(((int)PZGameBlock.CalculateDamage(player, GemType.Red, 1, 0, GemModifier.None)).ToString(), popup.gemDamageText[0].text);
 		Assert.Equal(player.AbilitySet.Count, popup.movesGrid.GetComponentsInChildren<BattleCharInfoPopupAbilityTile>().Length);
-		Assert.True(popup.noBoostsMessageObj.activeSelf);
 		BattleCharInfoPopupPip[] pips = popup.GetComponentsInChildren<BattleCharInfoPopupPip>();
 		Assert.Equal(new[] { false, true }, pips.Select(Lit));
 
@@ -89,6 +88,29 @@ public class HudTests {
 
 		Type("tap CharInfoClose");
 		Assert.True(popup == null);
+	}
+
+	// Blaze's trainers give his side a strike and a block boost; Iron Duke's give his strike gems 2 more.
+	[Theory]
+	[InlineData("road", "Your strike gems hit for 1 more|Your block gems block 1 more", "Their strike gems hit for 2 more", 13)]
+	[InlineData("vs", "", "", 12)]
+	public void TrainersBoostsShowInTheInfoPopupAndCountOnStrikeAndBlockGemsButNotInPVP(string mode, string playerBoosts, string opponentBoosts, int damage) {
+		WPGame game = Start(false, mode);
+		Assert.Equal(playerBoosts, Boosts("playerPortrait"));
+		Type("tap CharInfoClose");
+		Assert.Equal(opponentBoosts, Boosts("opponentPortrait"));
+
+		PZGameBoard.Instance.GetGridCell(0, 0).block.SetGemModifier(GemModifier.Strike, 3, null, null, 1, false);
+		PZGameBoard.Instance.GetGridCell(1, 0).block.SetGemModifier(GemModifier.Block, 1, null, null, 0, false);
+		Assert.Equal(damage, game.GetAdjustedDamageForStrikeAndBlockGems(game.Players[0], 10));
+	}
+
+	static string Boosts(string portrait) {
+		Type("tap " + portrait);
+		BattleCharInfoPopupController popup = Find<BattleCharInfoPopupController>("battle_char_info_popup(Clone)");
+		string boosts = string.Join("|", popup.GetComponentsInChildren<BattleSuperstarInfoBoostTileController>().Select(t => t.benefitText.text));
+		Assert.Equal(boosts == "", popup.noBoostsMessageObj.activeSelf);
+		return boosts;
 	}
 
 	static bool Lit(BattleCharInfoPopupPip pip) {
