@@ -10,16 +10,20 @@ using Xunit;
 public class FactionTests {
 	static FactionFeudChatController Chat() {
 		EngineHost.Reset();
-		FactionFeudChatController chat = EngineHost.CreateSceneObject("FeudChat", null, typeof(FactionFeudChatController)).GetComponent<FactionFeudChatController>();
+		FactionFeudController feud = EngineHost.RegisterPrefab("faction_feud", typeof(FactionFeudController)).GetComponent<FactionFeudController>();
+		// The stand-in fills placeholders only three levels deep, so the screen's chat is made whole under the prefab.
+		UnityEngine.Object.DestroyImmediate(feud.chat.gameObject);
+		feud.chat = EngineHost.CreateSceneObject("chat", feud.transform, typeof(FactionFeudChatController)).GetComponent<FactionFeudChatController>();
+		UIManager.Instance.QueuePush(feud, new UIScreen.ScreenInfo());
+		FactionFeudChatController chat = UIManager.Instance.GetScreen<FactionFeudController>().chat;
 		((RectTransform)chat.chatScrollerController.myScroller.scrollRect.transform).sizeDelta = new Vector2(400f, 600f);
 		EngineHost.Step();
-		chat.SetChannelChangeFactionFeud();
 		return chat;
 	}
 
 	static ChatChannel Channel { get { return ChatChannelManager.Instance.GetChannel(ChatChannelType.FACTION_FEUD); } }
 
-	static InputField ChatInput { get { return EngineHost.FindActiveByNameOrPath("FeudChat/chatInput").GetComponent<InputField>(); } }
+	static InputField ChatInput { get { return EngineHost.FindActiveByNameOrPath("chat/chatInput").GetComponent<InputField>(); } }
 
 	static void Send(FactionFeudChatController chat, string text) {
 		ChatInput.text = text;
@@ -49,7 +53,7 @@ public class FactionTests {
 	}
 
 	[Fact]
-	public void SentMessagesComeBackAsTilesAndABlankOneIsNotSent() {
+	public void OnTheShownFeudScreenSentMessagesComeBackAsTilesAndABlankOneIsNotSent() {
 		FactionFeudChatController chat = Chat();
 		Assert.Same(Channel, chat.chatScrollerController.loadMore);
 
@@ -149,10 +153,10 @@ public class FactionTests {
 		Assert.Equal(scroller.ScrollSize, scroller.ScrollPosition);
 
 		chat.JumpUp();
-		Assert.NotNull(EngineHost.FindActiveByNameOrPath("FeudChat/Spinner_Root"));
+		Assert.NotNull(EngineHost.FindActiveByNameOrPath("chat/Spinner_Root"));
 		EngineHost.Step();
 
-		Assert.Null(EngineHost.FindActiveByNameOrPath("FeudChat/Spinner_Root"));
+		Assert.Null(EngineHost.FindActiveByNameOrPath("chat/Spinner_Root"));
 		Assert.Equal("message 1", Listed(chat)[0]);
 		Assert.Equal(25, Listed(chat).Length);
 		Assert.Equal(0f, scroller.ScrollPosition);
