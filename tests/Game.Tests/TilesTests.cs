@@ -283,21 +283,21 @@ public class TilesTests {
 	public void ClassStyleInfoPopupShowsTheClassStyleAndWhatTheyAreStrongAndWeakAgainst() {
 		Start();
 		EngineHost.RegisterPrefab("roster_class_info", typeof(RosterSuperstarClassStyleInfoScript));
-		Push<RosterSuperstarClassStyleInfoScript>("roster_class_info", Info("wrestler", new WrestlerItem("blaze", 5)));
+		Push<RosterSuperstarClassStyleInfoScript>("roster_class_info", Info("wrestler", new WrestlerItem("titana", 5)));
 
 		string screen = EngineHost.PrintScreen();
 		Assert.Contains("titleBarText \"Class Info\"", screen);
-		Assert.Contains("ClassIcon [ClassGem_2]", screen);
-		Assert.Contains("StyleIcon [ClassGem_2_Face]", screen);
-		Assert.Contains("UserClassnameText \"TECHNICIAN\"", screen);
-		Assert.Contains("UserStyleNameText \"FACE\"", screen);
-		Assert.Contains("ClassDescText \"" + LORNETIALocalization.Get("!!CLASS_INFO_BLUE") + "\"", screen);
-		Assert.Contains("StyleDescText \"" + LORNETIALocalization.Get("!!STYLE_INFO_BLUE_FACE") + "\"", screen);
-		Assert.Contains("StrongAgainstIcon [ClassGem_1_Heel]", screen);
-		Assert.Contains("StrongClassNameText \"Brawler\"", screen);
-		Assert.Contains("StrongStyleNameText \"Heel\"", screen);
-		Assert.Contains("WeakAgainstIcon [ClassGem_3_Heel]", screen);
-		Assert.Contains("WeakClassNameText \"Powerhouse\"", screen);
+		Assert.Contains("ClassIcon [ClassGem_1]", screen);
+		Assert.Contains("StyleIcon [ClassGem_1_Heel]", screen);
+		Assert.Contains("UserClassnameText \"BRAWLER\"", screen);
+		Assert.Contains("UserStyleNameText \"HEEL\"", screen);
+		Assert.Contains("ClassDescText \"Brawlers lead with red moves. Strong against Powerhouses, weak against Technicians.\"", screen);
+		Assert.Contains("StyleDescText \"A Heel Brawler is strong against Face Powerhouses and weak against Face Technicians.\"", screen);
+		Assert.Contains("StrongAgainstIcon [ClassGem_3_Face]", screen);
+		Assert.Contains("StrongClassNameText \"Powerhouse\"", screen);
+		Assert.Contains("StrongStyleNameText \"Face\"", screen);
+		Assert.Contains("WeakAgainstIcon [ClassGem_2_Face]", screen);
+		Assert.Contains("WeakClassNameText \"Technician\"", screen);
 		NoExceptions();
 	}
 
