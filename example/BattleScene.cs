@@ -47,6 +47,7 @@ public static class BattleScene
 			BattleHudController hud = EngineHost.CreateSceneObject("BattleHud", null, typeof(BattleHudController)).GetComponent<BattleHudController>();
 			hud.AttackFinishFXPrefab = hitPrefab;
 			hud.gemMatchFXPrefab = gemFXPrefab;
+			hud.pinnedGemCountText.transform.SetParent(hud.pinnedIcon.transform, false);
 			foreach (HUDCommonTeamController team in new HUDCommonTeamController[] { hud.PlayerTeamController, hud.EnemyTeamController })
 			{
 				team.characterTilePrefab = portraitPrefab;

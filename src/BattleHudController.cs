@@ -21,6 +21,7 @@ public class BattleHudController : Singleton<BattleHudController>
 	public TextMeshProUGUI pinCounterText;
 	public GameObject pinnedIcon;
 	public Image pinnedIconFill;
+	public TextMeshProUGUI pinnedGemCountText;
 	public HeroPortraitScript playerPortrait;
 	public HeroPortraitScript opponentPortrait;
 	public HUDPlayerTeamController PlayerTeamController;
@@ -252,7 +253,7 @@ public class BattleHudController : Singleton<BattleHudController>
 		DisplayPinnedGemCount = count ?? (int)pinnedPlayer.pinnedGemCount;
 		PinnedTotalFillAmount = (int)pinnedPlayer.origPinnedCounter > 0 ? (float)(int)pinnedPlayer.pinnedCounter / (int)pinnedPlayer.origPinnedCounter : 0f;
 		pinnedIconFill.fillAmount = PinnedTotalFillAmount;
-		gemCountText.text = LORNETIALocalization.Get("!!PIN_GEMS_LEFT").Replace("<name>", pinnedPlayer.Wrestler.Form.Name).Replace("<count>", DisplayPinnedGemCount.ToString());
+		pinnedGemCountText.text = !(bool)pinnedPlayer.pinned ? "" : LORNETIALocalization.Get("!!PIN_GEMS_LEFT").Replace("<name>", pinnedPlayer.Wrestler.Form.Name).Replace("<count>", DisplayPinnedGemCount.ToString());
 	}
 
 	public void HidePinnedIcon()
@@ -327,10 +328,11 @@ public class BattleHudController : Singleton<BattleHudController>
 		return inSubmissionSequence;
 	}
 
-	// A knocked-out wrestler who was pinned gets the referee's three count.
+	// A knocked-out wrestler's turns-left counter goes, and one who was pinned gets the referee's three count.
 	public void EliminateCharacter(int playerType)
 	{
 		PlayerState player = Singleton<WPGame>.Instance.Players[playerType];
+		UpdateTurnCounterBig();
 		if ((bool)player.pinned)
 		{
 			StartCoroutine(PinCountRoutine());

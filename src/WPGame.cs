@@ -618,7 +618,8 @@ public partial class WPGame : Singleton<WPGame>
 	}
 
 	// Settles the move's damage; a spent pin or finished submission ends the bout, an extra turn
-	// gives the same side another go, otherwise the other side's turn follows.
+	// gives the same side another go, a pinned side loses the turn to the count and goes again,
+	// otherwise the other side's turn follows.
 	private void EndTurn(int playerIndex)
 	{
 		ApplyCalculatedDamage();
@@ -631,7 +632,7 @@ public partial class WPGame : Singleton<WPGame>
 		{
 			player.HP = 0;
 		}
-		if (extraTurnCount > 0 && (int)Players[1 - playerIndex].HP > 0 && (int)player.HP > 0)
+		if (extraTurnCount > 0 && (int)Players[1 - playerIndex].HP > 0 && (int)player.HP > 0 && !(bool)player.pinned)
 		{
 			DecrementExtraTurnCount();
 			if (broadcastExtraTurn)
@@ -645,7 +646,14 @@ public partial class WPGame : Singleton<WPGame>
 		{
 			extraTurnCount = 0;
 			SetBroadcastExtraTurn(false);
-			SetGameState(playerIndex == WPGameDefines.PLAYER_1_NDX ? GameState.P2Cooldown : GameState.P1Cooldown);
+			if ((bool)player.pinned)
+			{
+				SetGameState(playerIndex == WPGameDefines.PLAYER_1_NDX ? GameState.P1TurnLose : GameState.P2TurnLose);
+			}
+			else
+			{
+				SetGameState(playerIndex == WPGameDefines.PLAYER_1_NDX ? GameState.P2Cooldown : GameState.P1Cooldown);
+			}
 		}
 	}
 
@@ -709,6 +717,7 @@ public partial class WPGame : Singleton<WPGame>
 		player.pinnedGemCount = 0;
 		inPinEvent = false;
 		Singleton<BattleHudController>.Instance.UpdatePinnedIcon();
+		Singleton<BattleHudController>.Instance.UpdateTurnCounterBig();
 	}
 
 	// A finisher (the pin ability) pins the other side unless it can't be pinned: to kick out, they

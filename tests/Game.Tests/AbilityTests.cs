@@ -180,16 +180,34 @@ public class AbilityTests {
 		}, 120f));
 		Assert.Equal(new[] { 3, 2, 1, 0 }, counters);
 		Assert.True((bool)target.pinned);
+		Assert.True(BattleHudController.Instance.turnCounterText.text == "" && !BattleHudController.Instance.pinnedGemCountText.gameObject.activeInHierarchy);
 	}
 
 	[Fact]
 	public void APinIsBrokenOnceThePinnedSideDealsItsGemCount() {
 		WPGame game = Start("road", 2, true);
 		PlayerState target = game.Players[1];
+		BattleHudController hud = BattleHudController.Instance;
 		Give(game.Players[0], "sky_dive");
 		Assert.True(EngineHost.RunUntil(() => (bool)target.pinned, 30f));
-		target.pinnedGemCount = 1;
-		Assert.True(EngineHost.RunUntil(() => !(bool)target.pinned, 30f));
+		// At each of the pinned side's moves the labels show its turns left and the damage it still
+		// needs; its last turn needs only 1, so it kicks out.
+		List<string> shown = new List<string>(), expected = new List<string>();
+		List<int> needs = new List<int>();
+		Assert.True(EngineHost.RunUntil(() => {
+			if (game.GetCurrentGameState() == GameState.P2AI && shown.Count == 3 - (int)target.pinnedCounter) {
+				shown.Add(hud.turnCounterText.text + " / " + (hud.pinnedGemCountText.gameObject.activeInHierarchy ? hud.pinnedGemCountText.text : ""));
+				expected.Add((int)target.pinnedCounter + " turns to kick out / " + target.Wrestler.Form.Name + " needs " + (int)target.pinnedGemCount + " damage to kick out");
+				needs.Add(target.pinnedGemCount);
+				if ((int)target.pinnedCounter == 1)
+					target.pinnedGemCount = 1;
+			}
+			return !(bool)target.pinned;
+		}, 90f));
+		Assert.Equal(expected, shown);
+		Assert.Equal(3, needs.Count);
+		Assert.True(needs[0] > needs[1] && needs[1] > needs[2]);
+		Assert.True(hud.turnCounterText.text == "" && !hud.pinnedGemCountText.gameObject.activeInHierarchy);
 		Assert.True((int)target.HP > 0);
 		Assert.False((bool)target.Eliminated);
 		Assert.Same(target, game.Players[1]);
