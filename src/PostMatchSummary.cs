@@ -83,6 +83,15 @@ public class PostMatchSummary : PostMatchReveal
 			QuestData quest = Singleton<PlayerInfoScript>.Instance.StateData.CurrentActiveQuest;
 			LeagueData league = DataManager<LeagueDataManager, LeagueData>.Instance.GetData(quest.League.ID);
 			int next = league.Quests.FindIndex(q => q.ID == quest.ID) + 1;
+			bool hasNext = next < league.Quests.Count;
+			foreach (Component part in new Component[] { victory.blitzVictoryNextUpName, victory.blitzVictoryNextUpTagline, victory.blitzVictoryNextFightNumber, victory.nextBlitzPrizeSpawnPoint })
+			{
+				part.gameObject.SetActive(hasNext);
+			}
+			if (!hasNext)
+			{
+				return;
+			}
 			WrestlerData nextUp = DataManager<WrestlerDataManager, WrestlerData>.Instance.GetData(league.Quests[next].SetLoadouts[0].WrestlerID);
 			victory.blitzVictoryNextUpName.text = nextUp.Name;
 			victory.blitzVictoryNextUpTagline.text = nextUp.Title;

@@ -18,9 +18,11 @@ public class PostMatchTests {
 
 	// The AI plays the mode's battle a while, then the losing side's wrestlers are knocked out in turn; the
 	// battle's end brings up the post-match panel.
-	static PostMatchController_r16 EndBattle(string mode, bool won) {
+	static PostMatchController_r16 EndBattle(string mode, bool won, string quest = null) {
 		EngineHost.Reset();
 		WPGame game = BattleScene.Load(mode, 7, true);
+		if (quest != null)
+			PlayerInfoScript.Instance.StateData.CurrentActiveQuest.ID = quest;
 		Assert.True(EngineHost.RunUntil(() => game.CurrentPlayer != null, 30f));
 		EngineHost.RunSeconds(20f);
 		int loser = won ? 1 : 0;
@@ -66,6 +68,17 @@ public class PostMatchTests {
 		}, 60f));
 		Assert.Equal(expected, seen.Where(expected.Contains));
 		Assert.False(Shown("skipAllButton"));
+		Assert.DoesNotContain(EngineHost.Log, line => line.StartsWith("Exception"));
+	}
+
+	[Fact]
+	public void AWonLastFightOfACardEndsOnItsSummaryWithoutANextFight() {
+		PostMatchController_r16 panel = EndBattle("fightcard", true, "fc_summer_4");
+		Assert.True(EngineHost.RunUntil(() => Shown("continueButton"), 60f));
+		Assert.Equal("Silver Loot Box", Text(panel, "singleItemTitle"));
+		Assert.True(Shown("victory"));
+		Assert.False(Shown("blitzVictoryNextUpName"));
+		Assert.False(Shown("nextBlitzPrizeSpawnPoint"));
 		Assert.DoesNotContain(EngineHost.Log, line => line.StartsWith("Exception"));
 	}
 
