@@ -21,11 +21,7 @@ public class BoostController : Singleton<BoostController>
 
 	List<BuffData> TeamBuffs(WrestlerItem[] wrestlers)
 	{
-		if (!boostsLegal || wrestlers == null)
-		{
-			return new List<BuffData>();
-		}
-		return wrestlers.Where(w => w != null).SelectMany(w => DataManager<TrainerDataManager, TrainerData>.Instance.GetActiveBuff(w, true)).ToList();
+		return wrestlers.Where(w => boostsLegal && w != null).SelectMany(w => DataManager<TrainerDataManager, TrainerData>.Instance.GetActiveBuff(w, true)).ToList();
 	}
 
 	public void SetFightBoostsActive(bool active)
