@@ -65,7 +65,7 @@ public static class HudScene
 		}
 	}
 
-	// The popup's pages are the scroller's children, side by side a page's width apart.
+	// The popup's pages are the scroll view's content's children, side by side a page's width apart.
 	static void BuildCharInfoPopup()
 	{
 		BattleCharInfoPopupController popup = EngineHost.RegisterPrefab(BattleCharInfoPopupController.PREFAB_NAME, typeof(BattleCharInfoPopupController)).GetComponent<BattleCharInfoPopupController>();
@@ -80,7 +80,7 @@ public static class HudScene
 		GameObject[] pages = { page1, popup.P2Obj, popup.P3Obj, popup.P4Obj };
 		for (int i = 0; i < pages.Length; i++)
 		{
-			pages[i].transform.SetParent(popup.scroller.transform, false);
+			pages[i].transform.SetParent(popup.scroller.GetComponent<ScrollRect>().content, false);
 			pages[i].transform.localPosition = new Vector3(100f * i, 0f, 0f);
 		}
 		popup.movesGrid.SetParent(page1.transform, false);
@@ -104,7 +104,7 @@ public static class HudScene
 		Replace(ref popup.boostsTile, boost.gameObject);
 	}
 
-	// The scroller's own children are its pages: its view is itself and its dots sit under dotsParent.
+	// The scroller's view is itself, its pages go under its content and its dots sit under dotsParent.
 	public static void PrepareScroller(BattleCharInfoPopupScroller scroller, Transform dotsParent)
 	{
 		ScrollRect scrollRect = scroller.GetComponent<ScrollRect>();

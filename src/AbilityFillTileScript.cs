@@ -436,9 +436,9 @@ public class AbilityFillTileScript : MonoBehaviour {
 
 		if (useType == UseType.staticDisplay) {
 			mDisplayedValue = mTargetValue;
-			// A static display has no Update-driven ticking, so the bar is snapped here; with
-			// FillThreshold at zero this division produces infinity or NaN.
-			FillBar.transform.SetLocalScaleX(mDisplayedValue / FillThreshold);
+			// A static display has no Update-driven ticking, so the bar is snapped here; a zero
+			// threshold shows an empty bar.
+			FillBar.transform.SetLocalScaleX((FillThreshold != 0) ? mDisplayedValue / FillThreshold : 0);
 		}
 	}
 
@@ -472,7 +472,7 @@ public class AbilityFillTileScript : MonoBehaviour {
 			// Only the displayed value moves; CanBeUsed reads it, so an ability becomes usable
 			// when the bar visibly reaches full, not when the target does.
 			mDisplayedValue = mDisplayedValue.TickTowards(mTargetValue, tickSpeed);
-			FillBar.transform.SetLocalScaleX(mDisplayedValue / FillThreshold);
+			FillBar.transform.SetLocalScaleX((FillThreshold != 0) ? mDisplayedValue / FillThreshold : 0);
 		}
 
 		bool isBtnLess = true;
@@ -512,7 +512,8 @@ public class AbilityFillTileScript : MonoBehaviour {
 			if (abilityTrayReady != isBtnLess || abilityCanBeUsed != canBeUsed) {
 				abilityTrayReady = isBtnLess;
 				abilityCanBeUsed = canBeUsed;
-				UnityEngine.Color c = Ability.Item.Form.GetGemColor();
+				// A tile with no ability has no gem colour, so its icon stays white.
+				UnityEngine.Color c = (Ability != null) ? Ability.Item.Form.GetGemColor() : Color.white;
 
 				if(AbilityIconImage != null) {
 					if(isBtnLess) {
@@ -651,7 +652,7 @@ public class AbilityFillTileScript : MonoBehaviour {
 		while (elapsedTime <= animLength) {
 
 			elapsedTime += Time.deltaTime;
-			FillBar.transform.SetLocalScaleX(1 - elapsedTime / animLength);
+			FillBar.transform.SetLocalScaleX(Mathf.Max(0, 1 - elapsedTime / animLength));
 			yield return null;
 		}
 

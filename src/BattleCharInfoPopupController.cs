@@ -573,9 +573,11 @@ public class BattleCharInfoPopupController : MonoBehaviour
 	{
 		UpdateCharacterChoicePrompt(false);
 
-		// Taps and closes are ignored until ShowDone runs from the intro tween callback.
+		// Taps and closes are ignored until ShowDone runs from the intro tween callback, or at once
+		// with no intro tween.
 		isBusy = true;
-		var currentCharIndex = GetCharIndex();
+		// A preview has no player to point at, so it keeps its place.
+		var currentCharIndex = (player != null) ? GetCharIndex() : positionTargets.Length;
 		if (currentCharIndex < positionTargets.Length)
 		{
 			positionRoot.localPosition = positionTargets[currentCharIndex].localPosition;
@@ -583,6 +585,10 @@ public class BattleCharInfoPopupController : MonoBehaviour
 		if (introTween != null)
 		{
 			introTween.PlayWithCallback(ShowDone);
+		}
+		else
+		{
+			ShowDone();
 		}
 		Singleton<LORNETIASoundPlayer>.Instance.PlayOneShot(clickSound);
 		Singleton<LORNETIASoundPlayer>.Instance.PlayOneShot(FlyoutShowSound);

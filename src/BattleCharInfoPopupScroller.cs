@@ -169,13 +169,14 @@ public class BattleCharInfoPopupScroller : MonoBehaviour, IBeginDragHandler, IEn
 
 	void CalculatePageCount()
 	{
-		// Inactive pages are excluded so pips and snap points match the visible pages.
-		pageCount = scrollRect.transform.childCount;
+		// The pages are the content's children; inactive ones are excluded so pips and snap points
+		// match the visible pages.
+		pageCount = scrollRect.content.childCount;
 
 		// HACK for hiding the empty tab
 		for (int i = pageCount - 1; i >= 0; --i)
 		{
-			if (scrollRect.transform.GetChild(i).gameObject.activeSelf == false)
+			if (scrollRect.content.GetChild(i).gameObject.activeSelf == false)
 			{
 				--pageCount;
 			}

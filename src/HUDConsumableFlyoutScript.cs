@@ -73,12 +73,14 @@ public class HUDConsumableFlyoutScript : MonoBehaviour {
 			return; 
 		}
         isShown = false;
-        // isBusy is never cleared after a hide. With no hide tween, HideDone never runs and the
-        // card stays up.
+        // isBusy is never cleared after a hide: HideDone destroys the card, at the hide tween's
+        // end or at once with no hide tween.
         isBusy = true;
 
         if (hideTween != null) {
             hideTween.PlayWithCallback(HideDone);
+        } else {
+            HideDone();
         }
     }
 

@@ -574,6 +574,7 @@ public partial class WPGame : Singleton<WPGame>
                         if (PZGameBlock.CanBreakSubmission(gemModifier) && match.GetGemType(index) == player.pinnedGemType)
                             ++submissionBreakCount;
                     }
+                    pinnedGemCount += pinBreakMultiplier;
                     int cascadeDamage = (int)((double)damageMultiplier * (double)PZGame.Instance.GetCascadeMultiplier());
                     // Adds one combo step per non-rainbow gem type in a match of three or more,
                     // when its damage gems scaled by the cascade multiplier come to at least one

@@ -27,7 +27,8 @@ public class HUDCommonTeamController : MonoBehaviour {
             emptyTeamHideObj.gameObject.SetActive(players.Length > 1);
         }
         
-        // Starts at 1, so parent k shows players[k]. Null parents still advance the count.
+        // Starts at 1, past the first player. A null parent is skipped without counting, so every
+        // teammate still gets a tile in the parents that are there.
         int count = 1;
         foreach (Transform tileParent in characterTileParents) {
             if (tileParent == null) { continue; }

@@ -71,6 +71,12 @@ public class AbilityTests {
 		Assert.Equal(1f, tile.FillBar.transform.localScale.x);
 		Assert.True(tile.CanBeUsed());
 		Assert.True(tile.AbilityBGGlow.gameObject.activeSelf);
+
+		// A tile for an empty slot has no ability to colour it by.
+		AbilityFillTileScript empty = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("MoveTile"), tile.transform.parent).GetComponent<AbilityFillTileScript>();
+		empty.Init(null, 1, 0, false, AbilityFillTileScript.UseType.staticDisplay);
+		EngineHost.Step();
+		Assert.DoesNotContain(EngineHost.Log, line => line.StartsWith("Exception"));
 	}
 
 	[Fact]
@@ -214,6 +220,17 @@ public class AbilityTests {
 	}
 
 	[Fact]
+	public void InTheLadderAPinIsWornDownByThePinnedSidesMatchedGems() {
+		WPGame game = Start("road", 2, true);
+		PlayerState target = game.Players[1];
+		game.inLadderState = true;
+		target.BeginPin(3, GemType.Rainbow, 1000);
+		Assert.True(EngineHost.RunUntil(() => game.CurrentPlayer == target, 30f));
+		Assert.True(EngineHost.RunUntil(() => game.CurrentPlayer != target, 30f));
+		Assert.InRange((int)target.pinnedGemCount, 1, 997);
+	}
+
+	[Fact]
 	public void ASubmissionHurtsTheHeldSideEachTurnUntilItsGemsAreGone() {
 		WPGame game = Start("road", 4, true);
 		PlayerState target = game.Players[1];
@@ -297,6 +314,11 @@ public class AbilityTests {
 		Set(1, 0, GemType.Red);
 		Assert.Same(board.GetGridCell(2, 0), AiPicks(game, "side_slam", 1)[0]);
 		Assert.Equal(GemType.Green, board.GetGridCell(2, 0).block.gemType);
+
+		// With no possible match, the multiplier's cell is left to the fallback.
+		board.GetPossibleMatchList().Clear();
+		Assert.Single(AiPicks(game, "suplex", 1));
+		Assert.DoesNotContain(EngineHost.Log, line => line.StartsWith("Exception"));
 	}
 
 	[Fact]

@@ -88,6 +88,14 @@ public class HudTests {
 
 		Type("tap CharInfoClose");
 		Assert.True(popup == null);
+
+		// A preview has no player; with no intro tween it takes the close tap at once.
+		popup = Object.Instantiate(UIPrefabs.GetPrefab(BattleCharInfoPopupController.PREFAB_NAME)).GetComponent<BattleCharInfoPopupController>();
+		popup.introTween = null;
+		popup.PopulateContent(player.Wrestler, false);
+		popup.Show();
+		Type("tap CharInfoClose");
+		Assert.True(popup == null);
 	}
 
 	// Blaze's trainers give his side a strike and a block boost; Iron Duke's give his strike gems 2 more.
@@ -121,6 +129,11 @@ public class HudTests {
 	public void ConsumableScreenListsTheThreeShowsTheSelectedOneAndUsesIt() {
 		WPGame game = Start();
 		Type("tap consumableButton");
+		HUDConsumableFlyoutScript card = Find<HUDConsumableFlyoutScript>("ConsumablesCard(Clone)");
+		card.hideTween = null;
+		Type("tap ConsumablesCardClose");
+		Assert.True(card == null);
+		Type("tap consumableButton");
 		Assert.Equal(new[] { "Energy Drink", "First Aid Kit", "Adrenaline Shot" }, EngineHost.FindActiveByNameOrPath("ConsumablesCard(Clone)").GetComponentsInChildren<HUDConsumableFlyoutTileScript>().Select(t => t.nameText.text));
 		Type("tap consumable_flyout_adrenaline_shot");
 		ConsumablesUseController screen = Find<ConsumablesUseController>("battle_consumable_use(Clone)");
@@ -133,8 +146,21 @@ public class HudTests {
 		Assert.Equal("Charges each of your active Superstar's moves by 6.", screen.Description.text);
 		Assert.True(screen.useButton.gameObject.activeSelf);
 
+		// The copy spirals half a turn into the spawn point: as its distance shrinks to nothing, its
+		// turn grows to 180 degrees.
+		Transform spawn = ParticleCanvasController.Instance.VFXSpawnPointAbility;
+		spawn.position = ConsumableTileScript.SelectedTile.transform.position + new Vector3(100f, 0f, 0f);
 		Type("tap useButton");
-		Assert.True(EngineHost.RunUntil(() => screen == null && BattleHudAbilityEffectsController.Instance.ConsumableDupTile == null, 5f));
+		Assert.True(EngineHost.RunUntil(() => {
+			GameObject dup = BattleHudAbilityEffectsController.Instance.ConsumableDupTile;
+			if (dup != null) {
+				Vector3 off = dup.transform.position - spawn.position;
+				double distance = System.Math.Sqrt(off.x * off.x + off.y * off.y), turn = System.Math.PI * (1 - distance / 100);
+				Assert.Equal(-distance * System.Math.Cos(turn), off.x, 0.05);
+				Assert.Equal(-distance * System.Math.Sin(turn), off.y, 0.05);
+			}
+			return screen == null && dup == null;
+		}, 5f));
 		Assert.All(game.Players[0].AbilitySet, a => Assert.Equal(System.Math.Min(6, a.GetMaxFillAmount()), (int)a.CostFilled));
 		Assert.Equal(1, game.Teams[0].GetConsumableInfo(2).count);
 	}
@@ -174,7 +200,7 @@ public class HudTests {
 		HudScene.PrepareScroller(scroller, null);
 		ScrollRect rect = scroller.GetComponent<ScrollRect>();
 		for (int i = 0; i < 3; i++)
-			EngineHost.CreateSceneObject("Page" + i, scroller.transform).transform.localPosition = new Vector3(100f * i, 0f, 0f);
+			EngineHost.CreateSceneObject("Page" + i, rect.content).transform.localPosition = new Vector3(100f * i, 0f, 0f);
 		scroller.Init(0);
 
 		Type("drag Page1 Page0");

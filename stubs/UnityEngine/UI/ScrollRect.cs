@@ -6,6 +6,7 @@ namespace UnityEngine.UI
 	public class ScrollRect : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 	{
 		public RectTransform viewport;
+		public RectTransform content;
 
 		public float horizontalNormalizedPosition { get; set; }
 		public float verticalNormalizedPosition { get; set; }
@@ -16,15 +17,16 @@ namespace UnityEngine.UI
 			velocity = Vector2.zero;
 		}
 
-		// The content is the active children side by side; a horizontal drag scrolls it, clamped to the ends.
+		// The content's active children lie side by side; a horizontal drag scrolls them, clamped to the ends.
 		public void OnDrag(PointerEventData eventData)
 		{
-			float content = 0f;
-			foreach (Transform child in transform)
-				if (child.gameObject.activeSelf && child is RectTransform r && child != viewport)
-					content += r.rect.width;
+			float width = 0f;
+			if (content != null)
+				foreach (Transform child in content)
+					if (child.gameObject.activeSelf && child is RectTransform r)
+						width += r.rect.width;
 			RectTransform view = viewport != null ? viewport : transform as RectTransform;
-			float range = content - (view != null ? view.rect.width : 0f);
+			float range = width - (view != null ? view.rect.width : 0f);
 			if (range > 0f)
 				horizontalNormalizedPosition = Mathf.Clamp01(horizontalNormalizedPosition - eventData.delta.x / range);
 			velocity = new Vector2(eventData.delta.x / Time.deltaTime, eventData.delta.y / Time.deltaTime);
