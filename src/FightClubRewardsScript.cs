@@ -175,8 +175,7 @@ public class FightClubRewardsScript : PopupContentScreen
         }
         else
         {
-            // With no info the popup defaults to tier 1 with nothing unlocked. currentFightCard
-            // stays null in this case, yet it is dereferenced further down.
+            // With no info the popup defaults to tier 1 with nothing unlocked, and no fight card.
             mCurrentTier = 1;
             mRewardCurrentUnlockedIndex = -1;
         }
@@ -264,7 +263,7 @@ public class FightClubRewardsScript : PopupContentScreen
             }
         }
 
-        if(tilingBorderImage != null && !string.IsNullOrEmpty(currentFightCard.Data.CardHubImageOTA))
+        if(tilingBorderImage != null && currentFightCard != null && !string.IsNullOrEmpty(currentFightCard.Data.CardHubImageOTA))
         {
             LORNETIAResourceManager.Instance.LoadOnDemandLooseTextureToImage(currentFightCard.Data.CardHubImageOTA, tilingBorderImage);
             tilingBorderImage.gameObject.SetActive(true);
@@ -306,7 +305,7 @@ public class FightClubRewardsScript : PopupContentScreen
 
         // Paging is hidden once the card is joined, since progress is tied to one tier, or when
         // there are fewer than two tiers; currentTierText shows only while paging is allowed.
-        if (currentFightCard.Joined || mRewardsData == null || mRewardsData.Count < 2)
+        if ((currentFightCard != null && currentFightCard.Joined) || mRewardsData == null || mRewardsData.Count < 2)
         {    
             foreach (GameObject g in NextPrevButtons)    
             {    
@@ -334,9 +333,7 @@ public class FightClubRewardsScript : PopupContentScreen
             }
         }
 
-        // This throws when mRewardsData is null. Only the null check in the earlier condition
-        // guards against that case.
-        if (mRewardsData.Count < 2)
+        if (mRewardsData == null || mRewardsData.Count < 2)
         {    
             if (currentTierText != null)
             {
@@ -354,7 +351,7 @@ public class FightClubRewardsScript : PopupContentScreen
         }
 
         string title = LORNETIALocalization.Get("!!MAIL_REWARDS");
-        if (currentFightCard.Joined)
+        if (currentFightCard != null && currentFightCard.Joined)
         {
             // The tier number comes from the card, not from a preview tier.
             title += ": " + LORNETIALocalization.Get("!!FC_TIER") + " " + currentFightCard.GetCurrentTier();
@@ -478,10 +475,9 @@ public class FightClubRewardsScript : PopupContentScreen
                     // Reversed order
 					int invI = nbItems - 1 - i;
 
-                    t.Populate (invI, data.Items [invI], mAccentColor2, invI == nbItems - 1, oppWrestlerItems, currentFightCard.Joined);
+                    t.Populate (invI, data.Items [invI], mAccentColor2, invI == nbItems - 1, oppWrestlerItems, currentFightCard != null && currentFightCard.Joined);
 
-                    // Only tiles still Unset are assigned a state. Once a pooled tile has a state,
-                    // it keeps it when a different tier is paged in.
+                    // Populate leaves a pooled tile Unset, so each tier paged in gets its states afresh.
                     if (t.state == FightClubRewardsTileScript.State.Unset)
                     {
                         // Tiles are unlocked only when a progress index exists and the shown tier
@@ -489,7 +485,7 @@ public class FightClubRewardsScript : PopupContentScreen
                         // index itself is NextMatch if joined, and the rest are Locked.
                         if (mRewardCurrentUnlockedIndex != -1 && mCurrentTier >= mRewardsData[mCurrentRewardsDataIndex].Tier)
                         {
-                            if (invI == mRewardCurrentUnlockedIndex && currentFightCard.Joined)
+                            if (invI == mRewardCurrentUnlockedIndex && currentFightCard != null && currentFightCard.Joined)
                             {
                                 t.state = FightClubRewardsTileScript.State.NextMatch;
                                 t.SetVisualState(FightClubRewardsTileScript.State.NextMatch);

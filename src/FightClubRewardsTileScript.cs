@@ -88,6 +88,8 @@ public class FightClubRewardsTileScript : MonoBehaviour
     {
         index = aIndex;
         isFightCardJoined = isJoined;
+        // A pooled tile drops the state it had for an earlier tier.
+        mState = State.Unset;
 
         //ACTUALITEM
 
@@ -102,7 +104,7 @@ public class FightClubRewardsTileScript : MonoBehaviour
 
         opponentGrid.transform.DestroyAllChildren();
 
-        for (int i = 0; i < oppItems.Count; ++i)
+        for (int i = 0; oppItems != null && i < oppItems.Count; ++i)
         {
             var go = opponentGrid.InstantiateAsChild(UIPrefabs.GetPrefab("frontEnd_characterBlade_mini"));
             var blade = go.GetComponent<CharacterBladeScript>();
@@ -111,7 +113,7 @@ public class FightClubRewardsTileScript : MonoBehaviour
             le.preferredWidth = 64;
         }
         // The grid is made wide enough for one portrait or for two side by side.
-        opponentGrid.GetComponent<RectTransform>().SetWidth(oppItems.Count <= 1 ? 68 : 113);
+        opponentGrid.GetComponent<RectTransform>().SetWidth(oppItems == null || oppItems.Count <= 1 ? 68 : 113);
 
 
         //COLORS

@@ -106,6 +106,18 @@ public class TilesTests {
 		Assert.All(States(loose), s => Assert.Equal(FightClubRewardsTileScript.State.Locked, s));
 		Assert.Equal("Rewards: Tier 2", loose.GetComponentInChildren<PopupFrameController>().titleBarText.text);
 		NoExceptions();
+
+		// No info, or quests of a league with no card: the popup comes up all the same, a tile without opponents too.
+		Start();
+		Assert.Equal("Rewards", PushRewards(null).GetComponentInChildren<PopupFrameController>().titleBarText.text);
+		NoExceptions();
+		Start();
+		Assert.Equal(Enumerable.Repeat(FightClubRewardsTileScript.State.Locked, 4), States(PushRewards(Info(FightClubRewardsScript.infoRewardDataList, summer.Rewards,
+			FightClubRewardsScript.infoQuests, DataManager<LeagueDataManager, LeagueData>.Instance.GetData("golden_book_2").Quests))));
+		FightClubRewardsTileScript tile = EngineHost.CreateSceneObject("Tile", null, typeof(FightClubRewardsTileScript)).GetComponent<FightClubRewardsTileScript>();
+		tile.Populate(0, summer.Rewards[0].Items[0], Color.red);
+		Assert.Equal("1", tile.matchTitleText.text);
+		NoExceptions();
 	}
 
 	[Fact]
@@ -118,6 +130,7 @@ public class TilesTests {
 
 		popup.OnClickPrev();
 		Assert.Equal("Tier 3", popup.tierTitleText.text);
+		Assert.All(States(popup), s => Assert.Equal(FightClubRewardsTileScript.State.Locked, s));
 		Assert.Equal("2500", popup.minTalentText.text);
 		popup.OnClickNext();
 		Assert.Equal("Tier 1", popup.tierTitleText.text);
