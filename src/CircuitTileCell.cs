@@ -98,9 +98,8 @@ public class CircuitTileInfo
     
     public bool GetRecommendedTalent(LeagueData league, int difficulty, out int minTalent, out int maxTalent)
     {
-        // Throws if difficulty is outside QuestsWithDifficulty; callers pass indexes below this
-        // league's length.
-        if (league.QuestsWithDifficulty[difficulty] == null || league.QuestsWithDifficulty[difficulty].Count == 0)
+        // A book's other leagues may have fewer difficulties than this one, or none.
+        if (league.QuestsWithDifficulty == null || difficulty >= league.QuestsWithDifficulty.Length || league.QuestsWithDifficulty[difficulty] == null || league.QuestsWithDifficulty[difficulty].Count == 0)
         {
             minTalent = maxTalent = 0;
             return false;

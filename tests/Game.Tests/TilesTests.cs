@@ -336,6 +336,7 @@ public class TilesTests {
 		Start();
 		CircuitTileCell book = new CircuitTileCell { League = DataManager<LeagueDataManager, LeagueData>.Instance.GetData("golden_book_1") };
 		Assert.True(book.Book);
+		// golden_book_3 has quests at difficulty 0 only.
 		Assert.Equal(new[] { 300, 0, 800 }, book.info.talentMin);
 		Assert.Equal(new[] { 700, 0, 1200 }, book.info.talentMax);
 		Assert.Equal(new[] { "viper_token", "gold" }, book.info.rewards.Select(r => r.ItemRewarded.ID));
