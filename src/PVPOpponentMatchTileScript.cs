@@ -72,12 +72,11 @@ public class PVPOpponentMatchTileScript : MonoBehaviour
         int teamTalent = 0;
         // Old blades are destroyed first so repeated Populate calls don't stack them.
         OpponentCharacterBladeGrid.transform.DestroyAllChildren();
+        opponentBlades.Clear();
         for (int i = 0; i < tempItemList.Count; i++)
         {
             GameObject tempObj = OpponentCharacterBladeGrid.InstantiateAsChild(UIPrefabs.GetPrefab("frontEnd_characterBlade_opponent"));
             CharacterBladeScript characterBladeScript = tempObj.GetComponent<CharacterBladeScript>();            
-            // opponentBlades is never cleared here, so each Populate adds more entries, including
-            // blades destroyed by earlier calls.
             opponentBlades.Add(characterBladeScript);
             // The index passed is the position in the filtered list, not in mData.wrestlerData.
             characterBladeScript.Populate(tempItemList[i], true, i, false, null, false);

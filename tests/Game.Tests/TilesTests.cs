@@ -245,6 +245,8 @@ public class TilesTests {
 		GameObject info = (GameObject)typeof(PVPOpponentMatchTileScript).GetField("InfoRoot", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(tile);
 		info.AddComponent<CanvasGroup>();
 
+		// A second populate replaces the first one's blades.
+		tile.Populate(opponent);
 		tile.Populate(opponent);
 		pvp.selectedOpponent = opponent;
 		string screen = EngineHost.PrintScreen(tile.transform);
