@@ -90,6 +90,12 @@ public class FactionTrainerShareTileScript : FactionMessageTileControllerBase {
 						i++;
 					}
 				}
+				// Portraits and plus icons past the filled slots are hidden, so a reused tile shows
+				// none of an earlier build's helpers.
+				for (int k = i; k < trainerSSPortraits.Length; k++)
+					if (trainerSSPortraits[k] != null) trainerSSPortraits[k].gameObject.SetActive(false);
+				for (int k = i; k < plusIcons.Length; k++)
+					if (plusIcons[k] != null) plusIcons[k].SetActive(false);
 				
 				// Lock icons follow the slot index and MiscParams, not the message.
 				for (int j = 0; j < lockIcons.Length; j++)

@@ -200,6 +200,11 @@ public class FactionTests {
 		Assert.Contains("benefitText \"Your strike gems hit for 1 more\"", screen);
 		Assert.DoesNotContain("block 1 more", screen);
 		Assert.Contains("Star2", screen);
+
+		// The tile reused for a build with one helper drops the earlier build's second one.
+		entry.Message = "rex:3";
+		tile.Populate(new FactionMessageTileData(entry));
+		Assert.DoesNotContain("Portrait1", EngineHost.PrintScreen(root.transform));
 	}
 
 	[Fact]
