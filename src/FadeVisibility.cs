@@ -56,6 +56,12 @@ public class FadeVisibility : MonoBehaviour
 
 	public void SetTargetActive(bool isOn)
 	{
+		// An explicit show or hide ends any pending fade, so the fade cannot undo it later.
+		if(fadeCo != null)
+			StopCoroutine(fadeCo);
+		if(tweenAlpha != null)
+			tweenAlpha.enabled = false;
+
 		isVisible = isOn;
 		canvasGroup.alpha = (isOn) ? 1 : 0;
 		target.SetActive(isOn);

@@ -273,6 +273,17 @@ public class EffectsTests {
 		EngineHost.RunSeconds(0.6f);
 		Assert.Equal(1f, group.alpha);
 		Assert.True(fader.isVisible);
+
+		// An explicit show or hide is not undone by the fade still pending.
+		fader.SetVisible(false);
+		fader.SetTargetActive(true);
+		EngineHost.RunSeconds(0.6f);
+		Assert.Equal(1f, group.alpha);
+		fader.SetTargetActive(false);
+		fader.SetVisible(true);
+		fader.SetTargetActive(false);
+		EngineHost.RunSeconds(0.6f);
+		Assert.False(panel.activeSelf);
 	}
 
 	[Fact]
