@@ -23,6 +23,7 @@ public class VFX_MapParticleEffect : MonoBehaviour {
 	public bool TwinkleSwitch;
 	private bool TwinkleSwitchOn;
 	private bool TwinkleSwitchOff;
+	private Coroutine twinkleCo;
 	public float waitTime = 1.0f;
 
 	void Start () {
@@ -54,9 +55,10 @@ public class VFX_MapParticleEffect : MonoBehaviour {
 		{
 			ColorScrollAnim();
 		}
-		if(TwinkleSwitch)
+		// One twinkle runs at a time; the next starts once it has ended.
+		if(TwinkleSwitch && twinkleCo == null)
 		{
-			StartCoroutine(TwinkleCoroutine());
+			twinkleCo = StartCoroutine(TwinkleCoroutine());
 		}
 	}
 
@@ -78,14 +80,18 @@ public class VFX_MapParticleEffect : MonoBehaviour {
 		}
 	}
 	
-	// Update starts a twinkle step every frame, so each step eases the colour toward its target at
-	// lerpSpeed per second.
 	void TwinkleOn(){
-		spriteRend.color = Color.Lerp(spriteRend.color, endColor, lerpSpeed * Time.deltaTime);
+		spriteRend.color = Color.Lerp(startColor, endColor, lerpSpeed);
 	}
 	
 	void TwinkleOff(){
-		spriteRend.color = Color.Lerp(spriteRend.color, startColor, lerpSpeed * Time.deltaTime);
+		spriteRend.color = Color.Lerp(endColor, startColor, lerpSpeed);
+	}
+
+	// Disabling stops the twinkle, so it starts afresh once enabled again.
+	void OnDisable(){
+		if(twinkleCo != null) StopCoroutine(twinkleCo);
+		twinkleCo = null;
 	}
 	IEnumerator TwinkleCoroutine(){
 		if(TwinkleSwitchOn){
@@ -100,5 +106,6 @@ public class VFX_MapParticleEffect : MonoBehaviour {
 			TwinkleSwitchOn = true;
 			TwinkleSwitchOff = false;
 		}
+		twinkleCo = null;
 	}
 }

@@ -179,7 +179,7 @@ public class EffectsTests {
 	}
 
 	[Fact]
-	public void MapEffectTwinkleEasesBetweenItsColours() {
+	public void MapEffectTwinkleSwitchesBetweenItsColoursEachWait() {
 		EngineHost.Reset();
 		GameObject map = new GameObject("Star", typeof(SpriteRenderer));
 		SpriteRenderer sprite = map.GetComponent<SpriteRenderer>();
@@ -188,13 +188,12 @@ public class EffectsTests {
 		fx.endColor = new Color(1f, 1f, 1f, 1f);
 		fx.TwinkleSwitch = true;
 
-		// A visible sprite starts "on" and first eases toward startColor at lerpSpeed per second.
-		EngineHost.Step();
-		Near(1f - 2f / 30f, sprite.color.a);
-		EngineHost.RunSeconds(0.9f);
-		Assert.InRange(sprite.color.a, 0.1f, 0.3f);
-		EngineHost.RunSeconds(1f);
-		Assert.True(sprite.color.a > 0.8f);
+		// A visible sprite starts "on", so it first switches to startColor; each wait of 1 s, and no
+		// more, switches it back and forth.
+		for (int i = 0; i < 8; i++) {
+			EngineHost.RunSeconds(i == 0 ? 0.2f : 1f);
+			Assert.Equal(i % 2, sprite.color.a);
+		}
 	}
 
 	[Fact]
