@@ -32,13 +32,14 @@ public class FactionFeudLeaderboardTrophyTileScript : MonoBehaviour
         // trophy header
         if (string.IsNullOrEmpty(trophyName))
         {
-            // The header is only ever hidden here, never shown again, so a reused tile keeps it
-            // hidden after an empty name.
+            // A reused tile shows the header again once it has a name.
             if (this.TrophyHeader != null)
                 this.TrophyHeader.SetActive(false);
         }
         else
         {
+            if (this.TrophyHeader != null)
+                this.TrophyHeader.SetActive(true);
             if (this.val_trophyName != null)
                 this.val_trophyName.text = trophyName;
         }

@@ -259,7 +259,7 @@ public class PVEPrepScreenWrestlerSlot : MonoBehaviour
         if(tex2D != null && img != null)
         {
             // The sprite covers the whole texture with a centered pivot and one pixel per unit.
-            Sprite sprite = Sprite.Create(tex2D, new Rect(0, 0, tex2D.width, tex2D.height), new Vector2(tex2D.width * 0.5f, tex2D.height * 0.5f), 1f);
+            Sprite sprite = Sprite.Create(tex2D, new Rect(0, 0, tex2D.width, tex2D.height), new Vector2(0.5f, 0.5f), 1f);
 
             img.sprite = sprite;
             img.gameObject.SetActive(true);

@@ -17,7 +17,8 @@ public class VFXAutoDestructShuriken : MonoBehaviour {
 
         pSystems = systems.ToList();
         foreach (var system in pSystems) {
-            system.gameObject.AddComponent<VFX_ParticleCleanup>();
+            if (system.GetComponent<VFX_ParticleCleanup>() == null)
+                system.gameObject.AddComponent<VFX_ParticleCleanup>();
         }
 
         StartCoroutine("CheckIfAlive");
