@@ -63,7 +63,7 @@ public class PostMatchController_r16 : MonoBehaviour
 		}
 		else
 		{
-			flowType = won ? typeof(PostMatchTheRoadVictoryFLow) : typeof(PostMatchTheRoadDefeatFlow);
+			flowType = won ? typeof(PostMatchTheRoadVictoryFlow) : typeof(PostMatchTheRoadDefeatFlow);
 		}
 		gameObject.SetActive(true);
 		flow = (PostMatchFlowCommand)Activator.CreateInstance(flowType, new object[] { this });

@@ -131,7 +131,7 @@ public class PostMatchLootBoxes : PostMatchReveal
         List<RewardEntry> rewards;
         // Only these two flows show loot-box-only rewards; every other flow shows the currency
         // looted.
-        if (controller.flowType == typeof(PostMatchTheRoadVictoryFLow) || controller.flowType == typeof(PostMatchFightCardVictoryFlow))
+        if (controller.flowType == typeof(PostMatchTheRoadVictoryFlow) || controller.flowType == typeof(PostMatchFightCardVictoryFlow))
         {
             rewards = RewardManager.mQuestRewards.GetLootBoxRewardsOnly();
         }

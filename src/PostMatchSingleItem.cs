@@ -51,7 +51,7 @@ public class PostMatchSingleItem : PostMatchReveal
 	/// </summary>
 	private void Awake()
 	{
-		factory[typeof(PostMatchTheRoadVictoryFLow)]			= CreateFirstTimeRewardReveal;
+		factory[typeof(PostMatchTheRoadVictoryFlow)]			= CreateFirstTimeRewardReveal;
 
 		factory[typeof(PostMatchVSVictoryFlow)]					= CreateNotorietyReveal;
 

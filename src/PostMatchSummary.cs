@@ -16,7 +16,7 @@ public class PostMatchSummary : PostMatchReveal
 		PostMatchRevealCommand command = new PostMatchRevealCommand();
 		command.Add(new ActionCommand(() => Populate(controller)));
 		Type flow = controller.flowType;
-		if (flow == typeof(PostMatchTheRoadVictoryFLow))
+		if (flow == typeof(PostMatchTheRoadVictoryFlow))
 		{
 			command.Add(new UITweenCommand(victory.summaryRoadShowTween));
 		}
@@ -62,7 +62,7 @@ public class PostMatchSummary : PostMatchReveal
 		int rankPoints = Singleton<PlayerInfoScript>.Instance.SaveData.MultiplayerData.RankPoints;
 		FactionFeudData feud = Singleton<FactionFeudManager>.Instance.curFactionFeud;
 		int warScore = controller.matchWarScore ?? 0;
-		if (flow == typeof(PostMatchTheRoadVictoryFLow))
+		if (flow == typeof(PostMatchTheRoadVictoryFlow))
 		{
 			victory.roadVictorySpeechBubble.text = LORNETIALocalization.Get("!!PM_ROAD_VICTORY_SPEECH");
 			for (int i = 0; i < victory.roadVictoryNames.Length && i < game.UserPlayers.Length; i++)

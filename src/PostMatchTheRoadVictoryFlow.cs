@@ -1,6 +1,6 @@
-public class PostMatchTheRoadVictoryFLow : PostMatchFlowCommand
+public class PostMatchTheRoadVictoryFlow : PostMatchFlowCommand
 {
-	public PostMatchTheRoadVictoryFLow(PostMatchController_r16 controller) : base(CreateCommands(controller))
+	public PostMatchTheRoadVictoryFlow(PostMatchController_r16 controller) : base(CreateCommands(controller))
 	{
 
 	}
