@@ -352,7 +352,7 @@ public partial class WPGame : Singleton<WPGame> {
 			else
 			{
 
-				CheckIdleFidgit();
+				CheckIdleFidget();
 				
 				// For a human the turn ends when the puzzle leaves Play, meaning a swap was made.
 				if(PZGame.Instance.GetPuzzleState() != PZGame.PuzzleState.Play)
@@ -695,7 +695,7 @@ public partial class WPGame : Singleton<WPGame> {
 			else
 			{
 
-				CheckIdleFidgit();
+				CheckIdleFidget();
 				
 				if(PZGame.Instance.GetPuzzleState() != PZGame.PuzzleState.Play)
 				{

@@ -673,7 +673,7 @@ public partial class WPGame : Singleton<WPGame>
 		broadcastExtraTurn = broadcast;
 	}
 
-	private void CheckIdleFidgit()
+	private void CheckIdleFidget()
 	{
 		cur_idle_fidget_timer += Time.deltaTime;
 		if (!fidget_state && cur_idle_fidget_timer >= IdleFidgetDelay)
