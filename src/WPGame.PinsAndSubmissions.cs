@@ -26,7 +26,7 @@ public partial class WPGame : Singleton<WPGame> {
 		if (randomGem != null) {
 			// Pin damage is the base calculated damage plus this player's accumulated damage,
 			// truncated toward zero when cast to int.
-			player.BeginPin(3, GemType.Rainbow, (int)((double)origCalculatedDamage + accumulatedDamage[player.Type.IntValue]));
+			player.BeginPin(3, GemType.Rainbow, (int)(origCalculatedDamage + accumulatedDamage[player.Type.IntValue]));
 
 			Singleton<BattleHudController>.Instance.DisplayPinnedGemCount = 0;
 			Singleton<BattleHudController>.Instance.PinnedTotalFillAmount = 0;

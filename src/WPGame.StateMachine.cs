@@ -153,9 +153,9 @@ public partial class WPGame : Singleton<WPGame> {
 			
 			// A pinned wrestler with HP left sees the pinned banner; one at zero HP starts the turn
 			// directly.
-			if((bool)Players[0].pinned)
+			if(Players[0].pinned)
 			{
-				if((int)Players[0].HP <= 0)
+				if(Players[0].HP <= 0)
 				{
 					SetP1TurnStart();
 				}
@@ -164,7 +164,7 @@ public partial class WPGame : Singleton<WPGame> {
 					Singleton<BattleHudController>.Instance.ShowPinnedBannerTween(Players[1], SetP1TurnStart);
 				}
 			}
-			else if( (bool)Players[0].inSubmission )
+			else if( Players[0].inSubmission )
 			{
 				Singleton<BattleHudController>.Instance.ShowSubmissionBannerTween(Players[1], SetP1TurnStart);
 			}
@@ -487,7 +487,7 @@ public partial class WPGame : Singleton<WPGame> {
 						SetGameState(GameState.Idle);
 
 						// With the opponent pinned or in submission, the combo display is skipped.
-						if( (bool)Players[1].pinned || (bool)Players[1].inSubmission ){
+						if( Players[1].pinned || Players[1].inSubmission ){
 
 							AnimationDone_P1Ability();
 
@@ -524,9 +524,9 @@ public partial class WPGame : Singleton<WPGame> {
 			
 			// Same shape as player 1: a pinned wrestler at or below zero HP starts the turn without
 			// the pinned banner.
-			if((bool)Players[1].pinned)
+			if(Players[1].pinned)
 			{
-				if((int)Players[1].HP <= 0)
+				if(Players[1].HP <= 0)
 				{
 					SetP2TurnStart();
 				}
@@ -535,7 +535,7 @@ public partial class WPGame : Singleton<WPGame> {
 					Singleton<BattleHudController>.Instance.ShowPinnedBannerTween(Players[0], SetP2TurnStart);
 				}
 			}
-			else if((bool)Players[1].inSubmission )
+			else if(Players[1].inSubmission )
 			{
 				Singleton<BattleHudController>.Instance.ShowSubmissionBannerTween(Players[0], SetP2TurnStart);
 			}
@@ -812,7 +812,7 @@ public partial class WPGame : Singleton<WPGame> {
 					{
 						SetGameState(GameState.Idle);
 						
-						if( (bool)Players[0].pinned || (bool)Players[0].inSubmission ){
+						if( Players[0].pinned || Players[0].inSubmission ){
 
 							AnimationDone_P2Ability();
 
@@ -848,7 +848,7 @@ public partial class WPGame : Singleton<WPGame> {
 
 				var p = Players[WPGameDefines.PLAYER_2_NDX];
 
-				if( (bool)p.pinned )
+				if( p.pinned )
 				{
 					Singleton<BattleHudController>.Instance.HidePinnedIcon();
 
@@ -866,7 +866,7 @@ public partial class WPGame : Singleton<WPGame> {
 
 					IsSpecialElimination = false;
 				}
-				else if( (bool)p.inSubmission )
+				else if( p.inSubmission )
 				{
 					// Submission is cleared before the break animation so the new opponent does
 					// not start in submission.
@@ -975,7 +975,7 @@ public partial class WPGame : Singleton<WPGame> {
 				}
 				var p = Players[WPGameDefines.PLAYER_1_NDX];
 
-				if( (bool)p.pinned )
+				if( p.pinned )
 				{
 					Singleton<BattleHudController>.Instance.HidePinnedIcon();
 
@@ -994,7 +994,7 @@ public partial class WPGame : Singleton<WPGame> {
 					IsSpecialElimination = false;
 
 				}
-				else if( (bool)p.inSubmission )
+				else if( p.inSubmission )
 				{
 					p.inSubmission = false;
 

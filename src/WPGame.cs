@@ -537,7 +537,7 @@ public partial class WPGame : Singleton<WPGame>
 	// A turn is skipped when a pin has run out: the pinned wrestler gets no more moves.
 	private bool ShouldSkipTurn(int playerIndex)
 	{
-		return (bool)Players[playerIndex].pinned && (int)Players[playerIndex].pinnedCounter <= 0;
+		return Players[playerIndex].pinned && Players[playerIndex].pinnedCounter <= 0;
 	}
 
 	private void OnBeginTurn(int playerIndex)
@@ -607,7 +607,7 @@ public partial class WPGame : Singleton<WPGame>
 	private void PlayAttack(int playerIndex)
 	{
 		SetGameState(GameState.Idle);
-		if ((double)origCalculatedDamage > 0.0 || (double)origCalculatedHealing > 0.0)
+		if (origCalculatedDamage > 0.0 || origCalculatedHealing > 0.0)
 		{
 			WrestlerFightController.Instance.PlayAttack(playerIndex, () => EndTurn(playerIndex));
 		}
@@ -624,7 +624,7 @@ public partial class WPGame : Singleton<WPGame>
 	{
 		ApplyCalculatedDamage();
 		PlayerState player = Players[playerIndex];
-		if ((bool)player.inSubmission)
+		if (player.inSubmission)
 		{
 			OnEndSubmissionTurn();
 		}
@@ -632,7 +632,7 @@ public partial class WPGame : Singleton<WPGame>
 		{
 			player.HP = 0;
 		}
-		if (extraTurnCount > 0 && (int)Players[1 - playerIndex].HP > 0 && (int)player.HP > 0 && !(bool)player.pinned)
+		if (extraTurnCount > 0 && Players[1 - playerIndex].HP > 0 && player.HP > 0 && !player.pinned)
 		{
 			DecrementExtraTurnCount();
 			if (broadcastExtraTurn)
@@ -646,7 +646,7 @@ public partial class WPGame : Singleton<WPGame>
 		{
 			extraTurnCount = 0;
 			SetBroadcastExtraTurn(false);
-			if ((bool)player.pinned)
+			if (player.pinned)
 			{
 				SetGameState(playerIndex == WPGameDefines.PLAYER_1_NDX ? GameState.P1TurnLose : GameState.P2TurnLose);
 			}
@@ -703,7 +703,7 @@ public partial class WPGame : Singleton<WPGame>
 		{
 			Singleton<BattleMessagesController>.Instance.ShowDamage(player, dealt);
 		}
-		if (hp > 0 && (int)player.HP <= 0 && !(bool)player.cantBePinned)
+		if (hp > 0 && player.HP <= 0 && !player.cantBePinned)
 		{
 			StartPinEvent(player);
 		}
@@ -725,7 +725,7 @@ public partial class WPGame : Singleton<WPGame>
 	private void PinWithFinisher(int playerIndex)
 	{
 		PlayerState enemy = Players[1 - playerIndex];
-		if (usingAbilityState != null && usingAbilityState.Item.Form.Finisher && !(bool)enemy.cantBePinned && (int)enemy.HP > 0)
+		if (usingAbilityState != null && usingAbilityState.Item.Form.Finisher && !enemy.cantBePinned && enemy.HP > 0)
 		{
 			StartPinEvent(enemy);
 		}
@@ -778,7 +778,7 @@ public partial class WPGame : Singleton<WPGame>
 	{
 		PlayerState enemy = Players[1 - player.Type.IntValue];
 		int priority = ability.Item.AbilityPriority * 10 + ability.GetMaxFillAmount();
-		if (ability.Item.Form.Finisher && (int)enemy.HP * 2 <= (int)enemy.MaxHP)
+		if (ability.Item.Form.Finisher && enemy.HP * 2 <= enemy.MaxHP)
 		{
 			priority += 100;
 		}
@@ -814,7 +814,7 @@ public partial class WPGame : Singleton<WPGame>
 	public bool PlayerTagClicked(int index, bool isFree)
 	{
 		PlayerState[] team = Teams[WPGameDefines.PLAYER_1_NDX].players;
-		if (index < 0 || index >= team.Length || index == currentPlayerIndex || (bool)team[index].Eliminated)
+		if (index < 0 || index >= team.Length || index == currentPlayerIndex || team[index].Eliminated)
 		{
 			return false;
 		}
@@ -826,7 +826,7 @@ public partial class WPGame : Singleton<WPGame>
 			PlayerSwitchCallback();
 			return true;
 		}
-		if (mGameState != GameState.P1Turn || playerSwitchCounter > 0 || (bool)Players[0].pinned || (bool)Players[0].inSubmission)
+		if (mGameState != GameState.P1Turn || playerSwitchCounter > 0 || Players[0].pinned || Players[0].inSubmission)
 		{
 			return false;
 		}
