@@ -228,7 +228,7 @@ public partial class WPGame : Singleton<WPGame> {
 								
 								// A skipped turn sets the puzzle to Ready and hands over to the
 								// other side's cooldown without counting down gems.
-								if( ShouldSkipTurn(0) )
+								if( ShouldSkipTurn(WPGameDefines.PLAYER_1_NDX) )
 								{
 									PZGame.Instance.SetPuzzleState(PZGame.PuzzleState.Ready);
 									SetGameState(GameState.P2Cooldown);
@@ -1095,8 +1095,8 @@ public partial class WPGame : Singleton<WPGame> {
 			// Loot threshold is a percentage of the whole team's max HP, rounded up; with 900
 			// total HP and a 5 percent setting this gives 45. At zero the bar is never advanced
 			// and shouldLoot stays false, so the state never leaves HealthCountdown.
-			int currentLoot = Mathf.CeilToInt(maxHealthTotal * MiscParams.HealthCountdownPercentage * 0.01f);
-			if(currentLoot > 0)
+			int lootThreshold = Mathf.CeilToInt(maxHealthTotal * MiscParams.HealthCountdownPercentage * 0.01f);
+			if(lootThreshold > 0)
 			{
 				shouldLoot = healthBar.SetHealthCountdown(healthCountdownProgress, healthPercentage, maxLootGemCount, out finalLootGemCount);
 					

@@ -440,7 +440,7 @@ public partial class WPGame : Singleton<WPGame>
 		PlayerInfoScript info = Singleton<PlayerInfoScript>.Instance;
 		Teams = new TeamInfo[2];
 		Teams[WPGameDefines.PLAYER_1_NDX] = new TeamInfo(info.StateData.PlayerWrestlers, PlayerType.User, 0);
-		Teams[WPGameDefines.PLAYER_2_NDX] = new TeamInfo(info.StateData.OpponentWrestlers, PlayerType.Opponent, Teams[0].players.Length);
+		Teams[WPGameDefines.PLAYER_2_NDX] = new TeamInfo(info.StateData.OpponentWrestlers, PlayerType.Opponent, Teams[WPGameDefines.PLAYER_1_NDX].players.Length);
 		currentPlayerIndex = 0;
 		currentOpponentIndex = 0;
 		Players[WPGameDefines.PLAYER_1_NDX] = Teams[WPGameDefines.PLAYER_1_NDX].players[0];
