@@ -142,7 +142,7 @@ public partial class WPGame : Singleton<WPGame>
                     {
                         if (aiLevel >= 0)
                         {
-                            List<AbilityState> abilitySetShuffled = new List<AbilityState>();
+                            List<AbilityState> usableAbilities = new List<AbilityState>();
                             Dictionary<AbilityState, int> abilityIndexes = new Dictionary<AbilityState, int>();
                             int abilitiesAbovePrioritythreshold = 0;
                             for (int sl = 0; sl < player.AbilitySet.Count; ++sl)
@@ -150,7 +150,7 @@ public partial class WPGame : Singleton<WPGame>
                                 AbilityState val = player.AbilitySet[sl];
                                 if (player.CanUseAbility(val))
                                 {
-                                    abilitySetShuffled.Add(val);
+                                    usableAbilities.Add(val);
                                     abilityIndexes[val] = sl;
                                     // Any usable ability with priority 0 or above makes abilities
                                     // outrank the gem move entirely; see the clear below.
@@ -161,37 +161,37 @@ public partial class WPGame : Singleton<WPGame>
                             int maxAbilityPriority = int.MinValue;
                             GemMatch firstMatch = matches != null && matches.Count > 0 && matches[0] != null && matches[0].Count > 0 ? matches[0][0] : (GemMatch)null;
                             int aiPriorityCalc = 0;
-                            Dictionary<int, List<int>> dictionary = new Dictionary<int, List<int>>();
+                            Dictionary<int, List<int>> slotsByPriority = new Dictionary<int, List<int>>();
                             if (firstMatch != null)
                             {
                                 aiPriorityCalc = firstMatch.CachedAIPriority;
                                 maxAbilityPriority = aiPriorityCalc;
                                 // The first match enters the draw under its cached priority, with
                                 // -1 standing for "play a gem move instead".
-                                dictionary[maxAbilityPriority] = new List<int>()
+                                slotsByPriority[maxAbilityPriority] = new List<int>()
                                 {
                                     -1
                                 };
                             }
-                            if (abilitySetShuffled.Count > 0)
+                            if (usableAbilities.Count > 0)
                             {
                                 int rangeStart = 0;
                                 int rangeEnd = -1;
                                 // When some priority is 0 or above, only the leading tie group
                                 // after a descending sort takes part. Priorities 5, 5, 2 give a
                                 // range of the first two.
-                                if (abilitySetShuffled.Count > 1 && abilitiesAbovePrioritythreshold > 0)
+                                if (usableAbilities.Count > 1 && abilitiesAbovePrioritythreshold > 0)
                                 {
-                                    abilitySetShuffled.Sort(new Comparison<AbilityState>(WPGame.CompareAbilitiesByPriority));
+                                    usableAbilities.Sort(WPGame.CompareAbilitiesByPriority);
                                     int prioritySameValues = 0;
                                     int prevPriority = -1;
-                                    for (int i = 0; i < abilitySetShuffled.Count; ++i)
+                                    for (int i = 0; i < usableAbilities.Count; ++i)
                                     {
-                                        if (prevPriority < 0 || abilitySetShuffled[i].Item.AbilityPriority == prevPriority)
+                                        if (prevPriority < 0 || usableAbilities[i].Item.AbilityPriority == prevPriority)
                                             ++prioritySameValues;
-                                        if (prevPriority >= 0 && abilitySetShuffled[i].Item.AbilityPriority != prevPriority)
+                                        if (prevPriority >= 0 && usableAbilities[i].Item.AbilityPriority != prevPriority)
                                             break;
-                                        prevPriority = abilitySetShuffled[i].Item.AbilityPriority >= 0 ? abilitySetShuffled[i].Item.AbilityPriority : -1;
+                                        prevPriority = usableAbilities[i].Item.AbilityPriority >= 0 ? usableAbilities[i].Item.AbilityPriority : -1;
                                     }
                                     rangeStart = 0;
                                     rangeEnd = prioritySameValues - 1;
@@ -199,18 +199,18 @@ public partial class WPGame : Singleton<WPGame>
                                 else
                                 {
                                     rangeStart = 0;
-                                    rangeEnd = abilitySetShuffled.Count - 1;
+                                    rangeEnd = usableAbilities.Count - 1;
                                 }
                                 if (abilitiesAbovePrioritythreshold > 0)
                                 {
                                     // Dropping the gem-move entry and the floor means one of the
                                     // top-priority abilities is always played.
-                                    dictionary.Clear();
+                                    slotsByPriority.Clear();
                                     maxAbilityPriority = int.MinValue;
                                 }
                                 for (int i = rangeStart; i <= rangeEnd; ++i)
                                 {
-                                    AbilityState val = abilitySetShuffled[i];
+                                    AbilityState val = usableAbilities[i];
                                     if (val != null)
                                     {
                                         int abilityAIPriorityCalc = this.CalcAIAbilityPriority(player, val);
@@ -221,10 +221,10 @@ public partial class WPGame : Singleton<WPGame>
                                         {
                                             maxAbilityPriority = abilityAIPriorityCalc;
                                             int abilityIndex = abilityIndexes[val];
-                                            if (dictionary.ContainsKey(maxAbilityPriority))
-                                                dictionary[maxAbilityPriority].Add(abilityIndex);
+                                            if (slotsByPriority.ContainsKey(maxAbilityPriority))
+                                                slotsByPriority[maxAbilityPriority].Add(abilityIndex);
                                             else
-                                                dictionary[maxAbilityPriority] = new List<int>()
+                                                slotsByPriority[maxAbilityPriority] = new List<int>()
                                                 {
                                                     abilityIndex
                                                 };
@@ -232,9 +232,9 @@ public partial class WPGame : Singleton<WPGame>
                                     }
                                 }
                             }
-                            if (dictionary.Count > 0)
+                            if (slotsByPriority.Count > 0)
                             {
-                                List<int> slotIndexes = dictionary[maxAbilityPriority];
+                                List<int> slotIndexes = slotsByPriority[maxAbilityPriority];
                                 int playSlot = slotIndexes[LORNETIARandom.GetRandomIndex(slotIndexes.Count)];
                                 // A drawn -1 leaves playedMove false, so the gem-move logic below
                                 // still runs.
