@@ -95,28 +95,27 @@ public partial class WPGame : Singleton<WPGame>
                     // play the match that fills it most.
                     if (!playedMove && this.forceP2UsePinAbility && playerIndex == 1)
                     {
-                        int finishAbilityIndex;
-                        int slot = finishAbilityIndex = player.GetReadyFinisherAbilityIndex();
-                        if (finishAbilityIndex < 0)
+                        int slot = player.GetReadyFinisherAbilityIndex();
+                        if (slot < 0)
                         {
                             slot = player.GetFinisherAbilityIndex();
                             if (slot >= 0)
                             {
                                 GemType finishAbilityType = player.AbilitySet[slot].Item.Form.CType;
-                                int maxPinnedDamage = 0;
+                                int maxFinisherFill = 0;
                                 GemMatch bestMove = null;
                                 foreach (List<GemMatch> allMatch in matches)
                                 {
                                     foreach (GemMatch gemMatch in allMatch)
                                     {
-                                        int potentialPinDamage = gemMatch.CalcAbilityFillAmount(finishAbilityType);
+                                        int finisherFill = gemMatch.CalcAbilityFillAmount(finishAbilityType);
                                         // The comparison is strictly greater than the starting 0.
                                         // If no match fills the finisher, nothing is played here
                                         // and the normal choice follows.
-                                        if (potentialPinDamage > maxPinnedDamage)
+                                        if (finisherFill > maxFinisherFill)
                                         {
                                             bestMove = gemMatch;
-                                            maxPinnedDamage = potentialPinDamage;
+                                            maxFinisherFill = finisherFill;
                                         }
                                     }
                                 }
@@ -159,13 +158,11 @@ public partial class WPGame : Singleton<WPGame>
                                 }
                             }
                             int maxAbilityPriority = int.MinValue;
-                            GemMatch firstMatch = matches != null && matches.Count > 0 && matches[0] != null && matches[0].Count > 0 ? matches[0][0] : (GemMatch)null;
-                            int aiPriorityCalc = 0;
+                            GemMatch firstMatch = matches != null && matches.Count > 0 && matches[0] != null && matches[0].Count > 0 ? matches[0][0] : null;
                             Dictionary<int, List<int>> slotsByPriority = new Dictionary<int, List<int>>();
                             if (firstMatch != null)
                             {
-                                aiPriorityCalc = firstMatch.CachedAIPriority;
-                                maxAbilityPriority = aiPriorityCalc;
+                                maxAbilityPriority = firstMatch.CachedAIPriority;
                                 // The first match enters the draw under its cached priority, with
                                 // -1 standing for "play a gem move instead".
                                 slotsByPriority[maxAbilityPriority] = new List<int>()
@@ -251,10 +248,9 @@ public partial class WPGame : Singleton<WPGame>
                     int switchCounter = playerIndex == 0 ? this.playerSwitchCounter : this.opponentSwitchCounter;
                     if (!playedMove && aiLevel >= 0 && switchCounter <= 0 && (!(bool)player.pinned && !(bool)player.inSubmission))
                     {
-                        // Passed as allowAnyAvailable, so a partner is tagged in only when a rule
-                        // in getBestTeammateIndex picks it, never just because one is free.
-                        bool bottomOpponentTag = false;
-                        int teammateIndex = this.getBestTeammateIndex(playerIndex, bottomOpponentTag);
+                        // Passing false as allowAnyAvailable means a partner is tagged in only when
+                        // a rule in getBestTeammateIndex picks it, never just because one is free.
+                        int teammateIndex = this.getBestTeammateIndex(playerIndex, false);
                         if (teammateIndex >= 0)
                         {
                             if (playerIndex == 0)
@@ -364,15 +360,15 @@ public partial class WPGame : Singleton<WPGame>
 
     public int countAvailableTeammates(int teamIndex)
     {
-        int num = 0;
+        int count = 0;
         PlayerState[] players = this.Teams[teamIndex].players;
         int currentPlayerIndex = teamIndex != 0 ? this.currentOpponentIndex : this.currentPlayerIndex;
         for (int index = 0; index < players.Length; ++index)
         {
             if (index != currentPlayerIndex && !(bool)players[index].Eliminated)
-                ++num;
+                ++count;
         }
-        return num;
+        return count;
     }
 
     /// <summary>
@@ -490,9 +486,8 @@ public partial class WPGame : Singleton<WPGame>
                 this.SetGameState(playerIndex == 0 ? GameState.OutcomeLost : GameState.OutcomeWon);
             return true;
         }
-        int? counter = new int?();
         // Still alive: the pin icon is refreshed with no explicit count.
-        BattleHudController.Instance.UpdatePinnedIcon(counter);
+        BattleHudController.Instance.UpdatePinnedIcon(new int?());
         return false;
     }
 
@@ -614,7 +609,7 @@ public partial class WPGame : Singleton<WPGame>
             bool calculateDamageWasPinned = this.CalculateDamage_wasPinned;
             // Clearing this first stops OnAttackAnimationEvent from dealing any more of this
             // turn's damage once the totals are settled here.
-            this.CalculateDamage_player = (PlayerState)null;
+            this.CalculateDamage_player = null;
             // When the turn started pinned or in submission, matched damage wears down the pin gem
             // count instead of HP.
             if (this.wasPinned || this.wasInSubmission)
@@ -692,7 +687,6 @@ public partial class WPGame : Singleton<WPGame>
                     this.damageRemaining = (ObscuredDouble)0.0;
                     ++damage;
                 }
-                BattleHudController instance = BattleHudController.Instance;
                 this.damageFlyFXCount++;
                 // FlyFXDoneCallback sends a positive amount to the player other than the one
                 // passed, so this damage lands on `attacker`, not `enemy`.
@@ -716,7 +710,6 @@ public partial class WPGame : Singleton<WPGame>
                     ++healing;
                 }
                 this.damageFlyFXCount++;
-                BattleHudController instance = BattleHudController.Instance;
 
                 // A negative amount makes FlyFXDoneCallback apply it to the passed player, so this
                 // healing goes to `enemy`, and its effect aims at `enemy`'s portrait.
