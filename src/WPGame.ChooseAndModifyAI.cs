@@ -8,7 +8,7 @@ public partial class WPGame : Singleton<WPGame>
     /// <summary>
     /// Resets the fidget timer, the camera's fidget blend value and the fidget flag together.
     /// </summary>
-    private void ResetIdleFidgit()
+    private void ResetIdleFidget()
     {
         cur_idle_fidget_timer = 0.0f;
         CamAttributes cam_attributes = WrestlerFightCamera.Instance.GetCamAttributes();
@@ -556,7 +556,7 @@ public partial class WPGame : Singleton<WPGame>
                         Dictionary<int, List<PZGameGridCell>> matchesByPriority = new Dictionary<int, List<PZGameGridCell>>();
                         // The highest total is chosen, so the bonuses below draw the gem toward
                         // their cells, as the Trap case does.
-                        int minPriority = int.MinValue;
+                        int maxPriority = int.MinValue;
                         for (int x = 0; x < board.gridWidth; ++x)
                         {
                             for (int y = 0; y < board.gridHeight; ++y)
@@ -604,18 +604,18 @@ public partial class WPGame : Singleton<WPGame>
                                     // If this gem has the most levels connected, eh, other priorities will be fine putting great value onto these.
                                     priority += board.GetBlockCount(gridCell.block.gemType, PZGameBlock.BlockColorMatchType.MatchAny, false) - 1;
 
-                                    if (priority >= minPriority)
+                                    if (priority >= maxPriority)
                                     {
-                                        minPriority = priority;
-                                        if (matchesByPriority.ContainsKey(minPriority))
+                                        maxPriority = priority;
+                                        if (matchesByPriority.ContainsKey(maxPriority))
                                         {
-                                            matchesByPriority[minPriority].Add(gridCell);
+                                            matchesByPriority[maxPriority].Add(gridCell);
                                         }
                                         else
                                         {
                                             List<PZGameGridCell> gridCells = new List<PZGameGridCell>();
                                             gridCells.Add(gridCell);
-                                            matchesByPriority[minPriority] = gridCells;
+                                            matchesByPriority[maxPriority] = gridCells;
                                         }
                                     }
                                 }
@@ -623,7 +623,7 @@ public partial class WPGame : Singleton<WPGame>
                         }
                         if (matchesByPriority.Count > 0)
                         {
-                            List<PZGameGridCell> gridCells = matchesByPriority[minPriority];
+                            List<PZGameGridCell> gridCells = matchesByPriority[maxPriority];
                             selectedGridcell = gridCells[LORNETIARandom.GetRandomIndex(gridCells.Count)];
                         }
                     }
@@ -860,9 +860,8 @@ public partial class WPGame : Singleton<WPGame>
         PZGameBoard board = PZGameBoard.Instance;
         GemModifier gemModifier = GemModifier.Submission;
 
-        List<PZGameGridCell> availableGridCells = new List<PZGameGridCell>();
         // Copy the cell list so removing entries leaves the board's own list alone.
-        availableGridCells = new List<PZGameGridCell>(board.GetGridCells());
+        List<PZGameGridCell> availableGridCells = new List<PZGameGridCell>(board.GetGridCells());
         while (selectedGridcell == null && availableGridCells.Count > 0)
         {
             int index = LORNETIARandom.GetRandomIndex(availableGridCells.Count);

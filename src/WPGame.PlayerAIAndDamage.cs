@@ -521,7 +521,7 @@ public partial class WPGame : Singleton<WPGame>
         BattleHudController.Instance.HideComboCounters();
         BattleHudController.Instance.HideGemCounters();
         LORNETIASoundPlayer.Instance.ResetSFXPitchList();
-        this.ResetIdleFidgit();
+        this.ResetIdleFidget();
         if (player.Type == PlayerType.Opponent)
             WrestlerFightCamera.Instance.SetPlayer2Layer(true);
         else
