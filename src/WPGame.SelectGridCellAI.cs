@@ -558,7 +558,7 @@ public partial class WPGame : Singleton<WPGame>
 							for (int x = 0; x < board.gridWidth - areaXSize + 1; ++x)
 							{
 								// Sum the damage per gem type within the area.
-								Dictionary<GemType, float> gemTypeCounts = new Dictionary<GemType, float>();
+								Dictionary<GemType, float> damageByGemType = new Dictionary<GemType, float>();
 								for (int areaY = 0; areaY < areaYSize; ++areaY)
 								{
 									for (int areaX = 0; areaX < areaXSize; ++areaX)
@@ -569,10 +569,10 @@ public partial class WPGame : Singleton<WPGame>
 											// Damage is computed for CurrentPlayer rather than for
 											// the player at playerIndex.
 											float power = gridCell.block.CalculateDamage(CurrentPlayer);
-											if (gemTypeCounts.ContainsKey (gridCell.block.gemType))
-												gemTypeCounts[gridCell.block.gemType] += power;
+											if (damageByGemType.ContainsKey (gridCell.block.gemType))
+												damageByGemType[gridCell.block.gemType] += power;
 											else
-												gemTypeCounts[gridCell.block.gemType] = power;
+												damageByGemType[gridCell.block.gemType] = power;
 										}
 									}
 								}
@@ -580,9 +580,9 @@ public partial class WPGame : Singleton<WPGame>
 								// total of all types. For example, 3 red gems worth 2.0 each and 1
 								// blue worth 4.0 rate 6.0.
 								float highestSingleTypePower = 0;
-								foreach (GemType gemType in gemTypeCounts.Keys)
+								foreach (GemType gemType in damageByGemType.Keys)
 								{
-									float power = gemTypeCounts[gemType];
+									float power = damageByGemType[gemType];
 									if (power > highestSingleTypePower)
 										highestSingleTypePower = power;
 								}
@@ -653,7 +653,6 @@ public partial class WPGame : Singleton<WPGame>
 	/// </summary>
 	private int GetMatchPriorityForGem(PZGameBlock block, List<List<GemMatch>> matches)
 	{
-		int maxPriority = 0;
 		if (matches != null)
 		{
 			foreach (List<GemMatch> m in matches)
@@ -665,6 +664,6 @@ public partial class WPGame : Singleton<WPGame>
 				}
 			}
 		}
-		return maxPriority;
+		return 0;
 	}
 }
