@@ -14,7 +14,7 @@ public partial class WPGame : Singleton<WPGame>
         --this.healthCountdownFlyFXCount;
         // When the param is a grid cell, that cell becomes a loot gem and plays its match effect.
         PZGameGridCell pzGameGridCell = param as PZGameGridCell;
-        if (pzGameGridCell != (UnityEngine.Object)null)
+        if (pzGameGridCell != null)
         {
             pzGameGridCell.block.ChangeGemType(GemType.Loot);
             BattleHudController.Instance.InstantiateGemMatchFX(pzGameGridCell, PZGameBlock.DestroyType.None);
@@ -80,7 +80,7 @@ public partial class WPGame : Singleton<WPGame>
                         {
                             foreach (GemMatch matchA in matchGroup)
                             {
-                                if (!((UnityEngine.Object)matchA.SwappedGridCells[0] == (UnityEngine.Object)null) && !((UnityEngine.Object)matchA.SwappedGridCells[1] == (UnityEngine.Object)null) && matchA.SwappedGridCells[0].gridColumn == srcColA && matchA.SwappedGridCells[0].gridRow == srcRowA && matchA.SwappedGridCells[1].gridColumn == dstColA && matchA.SwappedGridCells[1].gridRow == dstRowA)
+                                if (!(matchA.SwappedGridCells[0] == null) && !(matchA.SwappedGridCells[1] == null) && matchA.SwappedGridCells[0].gridColumn == srcColA && matchA.SwappedGridCells[0].gridRow == srcRowA && matchA.SwappedGridCells[1].gridColumn == dstColA && matchA.SwappedGridCells[1].gridRow == dstRowA)
                                 {
                                     PZGame.Instance.PlayMove(matchA);
                                     playedMove = true;
@@ -287,7 +287,7 @@ public partial class WPGame : Singleton<WPGame>
                         // The roll stays below 0.9999, so a chance of 1 always plays matches[0][0]
                         // and a chance of 0 never does. A failed roll plays a random match from a
                         // random group.
-                        if ((double)LORNETIARandom.GetValue(0.0f, 0.9999f) < (double)player.GetAIHighestDamageChancePercent())
+                        if (LORNETIARandom.GetValue(0.0f, 0.9999f) < player.GetAIHighestDamageChancePercent())
                         {
                             PZGame.Instance.PlayMove(matches[0][0]);
                         }
@@ -540,7 +540,7 @@ public partial class WPGame : Singleton<WPGame>
         // Ladder state counts as pinned here, so ApplyCalculatedDamage also skips HP damage for
         // it.
         this.CalculateDamage_wasPinned = this.wasPinned || this.wasInSubmission || this.wasInLadderState;
-        PlayerState enemy = !((UnityEngine.Object)player == (UnityEngine.Object)this.Players[0]) ? this.Players[0] : this.Players[1];
+        PlayerState enemy = !(player == this.Players[0]) ? this.Players[0] : this.Players[1];
         float totalDamage = 0.0f;
         float totalHealing = 0.0f;
         int pinnedGemCount = 0;
@@ -604,7 +604,7 @@ public partial class WPGame : Singleton<WPGame>
         if (this.CalculateDamage_player != null)
         {
             PlayerState player = this.CalculateDamage_player;
-            PlayerState enemy = !((UnityEngine.Object)player == (UnityEngine.Object)this.Players[0]) ? this.Players[0] : this.Players[1];
+            PlayerState enemy = !(player == this.Players[0]) ? this.Players[0] : this.Players[1];
             bool endOfTurn = this.CalculateDamage_endOfTurn;
             bool calculateDamageWasPinned = this.CalculateDamage_wasPinned;
             // Clearing this first stops OnAttackAnimationEvent from dealing any more of this
@@ -662,8 +662,8 @@ public partial class WPGame : Singleton<WPGame>
         {
             // A receiver parented to spawn point 0 makes Players[1] `attacker` and Players[0]
             // `enemy`; any other parent swaps them.
-            PlayerState attacker = !((UnityEngine.Object)((Component)receiver).transform.parent == (UnityEngine.Object)((Component)WrestlerFightController.Instance.WrestlerSpawnPoints[0]).transform) ? this.Players[0] : this.Players[1];
-            PlayerState enemy = !((UnityEngine.Object)((Component)receiver).transform.parent == (UnityEngine.Object)((Component)WrestlerFightController.Instance.WrestlerSpawnPoints[0]).transform) ? this.Players[1] : this.Players[0];
+            PlayerState attacker = !(receiver.transform.parent == WrestlerFightController.Instance.WrestlerSpawnPoints[0].transform) ? this.Players[0] : this.Players[1];
+            PlayerState enemy = !(receiver.transform.parent == WrestlerFightController.Instance.WrestlerSpawnPoints[0].transform) ? this.Players[1] : this.Players[0];
 
             // Each event deals its percentage of the original total plus the fraction carried from
             // earlier events. With 25 damage and three events at 33%, the exact shares 8.25, 8.5
@@ -690,7 +690,7 @@ public partial class WPGame : Singleton<WPGame>
                 this.damageFlyFXCount++;
                 // FlyFXDoneCallback sends a positive amount to the player other than the one
                 // passed, so this damage lands on `attacker`, not `enemy`.
-                this.FlyFXDoneCallback(enemy, (object)damage, BattleHudController.Instance.GetHeroPortrait((int)attacker.allPlayersIndex).particleTarget);
+                this.FlyFXDoneCallback(enemy, damage, BattleHudController.Instance.GetHeroPortrait((int)attacker.allPlayersIndex).particleTarget);
             }
             // The carry is kept even when this event deals nothing, so small percentages still add
             // up across events.
@@ -713,7 +713,7 @@ public partial class WPGame : Singleton<WPGame>
 
                 // A negative amount makes FlyFXDoneCallback apply it to the passed player, so this
                 // healing goes to `enemy`, and its effect aims at `enemy`'s portrait.
-                this.FlyFXDoneCallback(enemy, (object)-healing, BattleHudController.Instance.GetHeroPortrait((int)enemy.allPlayersIndex).particleTarget);
+                this.FlyFXDoneCallback(enemy, -healing, BattleHudController.Instance.GetHeroPortrait((int)enemy.allPlayersIndex).particleTarget);
             }
             this.healingRemainingFractionalPart = (ObscuredDouble)(healingExact - (double)healing);
         }
@@ -732,7 +732,7 @@ public partial class WPGame : Singleton<WPGame>
         }
         else
         {
-            affectedPlayer = !((UnityEngine.Object)player == (UnityEngine.Object)this.Players[0]) ? this.Players[0] : this.Players[1];
+            affectedPlayer = !(player == this.Players[0]) ? this.Players[0] : this.Players[1];
         }
 
         // HP changes only if neither the passed player's live state nor the turn-start snapshot
@@ -743,7 +743,7 @@ public partial class WPGame : Singleton<WPGame>
         BattleHudController instance = BattleHudController.Instance;
         // Without a finish prefab, or with effects disabled, the hit still applies but no particle
         // spawns.
-        if (!((UnityEngine.Object)instance.AttackFinishFXPrefab != (UnityEngine.Object)null) || this.disableFX)
+        if (!(instance.AttackFinishFXPrefab != null) || this.disableFX)
             return;
         GameObject gameObject = Singleton<ParticleCanvasController>.Instance.SpawnVFX(instance.AttackFinishFXPrefab, target);
         gameObject.transform.position = instance.CalcTargetPosition(target, gameObject);
@@ -754,7 +754,7 @@ public partial class WPGame : Singleton<WPGame>
         // Zero or negative damage is returned as is, so a zero-damage move is not raised to 1.
         if (damage > 0)
         {
-            PlayerState enemy = !((UnityEngine.Object)player == (UnityEngine.Object)this.Players[0]) ? this.Players[0] : this.Players[1];
+            PlayerState enemy = !(player == this.Players[0]) ? this.Players[0] : this.Players[1];
             int playerType = player.Type.IntValue;
             int enemyType = enemy.Type.IntValue;
             int counter = 0;
@@ -763,21 +763,21 @@ public partial class WPGame : Singleton<WPGame>
             // are `player`'s own. Each boost uses the type of the side that owns the gems.
             foreach (PZGameBlock modifiedGem in PZGameBoard.Instance.GetModifiedGems(GemModifier.Strike, enemyType))
             {
-                if ((UnityEngine.Object)modifiedGem != (UnityEngine.Object)null)
+                if (modifiedGem != null)
                 {
                     counter = modifiedGem.Counter;
                     counter = Singleton<BoostController>.Instance.ApplyGemModifierEffectBoost((PlayerType)enemyType, counter, false, GemModifier.Strike);
-                    strikeBonus += (float)counter;
+                    strikeBonus += counter;
                 }
             }
             float blockBonus = 0.0f;
             foreach (PZGameBlock modifiedGem in PZGameBoard.Instance.GetModifiedGems(GemModifier.Block, playerType))
             {
-                if ((UnityEngine.Object)modifiedGem != (UnityEngine.Object)null)
+                if (modifiedGem != null)
                 {
                     counter = modifiedGem.Counter;
                     counter = Singleton<BoostController>.Instance.ApplyGemModifierEffectBoost((PlayerType)playerType, counter, false, GemModifier.Block);
-                    blockBonus += (float)counter;
+                    blockBonus += counter;
                 }
             }
             // Strike counters add and block counters subtract, the float difference is truncated
@@ -798,18 +798,18 @@ public partial class WPGame : Singleton<WPGame>
     {
         if (damage > 0)
         {
-            PlayerState enemy = !((UnityEngine.Object)player == (UnityEngine.Object)this.Players[0]) ? this.Players[0] : this.Players[1];
+            PlayerState enemy = !(player == this.Players[0]) ? this.Players[0] : this.Players[1];
             int playerType = player.Type.IntValue;
             int enemyType = enemy.Type.IntValue;
             int counter = 0;
             float strikeBonus = 0.0f;
             foreach (PZGameBlock modifiedGem in PZGameBoard.Instance.GetModifiedGems(GemModifier.Strike, enemyType))
             {
-                if ((UnityEngine.Object)modifiedGem != (UnityEngine.Object)null)
+                if (modifiedGem != null)
                 {
                     counter = modifiedGem.Counter;
                     counter = Singleton<BoostController>.Instance.ApplyGemModifierEffectBoost((PlayerType)enemyType, counter, false, GemModifier.Strike);
-                    strikeBonus += (float)counter;
+                    strikeBonus += counter;
                     modifiedGem.Bounce();
                     BattleHudController.Instance.ShowDamage(modifiedGem.gridCell, modifiedGem.Counter);
                 }
@@ -817,11 +817,11 @@ public partial class WPGame : Singleton<WPGame>
             float blockBonus = 0.0f;
             foreach (PZGameBlock modifiedGem in PZGameBoard.Instance.GetModifiedGems(GemModifier.Block, playerType))
             {
-                if ((UnityEngine.Object)modifiedGem != (UnityEngine.Object)null)
+                if (modifiedGem != null)
                 {
                     counter = modifiedGem.Counter;
                     counter = Singleton<BoostController>.Instance.ApplyGemModifierEffectBoost((PlayerType)playerType, counter, false, GemModifier.Block);
-                    blockBonus += (float)counter;
+                    blockBonus += counter;
                     modifiedGem.Bounce();
                     BattleHudController.Instance.ShowHeal(modifiedGem.gridCell, modifiedGem.Counter);
                 }
