@@ -655,7 +655,7 @@ public partial class WPGame : Singleton<WPGame>
                                     !largestMatch.IsInGemMatch(gridCell) &&
                                     gridCell.block.CanReceiveGemModifier(gemModifier))
                                 {
-                                    // The same scoring as the Charge group, but the highest total
+                                    // The same scoring as the Charge group, and again the highest total
                                     // wins.
                                     int priority = (int)gridCell.block.CalculateDamage(otherPlayer) * 10 + (board.gridHeight - gridCell.gridRow - 1);
                                     priority += (int)gridCell.block.CalculateDamage(player);
