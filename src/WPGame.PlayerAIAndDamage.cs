@@ -14,7 +14,7 @@ public partial class WPGame : Singleton<WPGame>
         --this.healthCountdownFlyFXCount;
         // When the param is a grid cell, that cell becomes a loot gem and plays its match effect.
         PZGameGridCell pzGameGridCell = param as PZGameGridCell;
-        if (pzGameGridCell != (UnityEngine.Object)null)
+        if (pzGameGridCell != null)
         {
             pzGameGridCell.block.ChangeGemType(GemType.Loot);
             BattleHudController.Instance.InstantiateGemMatchFX(pzGameGridCell, PZGameBlock.DestroyType.None);
@@ -80,7 +80,7 @@ public partial class WPGame : Singleton<WPGame>
                         {
                             foreach (GemMatch matchA in matchGroup)
                             {
-                                if (!((UnityEngine.Object)matchA.SwappedGridCells[0] == (UnityEngine.Object)null) && !((UnityEngine.Object)matchA.SwappedGridCells[1] == (UnityEngine.Object)null) && matchA.SwappedGridCells[0].gridColumn == srcColA && matchA.SwappedGridCells[0].gridRow == srcRowA && matchA.SwappedGridCells[1].gridColumn == dstColA && matchA.SwappedGridCells[1].gridRow == dstRowA)
+                                if (!(matchA.SwappedGridCells[0] == null) && !(matchA.SwappedGridCells[1] == null) && matchA.SwappedGridCells[0].gridColumn == srcColA && matchA.SwappedGridCells[0].gridRow == srcRowA && matchA.SwappedGridCells[1].gridColumn == dstColA && matchA.SwappedGridCells[1].gridRow == dstRowA)
                                 {
                                     PZGame.Instance.PlayMove(matchA);
                                     playedMove = true;
@@ -95,28 +95,27 @@ public partial class WPGame : Singleton<WPGame>
                     // play the match that fills it most.
                     if (!playedMove && this.forceP2UsePinAbility && playerIndex == 1)
                     {
-                        int finishAbilityIndex;
-                        int slot = finishAbilityIndex = player.GetReadyFinisherAbilityIndex();
-                        if (finishAbilityIndex < 0)
+                        int slot = player.GetReadyFinisherAbilityIndex();
+                        if (slot < 0)
                         {
                             slot = player.GetFinisherAbilityIndex();
                             if (slot >= 0)
                             {
                                 GemType finishAbilityType = player.AbilitySet[slot].Item.Form.CType;
-                                int maxPinnedDamage = 0;
+                                int maxFinisherFill = 0;
                                 GemMatch bestMove = null;
                                 foreach (List<GemMatch> allMatch in matches)
                                 {
                                     foreach (GemMatch gemMatch in allMatch)
                                     {
-                                        int potentialPinDamage = gemMatch.CalcAbilityFillAmount(finishAbilityType);
+                                        int finisherFill = gemMatch.CalcAbilityFillAmount(finishAbilityType);
                                         // The comparison is strictly greater than the starting 0.
                                         // If no match fills the finisher, nothing is played here
                                         // and the normal choice follows.
-                                        if (potentialPinDamage > maxPinnedDamage)
+                                        if (finisherFill > maxFinisherFill)
                                         {
                                             bestMove = gemMatch;
-                                            maxPinnedDamage = potentialPinDamage;
+                                            maxFinisherFill = finisherFill;
                                         }
                                     }
                                 }
@@ -142,7 +141,7 @@ public partial class WPGame : Singleton<WPGame>
                     {
                         if (aiLevel >= 0)
                         {
-                            List<AbilityState> abilitySetShuffled = new List<AbilityState>();
+                            List<AbilityState> usableAbilities = new List<AbilityState>();
                             Dictionary<AbilityState, int> abilityIndexes = new Dictionary<AbilityState, int>();
                             int abilitiesAbovePrioritythreshold = 0;
                             for (int sl = 0; sl < player.AbilitySet.Count; ++sl)
@@ -150,7 +149,7 @@ public partial class WPGame : Singleton<WPGame>
                                 AbilityState val = player.AbilitySet[sl];
                                 if (player.CanUseAbility(val))
                                 {
-                                    abilitySetShuffled.Add(val);
+                                    usableAbilities.Add(val);
                                     abilityIndexes[val] = sl;
                                     // Any usable ability with priority 0 or above makes abilities
                                     // outrank the gem move entirely; see the clear below.
@@ -159,39 +158,37 @@ public partial class WPGame : Singleton<WPGame>
                                 }
                             }
                             int maxAbilityPriority = int.MinValue;
-                            GemMatch firstMatch = matches != null && matches.Count > 0 && matches[0] != null && matches[0].Count > 0 ? matches[0][0] : (GemMatch)null;
-                            int aiPriorityCalc = 0;
-                            Dictionary<int, List<int>> dictionary = new Dictionary<int, List<int>>();
+                            GemMatch firstMatch = matches != null && matches.Count > 0 && matches[0] != null && matches[0].Count > 0 ? matches[0][0] : null;
+                            Dictionary<int, List<int>> slotsByPriority = new Dictionary<int, List<int>>();
                             if (firstMatch != null)
                             {
-                                aiPriorityCalc = firstMatch.CachedAIPriority;
-                                maxAbilityPriority = aiPriorityCalc;
+                                maxAbilityPriority = firstMatch.CachedAIPriority;
                                 // The first match enters the draw under its cached priority, with
                                 // -1 standing for "play a gem move instead".
-                                dictionary[maxAbilityPriority] = new List<int>()
+                                slotsByPriority[maxAbilityPriority] = new List<int>()
                                 {
                                     -1
                                 };
                             }
-                            if (abilitySetShuffled.Count > 0)
+                            if (usableAbilities.Count > 0)
                             {
                                 int rangeStart = 0;
                                 int rangeEnd = -1;
                                 // When some priority is 0 or above, only the leading tie group
                                 // after a descending sort takes part. Priorities 5, 5, 2 give a
                                 // range of the first two.
-                                if (abilitySetShuffled.Count > 1 && abilitiesAbovePrioritythreshold > 0)
+                                if (usableAbilities.Count > 1 && abilitiesAbovePrioritythreshold > 0)
                                 {
-                                    abilitySetShuffled.Sort(new Comparison<AbilityState>(WPGame.CompareAbilitiesByPriority));
+                                    usableAbilities.Sort(WPGame.CompareAbilitiesByPriority);
                                     int prioritySameValues = 0;
                                     int prevPriority = -1;
-                                    for (int i = 0; i < abilitySetShuffled.Count; ++i)
+                                    for (int i = 0; i < usableAbilities.Count; ++i)
                                     {
-                                        if (prevPriority < 0 || abilitySetShuffled[i].Item.AbilityPriority == prevPriority)
+                                        if (prevPriority < 0 || usableAbilities[i].Item.AbilityPriority == prevPriority)
                                             ++prioritySameValues;
-                                        if (prevPriority >= 0 && abilitySetShuffled[i].Item.AbilityPriority != prevPriority)
+                                        if (prevPriority >= 0 && usableAbilities[i].Item.AbilityPriority != prevPriority)
                                             break;
-                                        prevPriority = abilitySetShuffled[i].Item.AbilityPriority >= 0 ? abilitySetShuffled[i].Item.AbilityPriority : -1;
+                                        prevPriority = usableAbilities[i].Item.AbilityPriority >= 0 ? usableAbilities[i].Item.AbilityPriority : -1;
                                     }
                                     rangeStart = 0;
                                     rangeEnd = prioritySameValues - 1;
@@ -199,18 +196,18 @@ public partial class WPGame : Singleton<WPGame>
                                 else
                                 {
                                     rangeStart = 0;
-                                    rangeEnd = abilitySetShuffled.Count - 1;
+                                    rangeEnd = usableAbilities.Count - 1;
                                 }
                                 if (abilitiesAbovePrioritythreshold > 0)
                                 {
                                     // Dropping the gem-move entry and the floor means one of the
                                     // top-priority abilities is always played.
-                                    dictionary.Clear();
+                                    slotsByPriority.Clear();
                                     maxAbilityPriority = int.MinValue;
                                 }
                                 for (int i = rangeStart; i <= rangeEnd; ++i)
                                 {
-                                    AbilityState val = abilitySetShuffled[i];
+                                    AbilityState val = usableAbilities[i];
                                     if (val != null)
                                     {
                                         int abilityAIPriorityCalc = this.CalcAIAbilityPriority(player, val);
@@ -221,10 +218,10 @@ public partial class WPGame : Singleton<WPGame>
                                         {
                                             maxAbilityPriority = abilityAIPriorityCalc;
                                             int abilityIndex = abilityIndexes[val];
-                                            if (dictionary.ContainsKey(maxAbilityPriority))
-                                                dictionary[maxAbilityPriority].Add(abilityIndex);
+                                            if (slotsByPriority.ContainsKey(maxAbilityPriority))
+                                                slotsByPriority[maxAbilityPriority].Add(abilityIndex);
                                             else
-                                                dictionary[maxAbilityPriority] = new List<int>()
+                                                slotsByPriority[maxAbilityPriority] = new List<int>()
                                                 {
                                                     abilityIndex
                                                 };
@@ -232,9 +229,9 @@ public partial class WPGame : Singleton<WPGame>
                                     }
                                 }
                             }
-                            if (dictionary.Count > 0)
+                            if (slotsByPriority.Count > 0)
                             {
-                                List<int> slotIndexes = dictionary[maxAbilityPriority];
+                                List<int> slotIndexes = slotsByPriority[maxAbilityPriority];
                                 int playSlot = slotIndexes[LORNETIARandom.GetRandomIndex(slotIndexes.Count)];
                                 // A drawn -1 leaves playedMove false, so the gem-move logic below
                                 // still runs.
@@ -251,10 +248,9 @@ public partial class WPGame : Singleton<WPGame>
                     int switchCounter = playerIndex == 0 ? this.playerSwitchCounter : this.opponentSwitchCounter;
                     if (!playedMove && aiLevel >= 0 && switchCounter <= 0 && (!(bool)player.pinned && !(bool)player.inSubmission))
                     {
-                        // Passed as allowAnyAvailable, so a partner is tagged in only when a rule
-                        // in getBestTeammateIndex picks it, never just because one is free.
-                        bool bottomOpponentTag = false;
-                        int teammateIndex = this.getBestTeammateIndex(playerIndex, bottomOpponentTag);
+                        // Passing false as allowAnyAvailable means a partner is tagged in only when
+                        // a rule in getBestTeammateIndex picks it, never just because one is free.
+                        int teammateIndex = this.getBestTeammateIndex(playerIndex, false);
                         if (teammateIndex >= 0)
                         {
                             if (playerIndex == 0)
@@ -291,7 +287,7 @@ public partial class WPGame : Singleton<WPGame>
                         // The roll stays below 0.9999, so a chance of 1 always plays matches[0][0]
                         // and a chance of 0 never does. A failed roll plays a random match from a
                         // random group.
-                        if ((double)LORNETIARandom.GetValue(0.0f, 0.9999f) < (double)player.GetAIHighestDamageChancePercent())
+                        if (LORNETIARandom.GetValue(0.0f, 0.9999f) < player.GetAIHighestDamageChancePercent())
                         {
                             PZGame.Instance.PlayMove(matches[0][0]);
                         }
@@ -364,15 +360,15 @@ public partial class WPGame : Singleton<WPGame>
 
     public int countAvailableTeammates(int teamIndex)
     {
-        int num = 0;
+        int count = 0;
         PlayerState[] players = this.Teams[teamIndex].players;
         int currentPlayerIndex = teamIndex != 0 ? this.currentOpponentIndex : this.currentPlayerIndex;
         for (int index = 0; index < players.Length; ++index)
         {
             if (index != currentPlayerIndex && !(bool)players[index].Eliminated)
-                ++num;
+                ++count;
         }
-        return num;
+        return count;
     }
 
     /// <summary>
@@ -490,9 +486,8 @@ public partial class WPGame : Singleton<WPGame>
                 this.SetGameState(playerIndex == 0 ? GameState.OutcomeLost : GameState.OutcomeWon);
             return true;
         }
-        int? counter = new int?();
         // Still alive: the pin icon is refreshed with no explicit count.
-        BattleHudController.Instance.UpdatePinnedIcon(counter);
+        BattleHudController.Instance.UpdatePinnedIcon(new int?());
         return false;
     }
 
@@ -526,7 +521,7 @@ public partial class WPGame : Singleton<WPGame>
         BattleHudController.Instance.HideComboCounters();
         BattleHudController.Instance.HideGemCounters();
         LORNETIASoundPlayer.Instance.ResetSFXPitchList();
-        this.ResetIdleFidgit();
+        this.ResetIdleFidget();
         if (player.Type == PlayerType.Opponent)
             WrestlerFightCamera.Instance.SetPlayer2Layer(true);
         else
@@ -545,7 +540,7 @@ public partial class WPGame : Singleton<WPGame>
         // Ladder state counts as pinned here, so ApplyCalculatedDamage also skips HP damage for
         // it.
         this.CalculateDamage_wasPinned = this.wasPinned || this.wasInSubmission || this.wasInLadderState;
-        PlayerState enemy = !((UnityEngine.Object)player == (UnityEngine.Object)this.Players[0]) ? this.Players[0] : this.Players[1];
+        PlayerState enemy = !(player == this.Players[0]) ? this.Players[0] : this.Players[1];
         float totalDamage = 0.0f;
         float totalHealing = 0.0f;
         int pinnedGemCount = 0;
@@ -609,12 +604,12 @@ public partial class WPGame : Singleton<WPGame>
         if (this.CalculateDamage_player != null)
         {
             PlayerState player = this.CalculateDamage_player;
-            PlayerState enemy = !((UnityEngine.Object)player == (UnityEngine.Object)this.Players[0]) ? this.Players[0] : this.Players[1];
+            PlayerState enemy = !(player == this.Players[0]) ? this.Players[0] : this.Players[1];
             bool endOfTurn = this.CalculateDamage_endOfTurn;
             bool calculateDamageWasPinned = this.CalculateDamage_wasPinned;
             // Clearing this first stops OnAttackAnimationEvent from dealing any more of this
             // turn's damage once the totals are settled here.
-            this.CalculateDamage_player = (PlayerState)null;
+            this.CalculateDamage_player = null;
             // When the turn started pinned or in submission, matched damage wears down the pin gem
             // count instead of HP.
             if (this.wasPinned || this.wasInSubmission)
@@ -667,8 +662,8 @@ public partial class WPGame : Singleton<WPGame>
         {
             // A receiver parented to spawn point 0 makes Players[1] `attacker` and Players[0]
             // `enemy`; any other parent swaps them.
-            PlayerState attacker = !((UnityEngine.Object)((Component)receiver).transform.parent == (UnityEngine.Object)((Component)WrestlerFightController.Instance.WrestlerSpawnPoints[0]).transform) ? this.Players[0] : this.Players[1];
-            PlayerState enemy = !((UnityEngine.Object)((Component)receiver).transform.parent == (UnityEngine.Object)((Component)WrestlerFightController.Instance.WrestlerSpawnPoints[0]).transform) ? this.Players[1] : this.Players[0];
+            PlayerState attacker = !(receiver.transform.parent == WrestlerFightController.Instance.WrestlerSpawnPoints[0].transform) ? this.Players[0] : this.Players[1];
+            PlayerState enemy = !(receiver.transform.parent == WrestlerFightController.Instance.WrestlerSpawnPoints[0].transform) ? this.Players[1] : this.Players[0];
 
             // Each event deals its percentage of the original total plus the fraction carried from
             // earlier events. With 25 damage and three events at 33%, the exact shares 8.25, 8.5
@@ -692,11 +687,10 @@ public partial class WPGame : Singleton<WPGame>
                     this.damageRemaining = (ObscuredDouble)0.0;
                     ++damage;
                 }
-                BattleHudController instance = BattleHudController.Instance;
                 this.damageFlyFXCount++;
                 // FlyFXDoneCallback sends a positive amount to the player other than the one
                 // passed, so this damage lands on `attacker`, not `enemy`.
-                this.FlyFXDoneCallback(enemy, (object)damage, BattleHudController.Instance.GetHeroPortrait((int)attacker.allPlayersIndex).particleTarget);
+                this.FlyFXDoneCallback(enemy, damage, BattleHudController.Instance.GetHeroPortrait((int)attacker.allPlayersIndex).particleTarget);
             }
             // The carry is kept even when this event deals nothing, so small percentages still add
             // up across events.
@@ -716,11 +710,10 @@ public partial class WPGame : Singleton<WPGame>
                     ++healing;
                 }
                 this.damageFlyFXCount++;
-                BattleHudController instance = BattleHudController.Instance;
 
                 // A negative amount makes FlyFXDoneCallback apply it to the passed player, so this
                 // healing goes to `enemy`, and its effect aims at `enemy`'s portrait.
-                this.FlyFXDoneCallback(enemy, (object)-healing, BattleHudController.Instance.GetHeroPortrait((int)enemy.allPlayersIndex).particleTarget);
+                this.FlyFXDoneCallback(enemy, -healing, BattleHudController.Instance.GetHeroPortrait((int)enemy.allPlayersIndex).particleTarget);
             }
             this.healingRemainingFractionalPart = (ObscuredDouble)(healingExact - (double)healing);
         }
@@ -739,7 +732,7 @@ public partial class WPGame : Singleton<WPGame>
         }
         else
         {
-            affectedPlayer = !((UnityEngine.Object)player == (UnityEngine.Object)this.Players[0]) ? this.Players[0] : this.Players[1];
+            affectedPlayer = !(player == this.Players[0]) ? this.Players[0] : this.Players[1];
         }
 
         // HP changes only if neither the passed player's live state nor the turn-start snapshot
@@ -750,7 +743,7 @@ public partial class WPGame : Singleton<WPGame>
         BattleHudController instance = BattleHudController.Instance;
         // Without a finish prefab, or with effects disabled, the hit still applies but no particle
         // spawns.
-        if (!((UnityEngine.Object)instance.AttackFinishFXPrefab != (UnityEngine.Object)null) || this.disableFX)
+        if (!(instance.AttackFinishFXPrefab != null) || this.disableFX)
             return;
         GameObject gameObject = Singleton<ParticleCanvasController>.Instance.SpawnVFX(instance.AttackFinishFXPrefab, target);
         gameObject.transform.position = instance.CalcTargetPosition(target, gameObject);
@@ -761,7 +754,7 @@ public partial class WPGame : Singleton<WPGame>
         // Zero or negative damage is returned as is, so a zero-damage move is not raised to 1.
         if (damage > 0)
         {
-            PlayerState enemy = !((UnityEngine.Object)player == (UnityEngine.Object)this.Players[0]) ? this.Players[0] : this.Players[1];
+            PlayerState enemy = !(player == this.Players[0]) ? this.Players[0] : this.Players[1];
             int playerType = player.Type.IntValue;
             int enemyType = enemy.Type.IntValue;
             int counter = 0;
@@ -770,21 +763,21 @@ public partial class WPGame : Singleton<WPGame>
             // are `player`'s own. Each boost uses the type of the side that owns the gems.
             foreach (PZGameBlock modifiedGem in PZGameBoard.Instance.GetModifiedGems(GemModifier.Strike, enemyType))
             {
-                if ((UnityEngine.Object)modifiedGem != (UnityEngine.Object)null)
+                if (modifiedGem != null)
                 {
                     counter = modifiedGem.Counter;
                     counter = Singleton<BoostController>.Instance.ApplyGemModifierEffectBoost((PlayerType)enemyType, counter, false, GemModifier.Strike);
-                    strikeBonus += (float)counter;
+                    strikeBonus += counter;
                 }
             }
             float blockBonus = 0.0f;
             foreach (PZGameBlock modifiedGem in PZGameBoard.Instance.GetModifiedGems(GemModifier.Block, playerType))
             {
-                if ((UnityEngine.Object)modifiedGem != (UnityEngine.Object)null)
+                if (modifiedGem != null)
                 {
                     counter = modifiedGem.Counter;
                     counter = Singleton<BoostController>.Instance.ApplyGemModifierEffectBoost((PlayerType)playerType, counter, false, GemModifier.Block);
-                    blockBonus += (float)counter;
+                    blockBonus += counter;
                 }
             }
             // Strike counters add and block counters subtract, the float difference is truncated
@@ -805,18 +798,18 @@ public partial class WPGame : Singleton<WPGame>
     {
         if (damage > 0)
         {
-            PlayerState enemy = !((UnityEngine.Object)player == (UnityEngine.Object)this.Players[0]) ? this.Players[0] : this.Players[1];
+            PlayerState enemy = !(player == this.Players[0]) ? this.Players[0] : this.Players[1];
             int playerType = player.Type.IntValue;
             int enemyType = enemy.Type.IntValue;
             int counter = 0;
             float strikeBonus = 0.0f;
             foreach (PZGameBlock modifiedGem in PZGameBoard.Instance.GetModifiedGems(GemModifier.Strike, enemyType))
             {
-                if ((UnityEngine.Object)modifiedGem != (UnityEngine.Object)null)
+                if (modifiedGem != null)
                 {
                     counter = modifiedGem.Counter;
                     counter = Singleton<BoostController>.Instance.ApplyGemModifierEffectBoost((PlayerType)enemyType, counter, false, GemModifier.Strike);
-                    strikeBonus += (float)counter;
+                    strikeBonus += counter;
                     modifiedGem.Bounce();
                     BattleHudController.Instance.ShowDamage(modifiedGem.gridCell, modifiedGem.Counter);
                 }
@@ -824,11 +817,11 @@ public partial class WPGame : Singleton<WPGame>
             float blockBonus = 0.0f;
             foreach (PZGameBlock modifiedGem in PZGameBoard.Instance.GetModifiedGems(GemModifier.Block, playerType))
             {
-                if ((UnityEngine.Object)modifiedGem != (UnityEngine.Object)null)
+                if (modifiedGem != null)
                 {
                     counter = modifiedGem.Counter;
                     counter = Singleton<BoostController>.Instance.ApplyGemModifierEffectBoost((PlayerType)playerType, counter, false, GemModifier.Block);
-                    blockBonus += (float)counter;
+                    blockBonus += counter;
                     modifiedGem.Bounce();
                     BattleHudController.Instance.ShowHeal(modifiedGem.gridCell, modifiedGem.Counter);
                 }
