@@ -101,7 +101,7 @@ public class AbilityFillTileScript : MonoBehaviour {
 		}
 	}
 
-	AbilityPopupController mAbilityPopop {
+	AbilityPopupController mAbilityPopup {
 		get {
 			return Singleton<UIManager>.Instance.TryGetScreen<AbilityPopupController>();
 		}
@@ -173,7 +173,7 @@ public class AbilityFillTileScript : MonoBehaviour {
 			// The tooltip is moved under a new object parented to the popup screen so it can draw
 			// outside this tile; OnDestroy removes that object since it no longer lives under the
 			// tile.
-			newObj.transform.parent = mAbilityPopop.transform;
+			newObj.transform.parent = mAbilityPopup.transform;
 			
 			newObj.transform.localScale = Vector3.one;
 			newObj.transform.localPosition = Vector3.zero;
@@ -475,7 +475,7 @@ public class AbilityFillTileScript : MonoBehaviour {
 			FillBar.transform.SetLocalScaleX((FillThreshold != 0) ? mDisplayedValue / FillThreshold : 0);
 		}
 
-		bool isBtnLess = true;
+		bool isBtnAvailable = true;
 
 		bool canBeUsed = CanBeUsed();
 
@@ -502,21 +502,21 @@ public class AbilityFillTileScript : MonoBehaviour {
 
 			// The button counts as available only when the player exists and is neither pinned nor
 			// in a submission; outside the user's tray this stays true.
-			isBtnLess = player != null && !player.pinned && !player.inSubmission;
+			isBtnAvailable = player != null && !player.pinned && !player.inSubmission;
 		}
 
 		if (useType == UseType.abilityTray  || useType == UseType.staticDisplay) {
 
 			// Colours are rebuilt only when availability or usability changes, keeping this work
 			// out of most frames.
-			if (abilityTrayReady != isBtnLess || abilityCanBeUsed != canBeUsed) {
-				abilityTrayReady = isBtnLess;
+			if (abilityTrayReady != isBtnAvailable || abilityCanBeUsed != canBeUsed) {
+				abilityTrayReady = isBtnAvailable;
 				abilityCanBeUsed = canBeUsed;
 				// A tile with no ability has no gem colour, so its icon stays white.
 				UnityEngine.Color c = (Ability != null) ? Ability.Item.Form.GetGemColor() : Color.white;
 
 				if(AbilityIconImage != null) {
-					if(isBtnLess) {
+					if(isBtnAvailable) {
 						if(canBeUsed == false) {
 							AbilityIconImage.color = Color.Lerp(Color.white, c, 0.25f);
 						}
@@ -545,7 +545,7 @@ public class AbilityFillTileScript : MonoBehaviour {
 
 					UnityEngine.Color fillColor = c;
 
-					if(isBtnLess == false) {
+					if(isBtnAvailable == false) {
 						// dim the fill bar slightly
 						fillColor.r = fillColor.r * 0.5f;
 						fillColor.g = fillColor.g * 0.5f;
@@ -556,7 +556,7 @@ public class AbilityFillTileScript : MonoBehaviour {
 				}
 
 				UnityEngine.Color barColor = c;
-				if (isBtnLess == false || canBeUsed == false) {
+				if (isBtnAvailable == false || canBeUsed == false) {
 					// An unavailable or unusable tile paints its frame dits a fixed colour instead
 					// of the gem colour.
 					ColorUtility.TryParseHtmlString("#4D73EA95", out barColor);
