@@ -216,11 +216,9 @@ public class AbilityPopupController : UIScreen
         {
             this.MoveName.text = abilityState.Item.Form.Name + " " + LORNETIALocalization.Get("!!LV") + abilityState.Item.AbilityLevel.ToString();
 
-            string desc = string.Empty;
             string wrestlerID = Singleton<WPGame>.Instance.Players[(int)this.player].Wrestler.Form.SSGroup.ID;
             IEnumerable<BuffData> currentBuffs = Singleton<BoostController>.Instance.GetCurrentBuffsInBattle((int)this.player, wrestlerID);
-            desc = abilityState.Item.GetParsedPreviewDescriptionR15(currentBuffs);
-            this.MoveDesc.text = desc;
+            this.MoveDesc.text = abilityState.Item.GetParsedPreviewDescriptionR15(currentBuffs);
 
             StringBuilder stringBuilder = new StringBuilder();
             stringBuilder.Append(LORNETIALocalization.Get("!!GEM_MOD_CHARGE"));
@@ -248,8 +246,7 @@ public class AbilityPopupController : UIScreen
             this.MoveNameBar.color = this.MoveNameBackground.color;
 
             GemData data = DataManager<GemDataManager, GemData>.Instance.GetDataByGemType(abilityState.Item.Form.CType);
-            Sprite sprite = Singleton<SharedSpritesHolder>.Instance.GetIconGemSprite(data.BlockColor);
-            this.GemIcon.sprite = sprite;
+            this.GemIcon.sprite = Singleton<SharedSpritesHolder>.Instance.GetIconGemSprite(data.BlockColor);
         }
     }
 
@@ -271,8 +268,7 @@ public class AbilityPopupController : UIScreen
 
     public void RefreshOverlayForAll()
     {
-        MoveTileScript[] componentsInChildren = base.GetComponentsInChildren<MoveTileScript>();
-        foreach (MoveTileScript script in componentsInChildren)
+        foreach (MoveTileScript script in base.GetComponentsInChildren<MoveTileScript>())
         {
             script.RefreshOverlay();
         }

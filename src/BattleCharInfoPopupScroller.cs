@@ -96,8 +96,7 @@ public class BattleCharInfoPopupScroller : MonoBehaviour, IBeginDragHandler, IEn
 	float GetScrollIndex()
 	{
 		// With 4 pages, a normalized 0.5 gives 1.5.
-		var position = scrollRect.horizontalNormalizedPosition * (pageCount - 1);
-		return position;
+		return scrollRect.horizontalNormalizedPosition * (pageCount - 1);
 	}
 
 	void SnapPosition()
