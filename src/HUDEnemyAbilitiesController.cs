@@ -17,9 +17,9 @@ public class HUDEnemyAbilitiesController : HUDCommonAbilitiesController {
         abilityIndex = TileScripts.Count - 1 - abilityIndex;
         UITweenController[] tweens = show ? showTargetTweens : hideTargetTweens;
         // Indices beyond the tween arrays are ignored.
-        var checkArray = abilityIndex < tweens.Length ? tweens[abilityIndex] : null;
-        if (checkArray != null) {
-            checkArray.Play();
+        var tween = abilityIndex < tweens.Length ? tweens[abilityIndex] : null;
+        if (tween != null) {
+            tween.Play();
         }
     }
 
