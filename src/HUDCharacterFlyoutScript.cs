@@ -51,8 +51,8 @@ public class HUDCharacterFlyoutScript : MonoBehaviour {
             if (ability == null) { break; }
 
             go = Instantiate(moveTilePrefab, moveTileParent);
-            AbilityFillTileScript cmST = go.GetComponent<AbilityFillTileScript>();
-            cmST.Init(ability, eachMove, (int)player.Type, false, AbilityFillTileScript.UseType.staticDisplay);
+            AbilityFillTileScript tileScript = go.GetComponent<AbilityFillTileScript>();
+            tileScript.Init(ability, eachMove, (int)player.Type, false, AbilityFillTileScript.UseType.staticDisplay);
 
             ++eachMove;
         }
