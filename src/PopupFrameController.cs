@@ -154,8 +154,8 @@ public class PopupFrameController : MonoBehaviour
 		if (prefabToUse != null) { 
 
 			// Create instance
-			var frameController = frameRoot.InstantiateAsChild(prefabToUse);
-			popupFrame = frameController.GetComponent<PopupFrameController>();
+			var popupGO = frameRoot.InstantiateAsChild(prefabToUse);
+			popupFrame = popupGO.GetComponent<PopupFrameController>();
 
 			// Set default
 			if (popupFrame != null) {
