@@ -30,7 +30,7 @@ public class ConsumablesUseController : UIScreen
     /// <summary>
     /// One tile per slot, created lazily on first Populate and reused after that.
     /// </summary>
-    private ConsumableTileScript[] mConsumableTiles = new ConsumableTileScript[3];
+    private ConsumableTileScript[] mConsumableTiles = new ConsumableTileScript[ConsumableSelectionManager.MAX_SELECTIONS];
 
     public override void Setup()
     {
@@ -68,7 +68,7 @@ public class ConsumablesUseController : UIScreen
         List<string> selectedConsumables = Singleton<PlayerInfoScript>.Instance.SaveData.PlayerData.SelectedConsumableIDs;
         // Fixed at three slots, matching mConsumableTiles and the expected length of
         // consumTileParents.
-        for (int i = 0; i < 3; ++i)
+        for (int i = 0; i < ConsumableSelectionManager.MAX_SELECTIONS; ++i)
         {
             if (mConsumableTiles[i] == null)
             {

@@ -16,14 +16,14 @@ public class HUDConsumableFlyoutScript : MonoBehaviour {
 	public HUDPlayerAbilitiesController controller;
 
     [System.NonSerialized]
-    public HUDConsumableFlyoutTileScript[] mConsumableTiles = new HUDConsumableFlyoutTileScript[3];
+    public HUDConsumableFlyoutTileScript[] mConsumableTiles = new HUDConsumableFlyoutTileScript[ConsumableSelectionManager.MAX_SELECTIONS];
 
     private bool isShown;
     private bool isBusy;
 
     public void Populate() {
         List<string> selectedConsumables = Singleton<PlayerInfoScript>.Instance.SaveData.PlayerData.SelectedConsumableIDs;
-        for (int i = 0; i < 3; ++i) {
+        for (int i = 0; i < ConsumableSelectionManager.MAX_SELECTIONS; ++i) {
             // Missing or empty IDs hide their slot. tileParents must have at least three entries.
             bool hasConsumable = i < selectedConsumables.Count && !string.IsNullOrEmpty(selectedConsumables[i]);
             tileParents[i].gameObject.SetActive(hasConsumable);
