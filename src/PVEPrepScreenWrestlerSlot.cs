@@ -334,9 +334,7 @@ public class PVEPrepScreenWrestlerSlot : MonoBehaviour
         EraAndStableData stableData = DataManager<EraAndStableDataManager, EraAndStableData>.Instance.GetData(stableOrWrestlerID);
         WrestlerData wrestlerData = DataManager<WrestlerDataManager, WrestlerData>.Instance.GetData(stableOrWrestlerID);
         SSGroupData ssGroupData = DataManager<SSGroupDataManager, SSGroupData>.Instance.GetData(stableOrWrestlerID);
-        int requiredTrainerCount = -1;
-
-        requiredTrainerCount = TrainerDataManager.GetRequiredTrainerCountForMatch(stableOrWrestlerID);
+        int requiredTrainerCount = TrainerDataManager.GetRequiredTrainerCountForMatch(stableOrWrestlerID);
         
         if (stableData != null)
         {
@@ -487,16 +485,16 @@ public class PVEPrepScreenWrestlerSlot : MonoBehaviour
             // player's wrestler count are opponent slots, so advantage is checked against the
             // player's wrestlers. Example: with 3 player wrestlers, slot 4 gives 3 >= 3, so it is
             // an opponent slot.
-            bool isPlayer = Slot - 1 >= pvePrepScreenController.GetPlayerWrestlerCount();
+            bool isOpponentSlot = Slot - 1 >= pvePrepScreenController.GetPlayerWrestlerCount();
 
             for (int i = 0; i < MaxSlots; i++)
             {
                 Image[] iaFocus = mFocusGems;
-                WrestlerItem[] player = isPlayer ? Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers : Singleton<PlayerInfoScript>.Instance.StateData.OpponentWrestlers;
+                WrestlerItem[] opposingWrestlers = isOpponentSlot ? Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers : Singleton<PlayerInfoScript>.Instance.StateData.OpponentWrestlers;
 
-                if ((iaFocus != null && iaFocus.Length > i && iaFocus[i] != null && player != null && player.Length > 0))
+                if ((iaFocus != null && iaFocus.Length > i && iaFocus[i] != null && opposingWrestlers != null && opposingWrestlers.Length > 0))
                 {
-                    Wrestler.UpdateRPSAdvantage(player);
+                    Wrestler.UpdateRPSAdvantage(opposingWrestlers);
                     bool bTheyHaveTheAdvantage = Wrestler.HasRPSAdvantage;
 
                     if (bTheyHaveTheAdvantage)
@@ -527,7 +525,7 @@ public class PVEPrepScreenWrestlerSlot : MonoBehaviour
         }
         else if (pvpOffensiveSSController != null)
         {
-            bool bIsPlayer = IsOpponent;
+            bool bIsOpponent = IsOpponent;
 
             // Only the first focus gem gets an indicator; raising this bound lets several
             // concurrent populate coroutines write the same RPSAdvantageIndicator field.
@@ -539,11 +537,11 @@ public class PVEPrepScreenWrestlerSlot : MonoBehaviour
                 if (IsOpponent)
                 {
                     WrestlerItem[] opponents = pvpOffensiveSSController.GetPVPOpponentWrestlers();
-                    WrestlerItem[] player = !bIsPlayer ? opponents : Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers;
+                    WrestlerItem[] opposingWrestlers = !bIsOpponent ? opponents : Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers;
 
-                    if ((iaFocus != null && iaFocus.Length > i && iaFocus[i] != null && player != null && player.Length > 0))
+                    if ((iaFocus != null && iaFocus.Length > i && iaFocus[i] != null && opposingWrestlers != null && opposingWrestlers.Length > 0))
                     {
-                        Wrestler.UpdateRPSAdvantage(player);
+                        Wrestler.UpdateRPSAdvantage(opposingWrestlers);
                         theyHaveTheAdvantage = Wrestler.HasRPSAdvantage;
                     }
                 }
@@ -700,10 +698,9 @@ public class PVEPrepScreenWrestlerSlot : MonoBehaviour
 
         if (pvePrepScreenController != null)
         {
-            bool isPlayer = false;
-            isPlayer = Slot - 1 >= pvePrepScreenController.GetPlayerWrestlerCount();
+            bool isOpponentSlot = Slot - 1 >= pvePrepScreenController.GetPlayerWrestlerCount();
             
-            WrestlerItem[] opp_wrestlers = (isPlayer) ? Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers : Singleton<PlayerInfoScript>.Instance.StateData.OpponentWrestlers;
+            WrestlerItem[] opp_wrestlers = (isOpponentSlot) ? Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers : Singleton<PlayerInfoScript>.Instance.StateData.OpponentWrestlers;
             Wrestler.UpdateRPSAdvantage(opp_wrestlers);
         }
         else if (pvpOffensiveSSController != null)
