@@ -259,9 +259,7 @@ public class PVEPrepScreenWrestlerSlot : MonoBehaviour
         if(tex2D != null && img != null)
         {
             // The sprite covers the whole texture with a centered pivot and one pixel per unit.
-            Sprite sprite = Sprite.Create(tex2D, new Rect(0, 0, tex2D.width, tex2D.height), new Vector2(0.5f, 0.5f), 1f);
-
-            img.sprite = sprite;
+            img.sprite = Sprite.Create(tex2D, new Rect(0, 0, tex2D.width, tex2D.height), new Vector2(0.5f, 0.5f), 1f);
             img.gameObject.SetActive(true);
         }
     }
@@ -547,11 +545,11 @@ public class PVEPrepScreenWrestlerSlot : MonoBehaviour
                 }
                 else
                 {
-                    WPOpponentData skelViewData = pvpOffensiveSSController.selectedOpponent;
-                    if ((iaFocus != null && iaFocus.Length > i && iaFocus[i] != null && skelViewData != null && skelViewData.numWrestlers > 0 && skelViewData.wrestlerData != null && skelViewData.wrestlerData.Length > 0))
+                    WPOpponentData selectedOpponent = pvpOffensiveSSController.selectedOpponent;
+                    if ((iaFocus != null && iaFocus.Length > i && iaFocus[i] != null && selectedOpponent != null && selectedOpponent.numWrestlers > 0 && selectedOpponent.wrestlerData != null && selectedOpponent.wrestlerData.Length > 0))
                     {
-                        theyHaveTheAdvantage = (RPS.IsStrongAgainst(Wrestler, skelViewData.wrestlerData[0]) ||
-                                                (skelViewData.numWrestlers > 1 && skelViewData.wrestlerData != null && skelViewData.wrestlerData.Length > 1 && RPS.IsStrongAgainst(Wrestler, skelViewData.wrestlerData[1])));
+                        theyHaveTheAdvantage = (RPS.IsStrongAgainst(Wrestler, selectedOpponent.wrestlerData[0]) ||
+                                                (selectedOpponent.numWrestlers > 1 && selectedOpponent.wrestlerData != null && selectedOpponent.wrestlerData.Length > 1 && RPS.IsStrongAgainst(Wrestler, selectedOpponent.wrestlerData[1])));
                     }
                 }
 
