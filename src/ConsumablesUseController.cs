@@ -73,8 +73,7 @@ public class ConsumablesUseController : UIScreen
             if (mConsumableTiles[i] == null)
             {
                 GameObject tileObj = UnityExtensions.InstantiateAsChild(consumTileParents[i], consumTilePrefab);
-                ConsumableTileScript tile = tileObj.GetComponent<ConsumableTileScript>();
-                mConsumableTiles[i] = tile;
+                mConsumableTiles[i] = tileObj.GetComponent<ConsumableTileScript>();
             }
 
             // A slot whose ID has no data yields null, and the tile is then populated as empty.
@@ -116,8 +115,7 @@ public class ConsumablesUseController : UIScreen
         }
 
         // Description
-        AbilityItem tempItem = new AbilityItem(data.ConsumableAbility, false, true);
-        Description.text = tempItem.GetParsedDescription();
+        Description.text = new AbilityItem(data.ConsumableAbility, false, true).GetParsedDescription();
         Name.text = data.ConsumableCurrency.CurrencyName;
         // EquipAmount comes from the selected tile, not from the team's live consumable count.
         Quantity.text = LORNETIALocalization.Get("!!QTY") + ": " + ConsumableTileScript.SelectedTile.EquipAmount.ToString();
@@ -290,8 +288,7 @@ public class ConsumablesUseController : UIScreen
             yield return null;
         }
 
-        ConsumableTileScript dupTile = dupTileObj.GetComponent<ConsumableTileScript>();
-        dupTile.QuickPulseTween.Play();
+        dupTileObj.GetComponent<ConsumableTileScript>().QuickPulseTween.Play();
 
         yield return null;
     }
