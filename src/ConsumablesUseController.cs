@@ -30,7 +30,7 @@ public class ConsumablesUseController : UIScreen
     /// <summary>
     /// One tile per slot, created lazily on first Populate and reused after that.
     /// </summary>
-    private ConsumableTileScript[] mConsumableTiles = new ConsumableTileScript[3];
+    private ConsumableTileScript[] mConsumableTiles = new ConsumableTileScript[ConsumableSelectionManager.MAX_SELECTIONS];
 
     public override void Setup()
     {
@@ -68,13 +68,12 @@ public class ConsumablesUseController : UIScreen
         List<string> selectedConsumables = Singleton<PlayerInfoScript>.Instance.SaveData.PlayerData.SelectedConsumableIDs;
         // Fixed at three slots, matching mConsumableTiles and the expected length of
         // consumTileParents.
-        for (int i = 0; i < 3; ++i)
+        for (int i = 0; i < ConsumableSelectionManager.MAX_SELECTIONS; ++i)
         {
             if (mConsumableTiles[i] == null)
             {
                 GameObject tileObj = UnityExtensions.InstantiateAsChild(consumTileParents[i], consumTilePrefab);
-                ConsumableTileScript tile = tileObj.GetComponent<ConsumableTileScript>();
-                mConsumableTiles[i] = tile;
+                mConsumableTiles[i] = tileObj.GetComponent<ConsumableTileScript>();
             }
 
             // A slot whose ID has no data yields null, and the tile is then populated as empty.
@@ -116,8 +115,7 @@ public class ConsumablesUseController : UIScreen
         }
 
         // Description
-        AbilityItem tempItem = new AbilityItem(data.ConsumableAbility, false, true);
-        Description.text = tempItem.GetParsedDescription();
+        Description.text = new AbilityItem(data.ConsumableAbility, false, true).GetParsedDescription();
         Name.text = data.ConsumableCurrency.CurrencyName;
         // EquipAmount comes from the selected tile, not from the team's live consumable count.
         Quantity.text = LORNETIALocalization.Get("!!QTY") + ": " + ConsumableTileScript.SelectedTile.EquipAmount.ToString();
@@ -290,8 +288,7 @@ public class ConsumablesUseController : UIScreen
             yield return null;
         }
 
-        ConsumableTileScript dupTile = dupTileObj.GetComponent<ConsumableTileScript>();
-        dupTile.QuickPulseTween.Play();
+        dupTileObj.GetComponent<ConsumableTileScript>().QuickPulseTween.Play();
 
         yield return null;
     }

@@ -259,9 +259,7 @@ public class PVEPrepScreenWrestlerSlot : MonoBehaviour
         if(tex2D != null && img != null)
         {
             // The sprite covers the whole texture with a centered pivot and one pixel per unit.
-            Sprite sprite = Sprite.Create(tex2D, new Rect(0, 0, tex2D.width, tex2D.height), new Vector2(0.5f, 0.5f), 1f);
-
-            img.sprite = sprite;
+            img.sprite = Sprite.Create(tex2D, new Rect(0, 0, tex2D.width, tex2D.height), new Vector2(0.5f, 0.5f), 1f);
             img.gameObject.SetActive(true);
         }
     }
@@ -334,9 +332,7 @@ public class PVEPrepScreenWrestlerSlot : MonoBehaviour
         EraAndStableData stableData = DataManager<EraAndStableDataManager, EraAndStableData>.Instance.GetData(stableOrWrestlerID);
         WrestlerData wrestlerData = DataManager<WrestlerDataManager, WrestlerData>.Instance.GetData(stableOrWrestlerID);
         SSGroupData ssGroupData = DataManager<SSGroupDataManager, SSGroupData>.Instance.GetData(stableOrWrestlerID);
-        int requiredTrainerCount = -1;
-
-        requiredTrainerCount = TrainerDataManager.GetRequiredTrainerCountForMatch(stableOrWrestlerID);
+        int requiredTrainerCount = TrainerDataManager.GetRequiredTrainerCountForMatch(stableOrWrestlerID);
         
         if (stableData != null)
         {
@@ -487,16 +483,16 @@ public class PVEPrepScreenWrestlerSlot : MonoBehaviour
             // player's wrestler count are opponent slots, so advantage is checked against the
             // player's wrestlers. Example: with 3 player wrestlers, slot 4 gives 3 >= 3, so it is
             // an opponent slot.
-            bool isPlayer = Slot - 1 >= pvePrepScreenController.GetPlayerWrestlerCount();
+            bool isOpponentSlot = Slot - 1 >= pvePrepScreenController.GetPlayerWrestlerCount();
 
             for (int i = 0; i < MaxSlots; i++)
             {
                 Image[] iaFocus = mFocusGems;
-                WrestlerItem[] player = isPlayer ? Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers : Singleton<PlayerInfoScript>.Instance.StateData.OpponentWrestlers;
+                WrestlerItem[] opposingWrestlers = isOpponentSlot ? Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers : Singleton<PlayerInfoScript>.Instance.StateData.OpponentWrestlers;
 
-                if ((iaFocus != null && iaFocus.Length > i && iaFocus[i] != null && player != null && player.Length > 0))
+                if ((iaFocus != null && iaFocus.Length > i && iaFocus[i] != null && opposingWrestlers != null && opposingWrestlers.Length > 0))
                 {
-                    Wrestler.UpdateRPSAdvantage(player);
+                    Wrestler.UpdateRPSAdvantage(opposingWrestlers);
                     bool bTheyHaveTheAdvantage = Wrestler.HasRPSAdvantage;
 
                     if (bTheyHaveTheAdvantage)
@@ -527,7 +523,7 @@ public class PVEPrepScreenWrestlerSlot : MonoBehaviour
         }
         else if (pvpOffensiveSSController != null)
         {
-            bool bIsPlayer = IsOpponent;
+            bool bIsOpponent = IsOpponent;
 
             // Only the first focus gem gets an indicator; raising this bound lets several
             // concurrent populate coroutines write the same RPSAdvantageIndicator field.
@@ -539,21 +535,21 @@ public class PVEPrepScreenWrestlerSlot : MonoBehaviour
                 if (IsOpponent)
                 {
                     WrestlerItem[] opponents = pvpOffensiveSSController.GetPVPOpponentWrestlers();
-                    WrestlerItem[] player = !bIsPlayer ? opponents : Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers;
+                    WrestlerItem[] opposingWrestlers = !bIsOpponent ? opponents : Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers;
 
-                    if ((iaFocus != null && iaFocus.Length > i && iaFocus[i] != null && player != null && player.Length > 0))
+                    if ((iaFocus != null && iaFocus.Length > i && iaFocus[i] != null && opposingWrestlers != null && opposingWrestlers.Length > 0))
                     {
-                        Wrestler.UpdateRPSAdvantage(player);
+                        Wrestler.UpdateRPSAdvantage(opposingWrestlers);
                         theyHaveTheAdvantage = Wrestler.HasRPSAdvantage;
                     }
                 }
                 else
                 {
-                    WPOpponentData skelViewData = pvpOffensiveSSController.selectedOpponent;
-                    if ((iaFocus != null && iaFocus.Length > i && iaFocus[i] != null && skelViewData != null && skelViewData.numWrestlers > 0 && skelViewData.wrestlerData != null && skelViewData.wrestlerData.Length > 0))
+                    WPOpponentData selectedOpponent = pvpOffensiveSSController.selectedOpponent;
+                    if ((iaFocus != null && iaFocus.Length > i && iaFocus[i] != null && selectedOpponent != null && selectedOpponent.numWrestlers > 0 && selectedOpponent.wrestlerData != null && selectedOpponent.wrestlerData.Length > 0))
                     {
-                        theyHaveTheAdvantage = (RPS.IsStrongAgainst(Wrestler, skelViewData.wrestlerData[0]) ||
-                                                (skelViewData.numWrestlers > 1 && skelViewData.wrestlerData != null && skelViewData.wrestlerData.Length > 1 && RPS.IsStrongAgainst(Wrestler, skelViewData.wrestlerData[1])));
+                        theyHaveTheAdvantage = (RPS.IsStrongAgainst(Wrestler, selectedOpponent.wrestlerData[0]) ||
+                                                (selectedOpponent.numWrestlers > 1 && selectedOpponent.wrestlerData != null && selectedOpponent.wrestlerData.Length > 1 && RPS.IsStrongAgainst(Wrestler, selectedOpponent.wrestlerData[1])));
                     }
                 }
 
@@ -700,10 +696,9 @@ public class PVEPrepScreenWrestlerSlot : MonoBehaviour
 
         if (pvePrepScreenController != null)
         {
-            bool isPlayer = false;
-            isPlayer = Slot - 1 >= pvePrepScreenController.GetPlayerWrestlerCount();
+            bool isOpponentSlot = Slot - 1 >= pvePrepScreenController.GetPlayerWrestlerCount();
             
-            WrestlerItem[] opp_wrestlers = (isPlayer) ? Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers : Singleton<PlayerInfoScript>.Instance.StateData.OpponentWrestlers;
+            WrestlerItem[] opp_wrestlers = (isOpponentSlot) ? Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers : Singleton<PlayerInfoScript>.Instance.StateData.OpponentWrestlers;
             Wrestler.UpdateRPSAdvantage(opp_wrestlers);
         }
         else if (pvpOffensiveSSController != null)
