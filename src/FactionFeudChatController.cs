@@ -125,9 +125,7 @@ public class FactionFeudChatController : MonoBehaviour
 			return;
 		}
 
-		List<FactionMessageTileData>	activeMessageTileList	= factionFeudMessageTileList;
-
-		chatScrollerController.SetData(activeMessageTileList.ToArray());
+		chatScrollerController.SetData(factionFeudMessageTileList.ToArray());
 		chatScrollerController.Reset(true);
 
 		// The jump only happens when jumpToEnd is set; a where of zero leaves the scroll position
@@ -251,8 +249,8 @@ public class FactionFeudChatController : MonoBehaviour
 
 	bool RemoveFactionFeudMessageTile(ChatEntryInfo.EType type, string UDID)
 	{
-		GameObject[] chatEntryOjbList = chatScrollerController.GetActiveCells();
-		foreach(GameObject obj in chatEntryOjbList)
+		GameObject[] chatEntryObjList = chatScrollerController.GetActiveCells();
+		foreach(GameObject obj in chatEntryObjList)
 		{
 			FactionMessageTileController tile = obj.GetComponent<FactionMessageTileController>();
 			if( (tile.data.chatInfo.Type == type) && (tile.data.chatInfo.UDID == UDID) )
