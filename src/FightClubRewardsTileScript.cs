@@ -199,9 +199,9 @@ public class FightClubRewardsTileScript : MonoBehaviour
 
     /// <summary>
     /// Resets every overlay and sets the NextMatch look, a 0.165 fill, before the chosen state adds
-    /// its own. The parameter shadows the mState field.
+    /// its own.
     /// </summary>
-    public void SetVisualState(State mState)
+    public void SetVisualState(State visualState)
     {
         LockedDarkenCover.SetActive(false);
         LockedMyseryMark.SetActive(false);
@@ -212,7 +212,7 @@ public class FightClubRewardsTileScript : MonoBehaviour
         opponentGrid.GetComponent<CanvasGroup>().SetAlpha(1);
         SetProgressFill(0.165f);
 
-        switch (mState)
+        switch (visualState)
         {
         case State.Locked:
             LockedDarkenCover.SetActive(true);
