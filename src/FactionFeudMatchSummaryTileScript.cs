@@ -31,12 +31,11 @@ public class FactionFeudMatchSummaryTileScript : MonoBehaviour
     {
         // Current HP comes from the in-match player, the maximum from the fighter item.
         WrestlerItem wrestler = WPGame.Instance.Players[0].Wrestler;
-        int hp = (int)WPGame.Instance.Players[0].HP;
+        int hp = WPGame.Instance.Players[0].HP;
         int hpMax = wrestler.HP;
 
         // Fill is current over max, e.g. 45 of 60 gives 0.75; a max of 0 gives infinity or NaN.
-        float fill = (float)hp / (float)hpMax;
-        this.healthBar.fillAmount = fill;
+        this.healthBar.fillAmount = (float)hp / (float)hpMax;
         this.val_hitPoints.text = hp.ToString() + "/" + hpMax.ToString();
         
         LORNETIAResourceManager.Instance.LoadOnDemandLooseTextureToImage(wrestler.PortraitTextureBig, this.wrestlerPortrait);
