@@ -63,8 +63,7 @@ public class RosterSuperstarClassStyleInfoScript : PopupContentScreen {
 		// class and style are filled.
 		if(classData!=null) {
 			string styleName;
-			SSGroupData.Style  style1 =  mCurrentWrestler.GetAgainstStyle();
-			styleName = style1.ToString();
+			styleName = mCurrentWrestler.GetAgainstStyle().ToString();
 
 			int gemTypeNum = 0;
 			string colorName = RPS.GetStrongAgainstColor(classData.ID);
