@@ -132,9 +132,8 @@ public class FactionTrainerShareTileScript : FactionMessageTileControllerBase {
 
 	public void PopulateTooltipInfo()
     {
-		List<BuffData> buffs = new List<BuffData>();
+		List<BuffData> buffs = DataManager<TrainerDataManager, TrainerData>.Instance.GetActiveBuff(mMainWrestler, true);
 		List<Boost> boosts = new List<Boost>();
-		buffs = DataManager<TrainerDataManager, TrainerData>.Instance.GetActiveBuff(mMainWrestler, true);
 		buffs = DataManager<TrainerDataManager, TrainerData>.Instance.GetFilteredBuff(buffs, TrainerData.TrainerType.User);
 		if (buffs != null)
 		{
