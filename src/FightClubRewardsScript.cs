@@ -192,7 +192,7 @@ public class FightClubRewardsScript : PopupContentScreen
         {
             for (int i = 0; i < Colorize1.Length; ++i)
             {
-                if ((bool)Colorize1[i])
+                if (Colorize1[i])
                 {
                     Colorize1[i].color = mTileBGColor1;
                 }
@@ -202,7 +202,7 @@ public class FightClubRewardsScript : PopupContentScreen
         {
             for (int i = 0; i < Colorize2.Length; ++i)
             {
-                if ((bool)Colorize2[i])
+                if (Colorize2[i])
                 {
                     Colorize2[i].color = mTileBGColor2;
                 }
@@ -212,7 +212,7 @@ public class FightClubRewardsScript : PopupContentScreen
         {
             for (int i = 0; i < Colorize3.Length; ++i)
             {
-                if ((bool)Colorize3[i])
+                if (Colorize3[i])
                 {
                     Colorize3[i].color = mAccentColor1;
                 }
@@ -222,14 +222,14 @@ public class FightClubRewardsScript : PopupContentScreen
         {
             for (int i = 0; i < Colorize4.Length; ++i)
             {
-                if ((bool)Colorize4[i])
+                if (Colorize4[i])
                 {
                     Colorize4[i].color = mAccentColor2;
                 }
             }
         }
 
-        if ((bool)OTAEventLogo)
+        if (OTAEventLogo)
         {
             // isPostMatch is never assigned here, so this check always takes the first branch. An
             // in-memory sprite is preferred over loading the card's OTA texture by path.
@@ -421,7 +421,7 @@ public class FightClubRewardsScript : PopupContentScreen
                 if (i < mTiles.Count)
                 {
                     t = mTiles[i];
-                    if ((bool)t)
+                    if (t)
                     {
                         t.gameObject.SetActive(true);
                     }
@@ -435,7 +435,7 @@ public class FightClubRewardsScript : PopupContentScreen
                 {
                     mTiles.Add(t = CreateTile());
                 }
-                if ((bool)t)
+                if (t)
                 {
                     // Quests are read in the same reversed order as the items, and mQuests needs
                     // at least nbItems entries.
@@ -515,7 +515,7 @@ public class FightClubRewardsScript : PopupContentScreen
 
         for(int i = nbItems; i < mTiles.Count; ++i)
         {
-            if((bool)mTiles[i])
+            if(mTiles[i])
             {
                 mTiles[i].gameObject.SetActive(false);
             }
@@ -525,10 +525,10 @@ public class FightClubRewardsScript : PopupContentScreen
     private FightClubRewardsTileScript CreateTile()
     {
         FightClubRewardsTileScript t = null;
-        if((bool)rewardTileRoot && (bool)rewardTilePrefab)
+        if(rewardTileRoot && rewardTilePrefab)
         {
             GameObject tileGO = rewardTileRoot.InstantiateAsChild(rewardTilePrefab);
-            if ((bool)tileGO) { t = tileGO.GetComponent<FightClubRewardsTileScript>(); }
+            if (tileGO) { t = tileGO.GetComponent<FightClubRewardsTileScript>(); }
         }
         return t;
     }
