@@ -173,7 +173,7 @@ public class PostMatchLootBoxes : PostMatchReveal
                 // Progress is shown per box relative to the previous threshold. For example
                 // thresholds 5 and 12 with 8 destroyed: box 1 shows 3 / 7. Below the previous
                 // threshold it clamps to 0.
-                int prevGemCount = i == 0 ? 0 : (int)RewardManager.GetListOfRequiredGemCount()[i - 1];
+                int prevGemCount = i == 0 ? 0 : RewardManager.GetListOfRequiredGemCount()[i - 1];
                 lootBox.label.text = string.Format("{0} / {1}", Mathf.Max(destroyedLootGems - prevGemCount, 0), requiredGemCount - prevGemCount);
             }
         }
