@@ -68,9 +68,7 @@ public class PostMatchXP : PostMatchReveal
 		// gain: 1200 now with 300 gained gives 900 before.
 		int prevXP = currXP - deltaXP;
 
-		XPLevelData prevLevelData = Singleton<PlayerInfoScript>.Instance.SaveData.PlayerData.RankXpLevelDataAt(prevXP);
-
-		return prevLevelData;
+		return Singleton<PlayerInfoScript>.Instance.SaveData.PlayerData.RankXpLevelDataAt(prevXP);
 	}
 
 	/// <summary>
@@ -120,7 +118,7 @@ public class PostMatchXP : PostMatchReveal
 		int currXP = Singleton<PlayerInfoScript>.Instance.SaveData.PlayerData.RankXP;
 		int prevXP = currXP - deltaXP;
 		
-		float speed = (float)deltaXP / duration;
+		float speed = deltaXP / duration;
 		float animXP = prevXP;
 		float animDeltaXP = deltaXP;
 
