@@ -235,24 +235,24 @@ public class PostMatchSingleItem : PostMatchReveal
 					}
 				}
 
-				int highestWrestler = 0;
+				int highestRarity = 0;
 				// The highest Rarity among all opponents decides which star row applies and which
 				// header is shown; with no opponents it stays 0 and no star row matches.
 				for (int index = 0; index < Singleton<WPGame>.Instance.OpponentPlayers.Length; ++index)
 				{
 					var playerWrestler = Singleton<WPGame>.Instance.OpponentPlayers[index];
 					int starForPlayerWrestler = playerWrestler.Wrestler.Form.Rarity;
-					highestWrestler = Mathf.Max(starForPlayerWrestler, highestWrestler);
+					highestRarity = Mathf.Max(starForPlayerWrestler, highestRarity);
 				}
 				// Star-rating points count only on the row whose InValue equals the highest
 				// opponent rarity; every other star row is zeroed so the same score is not listed
 				// once per rarity.
-				if (f.InValue != highestWrestler)
+				if (f.InValue != highestRarity)
 				{
 					 score = 0;
 				}
 					
-				switch(highestWrestler)
+				switch(highestRarity)
 				{
 					case 1: 
 						scoreListHeader = LORNETIALocalization.Get("!!FF_BRAWL_INFO_SCORE_HEADER2");
