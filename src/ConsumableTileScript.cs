@@ -54,7 +54,7 @@ public class ConsumableTileScript : MonoBehaviour
 		consumableIcon.gameObject.SetActive(Consumable != null);
 		if (Consumable != null && mode == ConsumableTileMode.Battle)
 		{
-			bool usable = Singleton<WPGame>.Instance.Teams[0].GetConsumableInfo(slot).count > 0 && Consumable.IsUseful();
+			bool usable = Singleton<WPGame>.Instance.Teams[WPGameDefines.PLAYER_1_NDX].GetConsumableInfo(slot).count > 0 && Consumable.IsUseful();
 			consumableIcon.color = usable ? Color.white : unusableColor;
 		}
 		selectedObj.SetActive(SelectedTile == this);

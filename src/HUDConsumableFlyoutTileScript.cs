@@ -24,7 +24,7 @@ public class HUDConsumableFlyoutTileScript : MonoBehaviour
 		gameObject.name = "consumable_flyout_" + data.ID;
 		consumableIcon.sprite = LORNETIASingleton<LORNETIAResourceManager>.Instance.LoadResource(data.ConsumableAbility.MoveCardIconTexture, typeof(Sprite)) as Sprite;
 		nameText.text = data.ConsumableCurrency.CurrencyName;
-		countText.text = "x" + Singleton<WPGame>.Instance.Teams[0].GetConsumableInfo(slot).count;
+		countText.text = "x" + Singleton<WPGame>.Instance.Teams[WPGameDefines.PLAYER_1_NDX].GetConsumableInfo(slot).count;
 	}
 
 	private void OnClickTile()
