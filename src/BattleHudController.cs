@@ -218,7 +218,7 @@ public class BattleHudController : Singleton<BattleHudController>
 	// The big counter shows the turns a pinned wrestler has left to kick out.
 	public void UpdateTurnCounterBig()
 	{
-		PlayerState pinnedPlayer = Array.Find(Singleton<WPGame>.Instance.Players, p => (bool)p.pinned && (int)p.HP > 0);
+		PlayerState pinnedPlayer = Array.Find(Singleton<WPGame>.Instance.Players, p => p.pinned && p.HP > 0);
 		turnCounterText.text = pinnedPlayer == null ? "" : LORNETIALocalization.Get("!!PIN_TURNS_LEFT").Replace("<count>", ((int)pinnedPlayer.pinnedCounter).ToString());
 	}
 
@@ -243,7 +243,7 @@ public class BattleHudController : Singleton<BattleHudController>
 	public void UpdatePinnedIcon(int? count = null)
 	{
 		WPGame game = Singleton<WPGame>.Instance;
-		PlayerState pinnedPlayer = Array.Find(game.Players, p => ((bool)p.pinned && (int)p.HP > 0) || (bool)p.inSubmission);
+		PlayerState pinnedPlayer = Array.Find(game.Players, p => (p.pinned && p.HP > 0) || p.inSubmission);
 		if (pinnedPlayer == null)
 		{
 			HidePinnedIcon();
@@ -253,7 +253,7 @@ public class BattleHudController : Singleton<BattleHudController>
 		DisplayPinnedGemCount = count ?? (int)pinnedPlayer.pinnedGemCount;
 		PinnedTotalFillAmount = (int)pinnedPlayer.origPinnedCounter > 0 ? (float)(int)pinnedPlayer.pinnedCounter / (int)pinnedPlayer.origPinnedCounter : 0f;
 		pinnedIconFill.fillAmount = PinnedTotalFillAmount;
-		pinnedGemCountText.text = !(bool)pinnedPlayer.pinned ? "" : LORNETIALocalization.Get("!!PIN_GEMS_LEFT").Replace("<name>", pinnedPlayer.Wrestler.Form.Name).Replace("<count>", DisplayPinnedGemCount.ToString());
+		pinnedGemCountText.text = !pinnedPlayer.pinned ? "" : LORNETIALocalization.Get("!!PIN_GEMS_LEFT").Replace("<name>", pinnedPlayer.Wrestler.Form.Name).Replace("<count>", DisplayPinnedGemCount.ToString());
 	}
 
 	public void HidePinnedIcon()
@@ -333,7 +333,7 @@ public class BattleHudController : Singleton<BattleHudController>
 	{
 		PlayerState player = Singleton<WPGame>.Instance.Players[playerType];
 		UpdateTurnCounterBig();
-		if ((bool)player.pinned)
+		if (player.pinned)
 		{
 			StartCoroutine(PinCountRoutine());
 		}

@@ -45,7 +45,7 @@ public class BattleMessagesController : Singleton<BattleMessagesController>
 
 	public void ShowSubmissionMessage(PlayerState player)
 	{
-		submissionText.gameObject.SetActive((bool)player.inSubmission);
+		submissionText.gameObject.SetActive(player.inSubmission);
 		submissionText.text = LORNETIALocalization.Get("!!IN_SUBMISSION").Replace("<name>", player.Wrestler.Form.Name).Replace("<count>", ((int)player.pinnedGemCount).ToString());
 	}
 

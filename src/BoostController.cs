@@ -52,11 +52,11 @@ public class BoostController : Singleton<BoostController>
 	public IEnumerable<BuffData> GetSpecialBattleStateBuffs(PlayerState player)
 	{
 		List<BuffData> buffs = new List<BuffData>();
-		if ((bool)player.pinned)
+		if (player.pinned)
 		{
 			buffs.Add(new BuffData { Source = BuffData.BuffSource.BattleState, Desc = LORNETIALocalization.Get("!!PINNED_STATE") });
 		}
-		if ((bool)player.inSubmission)
+		if (player.inSubmission)
 		{
 			buffs.Add(new BuffData { Source = BuffData.BuffSource.BattleState, Desc = LORNETIALocalization.Get("!!SUBMISSION_STATE") });
 		}

@@ -51,7 +51,7 @@ public class HeroPortraitScript : MonoBehaviour
 		{
 			return;
 		}
-		if ((bool)player.Eliminated)
+		if (player.Eliminated)
 		{
 			healthText.text = player.Wrestler.Form.Name + ": " + LORNETIALocalization.Get("!!BATTLE_ELIMINATED");
 			healthFill.fillAmount = 0f;

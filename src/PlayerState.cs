@@ -127,7 +127,7 @@ public class PlayerState : UnityEngine.Object
 	// No ability can be used while pinned or held in a submission.
 	public bool IsAbilityEligible(AbilityState ability)
 	{
-		return !(bool)Eliminated && !(bool)pinned && !(bool)inSubmission;
+		return !Eliminated && !pinned && !inSubmission;
 	}
 
 	public bool CanUseAbility(AbilityState ability)

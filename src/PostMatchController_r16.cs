@@ -95,7 +95,7 @@ public class PostMatchController_r16 : MonoBehaviour
 			{
 				foreach (PlayerState opponent in game.OpponentPlayers)
 				{
-					if ((bool)opponent.Eliminated && opponent.Wrestler.Form.Rarity == row.InValue)
+					if (opponent.Eliminated && opponent.Wrestler.Form.Rarity == row.InValue)
 					{
 						defeatScore += row.Points;
 					}

@@ -27,7 +27,7 @@ public class WrestlerFightCamera : Singleton<WrestlerFightCamera>
 	public void UpdatePinState()
 	{
 		WPGame game = Singleton<WPGame>.Instance;
-		cameraAnimator.SetBool("Pinned", (bool)game.Players[WPGameDefines.PLAYER_1_NDX].pinned || (bool)game.Players[WPGameDefines.PLAYER_2_NDX].pinned);
+		cameraAnimator.SetBool("Pinned", game.Players[WPGameDefines.PLAYER_1_NDX].pinned || game.Players[WPGameDefines.PLAYER_2_NDX].pinned);
 	}
 
 	public void PlayPinFatality(PlayerState pinned, EventDelegate.Callback done)
