@@ -42,11 +42,11 @@ public class ConsumableData
 	public bool IsUsefulUniversal(StateData state, out UsefulReason reason)
 	{
 		PlayerState player = Singleton<WPGame>.Instance.Players[WPGameDefines.PLAYER_1_NDX];
-		if (HealAmount > 0 && (int)player.HP >= (int)player.MaxHP)
+		if (HealAmount > 0 && player.HP >= player.MaxHP)
 		{
 			reason = UsefulReason.FullHealth;
 		}
-		else if (ChargeAmount > 0 && player.AbilitySet.TrueForAll(a => (int)a.CostFilled >= a.GetMaxFillAmount()))
+		else if (ChargeAmount > 0 && player.AbilitySet.TrueForAll(a => a.CostFilled >= a.GetMaxFillAmount()))
 		{
 			reason = UsefulReason.FullyCharged;
 		}
@@ -59,15 +59,15 @@ public class ConsumableData
 
 	public void Apply(PlayerState player)
 	{
-		int healed = System.Math.Min(HealAmount, (int)player.MaxHP - (int)player.HP);
+		int healed = System.Math.Min(HealAmount, player.MaxHP - player.HP);
 		if (healed > 0)
 		{
-			player.HP = (int)player.HP + healed;
+			player.HP = player.HP + healed;
 			Singleton<BattleMessagesController>.Instance.ShowDamage(player, -healed);
 		}
 		foreach (AbilityState ability in player.AbilitySet)
 		{
-			ability.CostFilled = System.Math.Min(ability.GetMaxFillAmount(), (int)ability.CostFilled + ChargeAmount);
+			ability.CostFilled = System.Math.Min(ability.GetMaxFillAmount(), ability.CostFilled + ChargeAmount);
 		}
 	}
 }

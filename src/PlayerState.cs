@@ -48,7 +48,7 @@ public class PlayerState : UnityEngine.Object
 	public void Reset()
 	{
 		MaxHP = Wrestler.GetCurrentHP();
-		HP = (int)MaxHP;
+		HP = MaxHP;
 		Eliminated = false;
 		pinned = false;
 		pinnedCounter = 0;
