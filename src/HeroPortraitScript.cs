@@ -3,7 +3,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-// A wrestler's portrait: name and health, greyed out once eliminated; a bench portrait of the
+// A wrestler's portrait: name and health, with an empty bar once eliminated; a bench portrait of the
 // user's team is tapped to tag that wrestler in.
 public class HeroPortraitScript : MonoBehaviour
 {
