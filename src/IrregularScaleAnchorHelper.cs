@@ -25,7 +25,7 @@ public class IrregularScaleAnchorHelper : MonoBehaviour
 	}
 
 	// sets initals needed in order to calculate new proportions when parent size changes
-	public void SetInitalValues()
+	public void SetInitialValues()
 	{
 		if(myRect == null)
 			myRect = GetComponent<RectTransform>();
@@ -44,7 +44,7 @@ public class IrregularScaleAnchorHelper : MonoBehaviour
 	{
 		if(isEditMode) // real time anchoring while editing
 		{
-			SetInitalValues();
+			SetInitialValues();
 		}
 		else if(isEditMode == false)
 		{

@@ -297,7 +297,7 @@ public class EffectsTests {
 		rect.anchorMax = new Vector2(1f, 1f);
 		rect.offsetMin = new Vector2(10f, 5f);
 		rect.offsetMax = new Vector2(-20f, -10f);
-		inner.AddComponent<IrregularScaleAnchorHelper>().SetInitalValues();
+		inner.AddComponent<IrregularScaleAnchorHelper>().SetInitialValues();
 
 		parentRect.sizeDelta = new Vector2(400f, 300f);
 		EngineHost.Step();
