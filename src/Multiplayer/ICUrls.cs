@@ -219,9 +219,6 @@ namespace Multiplayer
         public const string SEND_SYN_MAIL_URL = "ic_mail/send_syn_mail/";
         public const string SEND_TEST_MAIL_URL = "ic_mail/send_test_mail/";
         public const string SEND_TEST_REPORT_URL = "ic_mail/send_test_report/";
-		/// <summary>
-		/// Mixed tab and space indentation in this group does not affect the values.
-		/// </summary>
 		public const string GET_MAILBOX_URL = "ic_mail/get_mailbox/";
         public const string GET_MAIL_URL = "ic_mail/get_mail/";
         public const string GET_MAIL_RANGE_URL = "ic_mail/get_mail_range/";
