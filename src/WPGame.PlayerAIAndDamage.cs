@@ -36,7 +36,7 @@ public partial class WPGame : Singleton<WPGame>
         // their results.
         while (BattleHudController.Instance.IsInAbilitySequence() || BattleHudController.Instance.IsInSubmissionSequence())
             yield return null;
-        yield return this.StartCoroutine(PZGameBoard.Instance.AreThereAnyPotentialMatchesCoroutine(true, true, true, null, new int?(player.GetAILookaheadLevel()), (bool)player.pinned, (bool)player.inSubmission, 3, null, null));
+        yield return this.StartCoroutine(PZGameBoard.Instance.AreThereAnyPotentialMatchesCoroutine(true, true, true, null, new int?(player.GetAILookaheadLevel()), player.pinned, player.inSubmission, 3, null, null));
         // Flipping gems would leave the match list stale, so this waits after the search as well.
         while (PZGameBoard.Instance.IsFlippingGems())
             yield return null;
@@ -53,7 +53,7 @@ public partial class WPGame : Singleton<WPGame>
                 {
                     // Holds a pinned or submitted computer player's move for the set time so it
                     // can be seen. AI-versus-AI play skips the pause.
-                    if ((double)this.PauseEnemyPinnedMatch > 0.0 && ((bool)player.pinned || (bool)player.inSubmission) && !this.useAIvsAISettings)
+                    if ((double)this.PauseEnemyPinnedMatch > 0.0 && (player.pinned || player.inSubmission) && !this.useAIvsAISettings)
                         yield return new WaitForSeconds(this.PauseEnemyPinnedMatch);
                     bool playedMove = false;
                     // forcedAIMoves is read in groups of four (source column, source row, target
@@ -137,7 +137,7 @@ public partial class WPGame : Singleton<WPGame>
                         }
                     }
                     // In ladder state, abilities are considered only while pinned.
-                    if (!playedMove && (!this.inLadderState || (bool)player.pinned))
+                    if (!playedMove && (!this.inLadderState || player.pinned))
                     {
                         if (aiLevel >= 0)
                         {
@@ -246,7 +246,7 @@ public partial class WPGame : Singleton<WPGame>
                     // Tagging needs this side's switch counter at zero or below and no pin or
                     // submission.
                     int switchCounter = playerIndex == 0 ? this.playerSwitchCounter : this.opponentSwitchCounter;
-                    if (!playedMove && aiLevel >= 0 && switchCounter <= 0 && (!(bool)player.pinned && !(bool)player.inSubmission))
+                    if (!playedMove && aiLevel >= 0 && switchCounter <= 0 && (!player.pinned && !player.inSubmission))
                     {
                         // Passing false as allowAnyAvailable means a partner is tagged in only when
                         // a rule in getBestTeammateIndex picks it, never just because one is free.
@@ -271,7 +271,7 @@ public partial class WPGame : Singleton<WPGame>
                     int destroyedSubmissionGemCount = matches[0][0].GetGemCount(GemType.None, GemModifier.Submission, playerIndex);
                     // In abilities-only test mode, a free computer player makes no swap and the
                     // puzzle returns to the swap state.
-                    if (abilitiesOnly && !(bool)player.pinned && !(bool)player.inSubmission)
+                    if (abilitiesOnly && !player.pinned && !player.inSubmission)
                     {
                         playedMove = true;
                         PZGame.Instance.SetPuzzleState(PZGame.PuzzleState.SwapBlocks, true);
@@ -332,7 +332,7 @@ public partial class WPGame : Singleton<WPGame>
         for (int index = 1; index < players.Length; ++index)
         {
             int i = (index + currentPlayerIndex) % players.Length;
-            if (!(bool)players[i].Eliminated)
+            if (!players[i].Eliminated)
                 result.Add(i);
         }
         return result;
@@ -352,7 +352,7 @@ public partial class WPGame : Singleton<WPGame>
         int currentPlayerIndex = teamIndex != 0 ? this.currentOpponentIndex : this.currentPlayerIndex;
         for (int index = 0; index < players.Length; ++index)
         {
-            if (index != currentPlayerIndex && !(bool)players[index].Eliminated)
+            if (index != currentPlayerIndex && !players[index].Eliminated)
                 return true;
         }
         return false;
@@ -365,7 +365,7 @@ public partial class WPGame : Singleton<WPGame>
         int currentPlayerIndex = teamIndex != 0 ? this.currentOpponentIndex : this.currentPlayerIndex;
         for (int index = 0; index < players.Length; ++index)
         {
-            if (index != currentPlayerIndex && !(bool)players[index].Eliminated)
+            if (index != currentPlayerIndex && !players[index].Eliminated)
                 ++count;
         }
         return count;
@@ -382,7 +382,7 @@ public partial class WPGame : Singleton<WPGame>
         int currentIndex = teamIndex != 0 ? this.currentOpponentIndex : this.currentPlayerIndex;
         for (int index = 0; index < players.Length; ++index)
         {
-            if (index != currentIndex && !(bool)players[index].Eliminated)
+            if (index != currentIndex && !players[index].Eliminated)
                 partners.Add(players[index]);
         }
         if (partners.Count == 0)
@@ -394,15 +394,15 @@ public partial class WPGame : Singleton<WPGame>
         List<PlayerState> candidates = partners.FindAll(partner => partner.IsFinisherReady() && partner.GetAILevel() >= 0);
         // Second choice applies when current HP is below its self threshold of MaxHP (300 of 1000
         // at 0.3). It takes partners at or above the partner threshold of their own MaxHP.
-        if (candidates.Count == 0 && (int)current.HP < (int)current.MaxHP * current.GetAITagHPThresholdPercent_Self())
+        if (candidates.Count == 0 && current.HP < current.MaxHP * current.GetAITagHPThresholdPercent_Self())
         {
             float threshold = current.GetAITagHPThresholdPercent_Partner();
-            candidates = partners.FindAll(partner => (int)partner.HP >= (int)partner.MaxHP * threshold);
+            candidates = partners.FindAll(partner => partner.HP >= partner.MaxHP * threshold);
         }
         // Third choice applies when the current wrestler is down, or the enemy's average turn
         // damage would finish it. It takes anyone with more HP.
-        if (candidates.Count == 0 && ((int)current.HP <= 0 || enemy.CalcAverageDamagePerTurn() >= (int)current.HP))
-            candidates = partners.FindAll(partner => (int)partner.HP > (int)current.HP);
+        if (candidates.Count == 0 && (current.HP <= 0 || enemy.CalcAverageDamagePerTurn() >= current.HP))
+            candidates = partners.FindAll(partner => partner.HP > current.HP);
         // Fourth choice applies when the current wrestler has no usable ability. It takes partners
         // with at least its HP holding the most usable ability slots, and at least one.
         if (candidates.Count == 0 && current.GetUseableAbilitySlot(false) < 0)
@@ -410,7 +410,7 @@ public partial class WPGame : Singleton<WPGame>
             int maxSlots = 1;
             foreach (PlayerState teammate in partners)
             {
-                if ((int)teammate.HP >= (int)current.HP)
+                if (teammate.HP >= current.HP)
                 {
                     int count = teammate.GetUseableAbilitySlots().Count;
                     if (count >= maxSlots)
@@ -457,9 +457,9 @@ public partial class WPGame : Singleton<WPGame>
     private bool IsEndGame(int playerIndex)
     {
         PlayerState player = this.Players[playerIndex];
-        if ((bool)player.inSubmission && (int)player.HP <= 0)
+        if (player.inSubmission && player.HP <= 0)
             return true;
-        if ((bool)player.pinned && ((int)player.pinnedCounter <= 0 || (int)player.HP <= 0))
+        if (player.pinned && (player.pinnedCounter <= 0 || player.HP <= 0))
             return true;
         return false;
     }
@@ -468,7 +468,7 @@ public partial class WPGame : Singleton<WPGame>
     {
         PlayerState player = this.Players[playerIndex];
         // HP at or below zero ends play: the state goes idle and any pin counter is cleared first.
-        if ((int)player.HP <= 0)
+        if (player.HP <= 0)
         {
             this.SetGameState(GameState.Idle);
             player.pinnedCounter = (ObscuredInt)0;
@@ -499,7 +499,7 @@ public partial class WPGame : Singleton<WPGame>
         for (int index = 0; index < playerList.Length; ++index)
         {
             PlayerState player = playerList[index];
-            if ((int)player.HP > 0)
+            if (player.HP > 0)
                 return false;
         }
         return true;
@@ -510,8 +510,8 @@ public partial class WPGame : Singleton<WPGame>
         outcomeTrigger = OutcomeTrigger.match;
         // Turn-start snapshot. Damage resolution later in the turn reads these rather than the
         // live flags, so they must be set before any matches resolve.
-        this.wasPinned = (bool)player.pinned;
-        this.wasInSubmission = (bool)player.inSubmission;
+        this.wasPinned = player.pinned;
+        this.wasInSubmission = player.inSubmission;
         this.wasInLadderState = this.inLadderState;
         this.was5match = false;
         this.currentPlayer = player;
@@ -623,7 +623,7 @@ public partial class WPGame : Singleton<WPGame>
                 else
                     player.pinnedGemCount = (ObscuredInt)((int)player.pinnedGemCount - this.calculatedPinnedGemCount);
                 // cantBreakPin keeps at least one pin gem left, so the pin cannot break this turn.
-                if ((bool)player.cantBreakPin && (int)player.pinnedGemCount <= 0)
+                if (player.cantBreakPin && player.pinnedGemCount <= 0)
                     player.pinnedGemCount = (ObscuredInt)1;
             }
             else if (!calculateDamageWasPinned)
@@ -632,22 +632,22 @@ public partial class WPGame : Singleton<WPGame>
                 this.ApplyDamage(player, -(int)(double)this.healingRemaining, false, false, false, false, GemType.None, AbilityType.None);
                 BattleMessagesController.Instance.PlayDamageVFXSpecial(enemy, (int)(double)this.damageRemaining);
             }
-            if ((bool)player.inSubmission)
+            if (player.inSubmission)
             {
-                if ((int)player.pinnedGemCount <= 0)
+                if (player.pinnedGemCount <= 0)
                 {
                     player.pinnedGemCount = (ObscuredInt)0;
                     player.inSubmission = (ObscuredBool)false;
                     BattleHudController.Instance.UpdatePinnedIcon(new int?());
                 }
             }
-            else if ((bool)player.pinned)
+            else if (player.pinned)
             {
                 // The pin counter drops once per turn, at its end. In the ladder UI it drops only
                 // if the turn began in ladder state.
                 if (endOfTurn && (!this.IsUsingLadderUI() || this.wasInLadderState))
                     player.pinnedCounter = (ObscuredInt)((int)player.pinnedCounter - 1);
-                if ((int)player.pinnedGemCount <= 0)
+                if (player.pinnedGemCount <= 0)
                     this.BreakPin(player);
             }
         }
@@ -738,7 +738,7 @@ public partial class WPGame : Singleton<WPGame>
         // HP changes only if neither the passed player's live state nor the turn-start snapshot
         // shows a pin, submission or ladder state. Those turns spend damage on pin gem counts in
         // ApplyCalculatedDamage instead.
-        if (!(bool)player.pinned && !this.wasPinned && (!(bool)player.inSubmission && !this.wasInSubmission) && !this.wasInLadderState)
+        if (!player.pinned && !this.wasPinned && (!player.inSubmission && !this.wasInSubmission) && !this.wasInLadderState)
             this.ApplyDamage(affectedPlayer, amount, false, false, false, false, GemType.None, AbilityType.None);
         BattleHudController instance = BattleHudController.Instance;
         // Without a finish prefab, or with effects disabled, the hit still applies but no particle
