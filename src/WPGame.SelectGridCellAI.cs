@@ -42,7 +42,7 @@ public partial class WPGame : Singleton<WPGame>
 								ignoredBlocks.Add(cell.block);
 						}
 						
-						Dictionary<int, List<int>> columnsByCost = new Dictionary<int, List<int>>();
+						Dictionary<int, List<int>> columnsByPriority = new Dictionary<int, List<int>>();
 						// Best-so-far tracking: a score is recorded only when it is at least the
 						// current max, so the bucket under maxPriority holds every candidate tied
 						// at the final max. Lower buckets may remain but are never read.
@@ -67,22 +67,22 @@ public partial class WPGame : Singleton<WPGame>
 								if (collectionPriority >= maxPriority)
 								{
 									maxPriority = collectionPriority;
-									if (columnsByCost.ContainsKey(maxPriority))
+									if (columnsByPriority.ContainsKey(maxPriority))
 									{
-										columnsByCost[maxPriority].Add(x);
+										columnsByPriority[maxPriority].Add(x);
 									}
 									else
 									{
 										List<int> columns = new List<int>();
 										columns.Add(x);
-										columnsByCost[maxPriority] = columns;
+										columnsByPriority[maxPriority] = columns;
 									}
 								}
 							}
 						}
-						if (columnsByCost.Count > 0)
+						if (columnsByPriority.Count > 0)
 						{
-							List<int> columns = columnsByCost[maxPriority];
+							List<int> columns = columnsByPriority[maxPriority];
 							// Column abilities are reported by the cell at row 0 of the winning
 							// column, even when that cell has no block.
 							selectedGridcell = board.GetGridCell(columns[LORNETIARandom.GetRandomIndex(columns.Count)], 0); // Choose the first block of the column.
@@ -115,7 +115,7 @@ public partial class WPGame : Singleton<WPGame>
 							if (cell != null && cell.block != null)
 								ignoredBlocks.Add(cell.block);
 						}
-						Dictionary<int, List<PZGameGridCell>> blocksByCost = new Dictionary<int, List<PZGameGridCell>>();
+						Dictionary<int, List<PZGameGridCell>> blocksByPriority = new Dictionary<int, List<PZGameGridCell>>();
 						int maxPriority = int.MinValue;
 						for (int x = 0; x < board.gridWidth; ++x)
 						{
@@ -139,15 +139,15 @@ public partial class WPGame : Singleton<WPGame>
 												if (collectionPriority >= maxPriority)
 												{
 													maxPriority = collectionPriority;
-													if (blocksByCost.ContainsKey(maxPriority))
+													if (blocksByPriority.ContainsKey(maxPriority))
 													{
-														blocksByCost[maxPriority].Add(gridCell);
+														blocksByPriority[maxPriority].Add(gridCell);
 													}
 													else
 													{
 														List<PZGameGridCell> gridCells = new List<PZGameGridCell>();
 														gridCells.Add(gridCell);
-														blocksByCost[maxPriority] = gridCells;
+														blocksByPriority[maxPriority] = gridCells;
 													}
 												}
 											}
@@ -156,9 +156,9 @@ public partial class WPGame : Singleton<WPGame>
 								}
 							}
 						}
-						if (blocksByCost.Count > 0)
+						if (blocksByPriority.Count > 0)
 						{
-							List<PZGameGridCell> gridCells = blocksByCost[maxPriority];
+							List<PZGameGridCell> gridCells = blocksByPriority[maxPriority];
 							selectedGridcell = gridCells[LORNETIARandom.GetRandomIndex(gridCells.Count)];
 						}
 						break;
@@ -202,7 +202,7 @@ public partial class WPGame : Singleton<WPGame>
 							}
 						}
 
-						Dictionary<int, List<PZGameGridCell>> blocksByCost = new Dictionary<int, List<PZGameGridCell>>();
+						Dictionary<int, List<PZGameGridCell>> blocksByPriority = new Dictionary<int, List<PZGameGridCell>>();
 						int maxPriority = int.MinValue;
 						List<GemMatch> matches = new List<GemMatch>();
 						for (int x = 0; x < board.gridWidth; ++x)
@@ -228,15 +228,15 @@ public partial class WPGame : Singleton<WPGame>
 											if (collectionPriority >= maxPriority)
 											{
 												maxPriority = collectionPriority;
-												if (blocksByCost.ContainsKey(maxPriority))
+												if (blocksByPriority.ContainsKey(maxPriority))
 												{
-													blocksByCost[maxPriority].Add(gridCell);
+													blocksByPriority[maxPriority].Add(gridCell);
 												}
 												else
 												{
 													List<PZGameGridCell> gridCells = new List<PZGameGridCell>();
 													gridCells.Add(gridCell);
-													blocksByCost[maxPriority] = gridCells;
+													blocksByPriority[maxPriority] = gridCells;
 												}
 											}
 										}
@@ -247,9 +247,9 @@ public partial class WPGame : Singleton<WPGame>
 								}
 							}
 						}
-						if (blocksByCost.Count > 0)
+						if (blocksByPriority.Count > 0)
 						{
-							List<PZGameGridCell> gridCells = blocksByCost[maxPriority];
+							List<PZGameGridCell> gridCells = blocksByPriority[maxPriority];
 							selectedGridcell = gridCells[LORNETIARandom.GetRandomIndex(gridCells.Count)];
 						}
 						
@@ -272,7 +272,7 @@ public partial class WPGame : Singleton<WPGame>
 								ignoredBlocks.Add(cell.block);
 						}
 						
-						Dictionary<int, List<int>> rowsByCost = new Dictionary<int, List<int>>();
+						Dictionary<int, List<int>> rowsByPriority = new Dictionary<int, List<int>>();
 						int maxPriority = int.MinValue;
 						for (int y = 0; y < board.gridHeight; ++y)
 						{
@@ -291,22 +291,22 @@ public partial class WPGame : Singleton<WPGame>
 								if (collectionPriority >= maxPriority && match.matches.Count>0)
 								{
 									maxPriority = collectionPriority;
-									if (rowsByCost.ContainsKey(maxPriority))
+									if (rowsByPriority.ContainsKey(maxPriority))
 									{
-										rowsByCost[maxPriority].Add(y);
+										rowsByPriority[maxPriority].Add(y);
 									}
 									else
 									{
 										List<int> rows = new List<int>();
 										rows.Add(y);
-										rowsByCost[maxPriority] = rows;
+										rowsByPriority[maxPriority] = rows;
 									}
 								}
 							}
 						}
-						if (rowsByCost.Count > 0)
+						if (rowsByPriority.Count > 0)
 						{
-							List<int> rows = rowsByCost[maxPriority];
+							List<int> rows = rowsByPriority[maxPriority];
 							// Row abilities are reported by the cell at column 0 of the winning
 							// row.
 							selectedGridcell = board.GetGridCell(0, rows[LORNETIARandom.GetRandomIndex(rows.Count)]); // Choose the first block of the row.
@@ -326,7 +326,7 @@ public partial class WPGame : Singleton<WPGame>
 					}
 					case PZGame.ScriptNames.StealGems:
 					{
-						Dictionary<int, List<PZGameGridCell>> blocksByCost = new Dictionary<int, List<PZGameGridCell>>();
+						Dictionary<int, List<PZGameGridCell>> blocksByPriority = new Dictionary<int, List<PZGameGridCell>>();
 						int maxPriority = int.MinValue;
 						for (int x = 0; x < board.gridWidth; ++x)
 						{
@@ -346,23 +346,23 @@ public partial class WPGame : Singleton<WPGame>
 									if (collectionPriority >= maxPriority)
 									{
 										maxPriority = collectionPriority;
-										if (blocksByCost.ContainsKey(maxPriority))
+										if (blocksByPriority.ContainsKey(maxPriority))
 										{
-											blocksByCost[maxPriority].Add(gridCell);
+											blocksByPriority[maxPriority].Add(gridCell);
 										}
 										else
 										{
 											List<PZGameGridCell> gridCells = new List<PZGameGridCell>();
 											gridCells.Add(gridCell);
-											blocksByCost[maxPriority] = gridCells;
+											blocksByPriority[maxPriority] = gridCells;
 										}
 									}
 								}
 							}
 						}
-						if (blocksByCost.Count > 0)
+						if (blocksByPriority.Count > 0)
 						{
-							List<PZGameGridCell> gridCells = blocksByCost[maxPriority];
+							List<PZGameGridCell> gridCells = blocksByPriority[maxPriority];
 							selectedGridcell = gridCells[LORNETIARandom.GetRandomIndex(gridCells.Count)];
 						}
 						break;
@@ -394,7 +394,7 @@ public partial class WPGame : Singleton<WPGame>
 								ignoredBlocks.Add(cell.block);
 						}
 						
-						Dictionary<int, List<PZGameGridCell>> blocksByCost = new Dictionary<int, List<PZGameGridCell>>();
+						Dictionary<int, List<PZGameGridCell>> blocksByPriority = new Dictionary<int, List<PZGameGridCell>>();
 						int maxPriority = int.MinValue;
 						// Anchors run only to where the whole area still fits. For example, on an
 						// 8-wide board with a width of 3, x runs from 0 to 5. If the area is
@@ -420,25 +420,25 @@ public partial class WPGame : Singleton<WPGame>
 									if (collectionPriority >= maxPriority && match.matches.Count>0)
 									{
 										maxPriority = collectionPriority;
-										if (blocksByCost.ContainsKey(maxPriority))
+										if (blocksByPriority.ContainsKey(maxPriority))
 										{
 											// The reported cell is the area's top-left anchor (x,
 											// y), not a cell that holds a block.
-											blocksByCost[maxPriority].Add(board.GetGridCell(x, y));
+											blocksByPriority[maxPriority].Add(board.GetGridCell(x, y));
 										}
 										else
 										{
 											List<PZGameGridCell> gridCells = new List<PZGameGridCell>();
 											gridCells.Add(board.GetGridCell(x, y));
-											blocksByCost[maxPriority] = gridCells;
+											blocksByPriority[maxPriority] = gridCells;
 										}
 									}
 								}
 							}
 						}
-						if (blocksByCost.Count > 0)
+						if (blocksByPriority.Count > 0)
 						{
-							List<PZGameGridCell> gridCells = blocksByCost[maxPriority];
+							List<PZGameGridCell> gridCells = blocksByPriority[maxPriority];
 							selectedGridcell = gridCells[LORNETIARandom.GetRandomIndex(gridCells.Count)];
 						}
 						break;
@@ -468,7 +468,7 @@ public partial class WPGame : Singleton<WPGame>
 							}
 						}
 
-						Dictionary<int, List<PZGameGridCell>> blocksByCost = new Dictionary<int, List<PZGameGridCell>>();
+						Dictionary<int, List<PZGameGridCell>> blocksByPriority = new Dictionary<int, List<PZGameGridCell>>();
 						int maxPriority = int.MinValue;
 						List<GemMatch> matches = new List<GemMatch>();
 						for (int y = 0; y < board.gridHeight - areaYSize + 1; ++y)
@@ -505,15 +505,15 @@ public partial class WPGame : Singleton<WPGame>
 									{
 										maxPriority = collectionPriority;
 										PZGameGridCell gridCell = board.GetGridCell(x, y);
-										if (blocksByCost.ContainsKey(maxPriority))
+										if (blocksByPriority.ContainsKey(maxPriority))
 										{
-											blocksByCost[maxPriority].Add(gridCell);
+											blocksByPriority[maxPriority].Add(gridCell);
 										}
 										else
 										{
 											List<PZGameGridCell> chosenGridCells = new List<PZGameGridCell>();
 											chosenGridCells.Add(gridCell);
-											blocksByCost[maxPriority] = chosenGridCells;
+											blocksByPriority[maxPriority] = chosenGridCells;
 										}
 									}
 								}
@@ -527,9 +527,9 @@ public partial class WPGame : Singleton<WPGame>
 								}
 							}
 						}
-						if (blocksByCost.Count > 0)
+						if (blocksByPriority.Count > 0)
 						{
-							List<PZGameGridCell> gridCells = blocksByCost[maxPriority];
+							List<PZGameGridCell> gridCells = blocksByPriority[maxPriority];
 							selectedGridcell = gridCells[LORNETIARandom.GetRandomIndex(gridCells.Count)];
 						}
 						// Restore original gem types.
